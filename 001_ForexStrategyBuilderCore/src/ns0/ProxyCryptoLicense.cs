@@ -1,0 +1,29 @@
+namespace ns0
+{
+    using System;
+    using System.Net;
+    using LogicNP.CryptoLicensing;
+
+    internal sealed class ProxyCryptoLicense : CryptoLicense
+    {
+        private readonly WebProxy proxy;
+
+        public ProxyCryptoLicense(WebProxy webProxy)
+        {
+            proxy = webProxy;
+        }
+
+        public override void InitWebRequest(HttpWebRequest request)
+        {
+            try
+            {
+                request.Proxy = proxy;
+            }
+            catch (Exception ex)
+            {
+                Class15.smethod_24(ex, this, request);
+                throw;
+            }
+        }
+    }
+}
