@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using ForexStrategyBuilder.Core.Backtest;
 using ForexStrategyBuilder.Core.Comparator;
@@ -126,9 +127,9 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                // Process is an extension on Exception that is given this module as context before
+                // The exception hook is given this module as context before
                 // the exception continues upward.
-                ex.Process(this);
+                ExceptionManager.Publish(ex, this);
                 // A bare throw keeps the original stack trace, and the failure still reaches the
                 // caller, so startup cannot carry on with a partly filled container.
                 throw;

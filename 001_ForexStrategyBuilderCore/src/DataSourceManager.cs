@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -90,7 +91,7 @@ namespace ForexStrategyBuilder.Core
                 }
                 catch (Exception ex)
                 {
-                    ExceptionReporter.Report(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -114,7 +115,7 @@ namespace ForexStrategyBuilder.Core
                 }
                 catch (Exception ex)
                 {
-                    ExceptionReporter.Report(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -126,7 +127,7 @@ namespace ForexStrategyBuilder.Core
                 }
                 catch (Exception ex)
                 {
-                    ExceptionReporter.Report(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -152,7 +153,7 @@ namespace ForexStrategyBuilder.Core
                 }
                 catch (Exception ex)
                 {
-                    ExceptionReporter.Report(ex, this, symbols);
+                    ExceptionManager.Publish(ex, this, symbols);
                     throw;
                 }
             }
@@ -164,7 +165,7 @@ namespace ForexStrategyBuilder.Core
                 }
                 catch (Exception ex)
                 {
-                    ExceptionReporter.Report(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -183,7 +184,7 @@ namespace ForexStrategyBuilder.Core
                 }
                 catch (Exception ex)
                 {
-                    ExceptionReporter.Report(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -195,7 +196,7 @@ namespace ForexStrategyBuilder.Core
                 }
                 catch (Exception ex)
                 {
-                    ExceptionReporter.Report(ex, this, (object)value);
+                    ExceptionManager.Publish(ex, this, (object)value);
                     throw;
                 }
             }
@@ -215,7 +216,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, dataSourceName);
+                ExceptionManager.Publish(ex, this, dataSourceName);
                 throw;
             }
         }
@@ -251,7 +252,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, dataSourceName, directory, instrumentProperties, dataSource);
+                ExceptionManager.Publish(ex, this, dataSourceName, directory, instrumentProperties, dataSource);
                 throw;
             }
         }
@@ -281,7 +282,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, sourceDataSourceName, dataSourceName, directory, dataSource);
+                ExceptionManager.Publish(ex, this, sourceDataSourceName, dataSourceName, directory, dataSource);
                 throw;
             }
         }
@@ -310,7 +311,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, dataSourceName);
+                ExceptionManager.Publish(ex, this, dataSourceName);
                 throw;
             }
         }
@@ -333,7 +334,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, newDirName, dirPath);
+                ExceptionManager.Publish(ex, this, newDirName, dirPath);
                 throw;
             }
         }
@@ -350,7 +351,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, dataSourceName, dataSource);
+                ExceptionManager.Publish(ex, this, dataSourceName, dataSource);
                 throw;
             }
         }
@@ -408,7 +409,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, (object)enumerator, name, files, (object)i, file, fileSourceName);
+                ExceptionManager.Publish(ex, this, (object)enumerator, name, files, (object)i, file, fileSourceName);
                 throw;
             }
         }
@@ -441,7 +442,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, dataSourceNames, newDataSources, names, (object)i, name);
+                ExceptionManager.Publish(ex, this, dataSourceNames, newDataSources, names, (object)i, name);
                 throw;
             }
         }
@@ -457,7 +458,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, dataSourceName);
+                ExceptionManager.Publish(ex, this, dataSourceName);
                 throw;
             }
         }
@@ -495,7 +496,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, dataSourceName, fileName);
+                ExceptionManager.Publish(ex, this, dataSourceName, fileName);
                 throw;
             }
         }
@@ -534,7 +535,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, (object)enumerator, (object)keyValuePair, name);
+                ExceptionManager.Publish(ex, this, (object)enumerator, (object)keyValuePair, name);
                 throw;
             }
         }
@@ -551,7 +552,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, dataSourceName);
+                ExceptionManager.Publish(ex, this, dataSourceName);
                 throw;
             }
         }
@@ -573,7 +574,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, dataSourceName, symbol);
+                ExceptionManager.Publish(ex, this, dataSourceName, symbol);
                 throw;
             }
         }
@@ -589,7 +590,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, dataSourceName, symbol);
+                ExceptionManager.Publish(ex, this, dataSourceName, symbol);
                 throw;
             }
         }
@@ -633,7 +634,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, dataSourceName, symbol, (object)type, instrumentProperties);
+                ExceptionManager.Publish(ex, this, dataSourceName, symbol, (object)type, instrumentProperties);
                 throw;
             }
         }
@@ -649,7 +650,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, dataSourceName, symbol, properties);
+                ExceptionManager.Publish(ex, this, dataSourceName, symbol, properties);
                 throw;
             }
         }
@@ -683,7 +684,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, dataSourceName, symbols, dataSource, newSymbols, symbolList, (object)i, name);
+                ExceptionManager.Publish(ex, this, dataSourceName, symbols, dataSource, newSymbols, symbolList, (object)i, name);
                 throw;
             }
         }
@@ -720,7 +721,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, symbol, (object)type, message);
+                ExceptionManager.Publish(ex, this, symbol, (object)type, message);
                 throw;
             }
         }
@@ -746,7 +747,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, comment, message);
+                ExceptionManager.Publish(ex, this, comment, message);
                 throw;
             }
         }
@@ -779,7 +780,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, (object)instrType, symbol, (object)digits, message);
+                ExceptionManager.Publish(ex, this, (object)instrType, symbol, (object)digits, message);
                 throw;
             }
         }
@@ -809,7 +810,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, (object)instrType, symbol, basePrice, message);
+                ExceptionManager.Publish(ex, this, (object)instrType, symbol, basePrice, message);
                 throw;
             }
         }
@@ -831,7 +832,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, (object)commissionType, (object)commissionScope, message);
+                ExceptionManager.Publish(ex, this, (object)commissionType, (object)commissionScope, message);
                 throw;
             }
         }
@@ -855,7 +856,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, baseFileName, message);
+                ExceptionManager.Publish(ex, this, baseFileName, message);
                 throw;
             }
         }
@@ -874,7 +875,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, dataSourceName, symbol);
+                ExceptionManager.Publish(ex, this, dataSourceName, symbol);
                 throw;
             }
         }
@@ -901,7 +902,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, dataSourceName, symbol, accountCurrency, (object)rate, message);
+                ExceptionManager.Publish(ex, this, dataSourceName, symbol, accountCurrency, (object)rate, message);
                 throw;
             }
         }
@@ -947,7 +948,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, (object)dataId, dataSource, fileName, path, (object)dataParams);
+                ExceptionManager.Publish(ex, this, (object)dataId, dataSource, fileName, path, (object)dataParams);
                 throw;
             }
         }
@@ -998,7 +999,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, dataSourceName, symbol, accountCurrency, instrumentProperties);
+                ExceptionManager.Publish(ex, this, dataSourceName, symbol, accountCurrency, instrumentProperties);
                 throw;
             }
         }
@@ -1034,7 +1035,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, dataSourceName, symbol, accountCurrency, (object)rate);
+                ExceptionManager.Publish(ex, this, dataSourceName, symbol, accountCurrency, (object)rate);
                 throw;
             }
         }
@@ -1062,7 +1063,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, dataSourceName, symbol);
+                ExceptionManager.Publish(ex, this, dataSourceName, symbol);
                 throw;
             }
         }
@@ -1082,7 +1083,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, dataSourceName, symbol);
+                ExceptionManager.Publish(ex, this, dataSourceName, symbol);
                 throw;
             }
         }
@@ -1105,7 +1106,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, dataSourceName, dirPath);
+                ExceptionManager.Publish(ex, this, dataSourceName, dirPath);
                 throw;
             }
         }
@@ -1150,7 +1151,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, symbol, currency, quoteCurrency, (object)rate);
+                ExceptionManager.Publish(ex, this, symbol, currency, quoteCurrency, (object)rate);
                 throw;
             }
         }
@@ -1178,7 +1179,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, rateSymbol, (object)rate, result);
+                ExceptionManager.Publish(ex, this, rateSymbol, (object)rate, result);
                 throw;
             }
         }
@@ -1200,7 +1201,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, dataSourceName, symbol, instrumentProperties);
+                ExceptionManager.Publish(ex, this, dataSourceName, symbol, instrumentProperties);
                 throw;
             }
         }
@@ -1216,7 +1217,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, text);
+                ExceptionManager.Publish(ex, this, text);
                 throw;
             }
         }
@@ -1234,7 +1235,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, dataSourceName, dataSource);
+                ExceptionManager.Publish(ex, this, dataSourceName, dataSource);
                 throw;
             }
         }
@@ -1251,7 +1252,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, dataSource);
+                ExceptionManager.Publish(ex, this, dataSource);
                 throw;
             }
         }
@@ -1272,7 +1273,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, dataSource, name);
+                ExceptionManager.Publish(ex, this, dataSource, name);
                 throw;
             }
         }
@@ -1287,7 +1288,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, dataSourceName);
+                ExceptionManager.Publish(ex, this, dataSourceName);
                 throw;
             }
         }
@@ -1311,7 +1312,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, filePath);
+                ExceptionManager.Publish(ex, this, filePath);
                 throw;
             }
         }
@@ -1329,7 +1330,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, e, dataSourceChanged);
+                ExceptionManager.Publish(ex, this, e, dataSourceChanged);
                 throw;
             }
         }
@@ -1345,7 +1346,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, e, dataSourcesListChanged);
+                ExceptionManager.Publish(ex, this, e, dataSourcesListChanged);
                 throw;
             }
         }
@@ -1361,7 +1362,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, e, symbolsListChanged);
+                ExceptionManager.Publish(ex, this, e, symbolsListChanged);
                 throw;
             }
         }
@@ -1383,7 +1384,7 @@ namespace ForexStrategyBuilder.Core
             }
             catch (Exception ex)
             {
-                ExceptionReporter.Report(ex, this, strategyName);
+                ExceptionManager.Publish(ex, this, strategyName);
                 throw;
             }
         }

@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -64,7 +65,7 @@ namespace ForexStrategyBuilder.Presentation
             }
             catch (Exception c)
             {
-                ErrorReporter.ReportEventException(c, this, sender, e);
+                ExceptionManager.Publish(c, this, sender, e);
                 // Rethrow after reporting so the failure still reaches the caller instead of being
                 // swallowed in the event handler.
                 throw;
@@ -107,7 +108,7 @@ namespace ForexStrategyBuilder.Presentation
             }
             catch (Exception c)
             {
-                ErrorReporter.ReportEventException(c, this, sender, e);
+                ExceptionManager.Publish(c, this, sender, e);
                 throw;
             }
         }

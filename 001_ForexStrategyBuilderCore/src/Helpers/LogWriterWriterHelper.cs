@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System.IO;
 using Serilog;
 using Serilog.Events;
@@ -58,7 +59,7 @@ namespace ForexStrategyBuilder.Core.Helpers
       }
       catch (System.Exception ex)
       {
-        ex.SaveDump(this, dir, logFile);
+        ExceptionManager.Publish(ex, this, dir, logFile);
         throw;
       }
     }
@@ -78,7 +79,7 @@ namespace ForexStrategyBuilder.Core.Helpers
       }
       catch (System.Exception ex)
       {
-        ex.SaveDump(this);
+        ExceptionManager.Publish(ex, this);
         throw;
       }
     }
@@ -124,7 +125,7 @@ namespace ForexStrategyBuilder.Core.Helpers
       }
       catch (System.Exception ex)
       {
-        ex.SaveDump(this, sender, e, eventRecord, logLine, icon);
+        ExceptionManager.Publish(ex, this, sender, e, eventRecord, logLine, icon);
         throw;
       }
     }
@@ -153,7 +154,7 @@ namespace ForexStrategyBuilder.Core.Helpers
       }
       catch (System.Exception ex)
       {
-        ex.SaveDump(this, sender, e, tag);
+        ExceptionManager.Publish(ex, this, sender, e, tag);
         throw;
       }
     }

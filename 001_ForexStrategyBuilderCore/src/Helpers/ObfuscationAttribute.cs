@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 
 namespace ForexStrategyBuilder.Core.Helpers
@@ -25,7 +26,7 @@ namespace ForexStrategyBuilder.Core.Helpers
     {
       get
       {
-        // Each accessor passes the instance, and any incoming value, to SaveDump, then rethrows so
+        // Each accessor passes the instance, and any incoming value, to the exception hook, then rethrows so
         // the caller still receives the original exception.
         try
         {
@@ -33,7 +34,7 @@ namespace ForexStrategyBuilder.Core.Helpers
         }
         catch (Exception ex)
         {
-          ex.SaveDump( this);
+          ExceptionManager.Publish(ex, this);
           throw;
         }
       }
@@ -45,7 +46,7 @@ namespace ForexStrategyBuilder.Core.Helpers
         }
         catch (Exception ex)
         {
-          ex.SaveDump( this, value);
+          ExceptionManager.Publish(ex, this, value);
           throw;
         }
       }
@@ -62,7 +63,7 @@ namespace ForexStrategyBuilder.Core.Helpers
         }
         catch (Exception ex)
         {
-          ex.SaveDump( this);
+          ExceptionManager.Publish(ex, this);
           throw;
         }
       }
@@ -75,7 +76,7 @@ namespace ForexStrategyBuilder.Core.Helpers
         }
         catch (Exception ex)
         {
-          ex.SaveDump( this, value);
+          ExceptionManager.Publish(ex, this, value);
           throw;
         }
       }
@@ -92,7 +93,7 @@ namespace ForexStrategyBuilder.Core.Helpers
         }
         catch (Exception ex)
         {
-          ex.SaveDump( this);
+          ExceptionManager.Publish(ex, this);
           throw;
         }
       }
@@ -104,7 +105,7 @@ namespace ForexStrategyBuilder.Core.Helpers
         }
         catch (Exception ex)
         {
-          ex.SaveDump( this, value);
+          ExceptionManager.Publish(ex, this, value);
           throw;
         }
       }
@@ -121,7 +122,7 @@ namespace ForexStrategyBuilder.Core.Helpers
         }
         catch (Exception ex)
         {
-          ex.SaveDump( this);
+          ExceptionManager.Publish(ex, this);
           throw;
         }
       }
@@ -133,7 +134,7 @@ namespace ForexStrategyBuilder.Core.Helpers
         }
         catch (Exception ex)
         {
-          ex.SaveDump( this, value);
+          ExceptionManager.Publish(ex, this, value);
           throw;
         }
       }

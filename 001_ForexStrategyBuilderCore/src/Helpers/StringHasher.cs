@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using ns0;
 
@@ -25,7 +26,7 @@ namespace ForexStrategyBuilder.Core.Helpers
 			}
 			catch (Exception ex)
 			{
-                Class15.smethod_25(ex, text, new object[]
+                ExceptionManager.Publish(ex, text, new object[]
 				{
 					result,
 					num

@@ -1,5 +1,6 @@
 namespace ForexStrategyBuilder.Core.Setup
 {
+    using ForexStrategyBuilder.Infrastructure;
     using System;
     using System.Collections.Generic;
     using System.Globalization;
@@ -95,7 +96,7 @@ namespace ForexStrategyBuilder.Core.Setup
             }
             catch (Exception ex)
             {
-                Class15.smethod_33(ex, this, xmlInstruments, instruments, enumerator, instrument, symbol, instrumentType, 
+                ExceptionManager.Publish(ex, this, xmlInstruments, instruments, enumerator, instrument, symbol, instrumentType, 
                     ip, xmlNode, disposable, exception);
                 throw;
             }
@@ -126,7 +127,7 @@ namespace ForexStrategyBuilder.Core.Setup
             }
             catch (Exception ex)
             {
-                Class15.smethod_27(ex, this, input, rate, decimalSeparator, exception);
+                ExceptionManager.Publish(ex, this, input, rate, decimalSeparator, exception);
                 throw;
             }
         }
@@ -155,7 +156,7 @@ namespace ForexStrategyBuilder.Core.Setup
             }
             catch (Exception ex)
             {
-                Class15.smethod_24(ex, this, input);
+                ExceptionManager.Publish(ex, this, input);
                 throw;
             }
         }
@@ -180,7 +181,7 @@ namespace ForexStrategyBuilder.Core.Setup
             }
             catch (Exception ex)
             {
-                Class15.smethod_24(ex, this, input);
+                ExceptionManager.Publish(ex, this, input);
                 throw;
             }
         }
@@ -205,7 +206,7 @@ namespace ForexStrategyBuilder.Core.Setup
             }
             catch (Exception ex)
             {
-                Class15.smethod_24(ex, this, input);
+                ExceptionManager.Publish(ex, this, input);
                 throw;
             }
         }

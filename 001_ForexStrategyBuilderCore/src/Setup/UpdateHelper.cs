@@ -1,5 +1,6 @@
 namespace ForexStrategyBuilder.Core.Setup
 {
+    using ForexStrategyBuilder.Infrastructure;
     using System;
     using System.Collections.Generic;
     using System.IO;
@@ -82,7 +83,7 @@ namespace ForexStrategyBuilder.Core.Setup
             }
             catch (Exception ex)
             {
-                Class15.smethod_26(ex, this, parrentDir, dirs, array);
+                ExceptionManager.Publish(ex, this, parrentDir, dirs, array);
                 throw;
             }
         }
@@ -114,7 +115,7 @@ namespace ForexStrategyBuilder.Core.Setup
             }
             catch (Exception ex)
             {
-                Class15.smethod_25(ex, this, dirFolderPath, updaterPath);
+                ExceptionManager.Publish(ex, this, dirFolderPath, updaterPath);
                 throw;
             }
         }
@@ -142,7 +143,7 @@ namespace ForexStrategyBuilder.Core.Setup
             }
             catch (Exception ex)
             {
-                Class15.smethod_25(ex, this, expertVersionPath, bridgeVersionPath);
+                ExceptionManager.Publish(ex, this, expertVersionPath, bridgeVersionPath);
                 throw;
             }
         }
@@ -166,7 +167,7 @@ namespace ForexStrategyBuilder.Core.Setup
             }
             catch (Exception ex)
             {
-                Class15.smethod_24(ex, this, languagesVersionPath);
+                ExceptionManager.Publish(ex, this, languagesVersionPath);
                 throw;
             }
         }
@@ -192,7 +193,7 @@ namespace ForexStrategyBuilder.Core.Setup
             }
             catch (Exception ex)
             {
-                Class15.smethod_25(ex, this, zipFilePath, extractDirPath);
+                ExceptionManager.Publish(ex, this, zipFilePath, extractDirPath);
                 throw;
             }
         }
@@ -227,7 +228,7 @@ namespace ForexStrategyBuilder.Core.Setup
             }
             catch (Exception ex)
             {
-                Class15.smethod_26(ex, this, zipFilePath, extractDirPath, e);
+                ExceptionManager.Publish(ex, this, zipFilePath, extractDirPath, e);
                 throw;
             }
         }
@@ -265,7 +266,7 @@ namespace ForexStrategyBuilder.Core.Setup
             }
             catch (Exception ex)
             {
-                Class15.smethod_26(ex, this, zipFilePath, extractDirPath, e);
+                ExceptionManager.Publish(ex, this, zipFilePath, extractDirPath, e);
                 throw;
             }
         }
@@ -325,7 +326,7 @@ namespace ForexStrategyBuilder.Core.Setup
             }
             catch (Exception ex)
             {
-                Class15.smethod_31(ex, this, newFileURL, newFileName, extractDirPath, downloadResult, fileBytes, result,
+                ExceptionManager.Publish(ex, this, newFileURL, newFileName, extractDirPath, downloadResult, fileBytes, result,
                     stream, exception);
                 throw;
             }
@@ -348,7 +349,7 @@ namespace ForexStrategyBuilder.Core.Setup
             }
             catch (Exception ex)
             {
-                Class15.smethod_27(ex, this, localFilePath, webFileUrl, actualVersion, currentVersion);
+                ExceptionManager.Publish(ex, this, localFilePath, webFileUrl, actualVersion, currentVersion);
                 throw;
             }
         }
@@ -374,7 +375,7 @@ namespace ForexStrategyBuilder.Core.Setup
             }
             catch (Exception ex)
             {
-                Class15.smethod_27(ex, this, webFileUrl, actualVersion, getResult, version);
+                ExceptionManager.Publish(ex, this, webFileUrl, actualVersion, getResult, version);
                 throw;
             }
         }
@@ -405,7 +406,7 @@ namespace ForexStrategyBuilder.Core.Setup
             }
             catch (Exception ex)
             {
-                Class15.smethod_27(ex, this, localFilePath, currentVersion, version, exception);
+                ExceptionManager.Publish(ex, this, localFilePath, currentVersion, version, exception);
                 throw;
             }
         }
@@ -462,7 +463,7 @@ namespace ForexStrategyBuilder.Core.Setup
             }
             catch (Exception ex)
             {
-                Class15.smethod_31(ex, this, ProgramDir, dirBuilder, programVersion, programMainVersion, dirs, versions,
+                ExceptionManager.Publish(ex, this, ProgramDir, dirBuilder, programVersion, programMainVersion, dirs, versions,
                     olderVersions, i);
                 throw;
             }
@@ -491,7 +492,7 @@ namespace ForexStrategyBuilder.Core.Setup
             }
             catch (Exception ex)
             {
-                Class15.smethod_26(ex, this, dirsversion, list, mainVersion);
+                ExceptionManager.Publish(ex, this, dirsversion, list, mainVersion);
                 throw;
             }
         }
@@ -517,7 +518,7 @@ namespace ForexStrategyBuilder.Core.Setup
             }
             catch (Exception ex)
             {
-                Class15.smethod_26(ex, this, versions, currentVersion, olderFilter);
+                ExceptionManager.Publish(ex, this, versions, currentVersion, olderFilter);
                 throw;
             }
         }
@@ -572,7 +573,7 @@ namespace ForexStrategyBuilder.Core.Setup
             }
             catch (Exception ex)
             {
-                Class15.smethod_30(ex, this, newerFilter, ParrentDir, parentDir, programVersion, dirs, versions, i);
+                ExceptionManager.Publish(ex, this, newerFilter, ParrentDir, parentDir, programVersion, dirs, versions, i);
                 throw;
             }
         }
@@ -588,7 +589,7 @@ namespace ForexStrategyBuilder.Core.Setup
             }
             catch (Exception ex)
             {
-                Class15.smethod_24(ex, this, dirName);
+                ExceptionManager.Publish(ex, this, dirName);
                 throw;
             }
         }
@@ -611,7 +612,7 @@ namespace ForexStrategyBuilder.Core.Setup
                 }
                 catch (Exception ex)
                 {
-                    Class15.smethod_24(ex, this, version);
+                    ExceptionManager.Publish(ex, this, version);
                     throw;
                 }
             }
@@ -629,7 +630,7 @@ namespace ForexStrategyBuilder.Core.Setup
                 }
                 catch (Exception ex)
                 {
-                    Class15.smethod_24(ex, this, version);
+                    ExceptionManager.Publish(ex, this, version);
                     throw;
                 }
             }
@@ -647,7 +648,7 @@ namespace ForexStrategyBuilder.Core.Setup
                 }
                 catch (Exception ex)
                 {
-                    Class15.smethod_24(ex, this, version);
+                    ExceptionManager.Publish(ex, this, version);
                     throw;
                 }
             }

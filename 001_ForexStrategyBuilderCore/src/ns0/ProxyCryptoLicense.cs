@@ -1,5 +1,6 @@
 namespace ns0
 {
+    using ForexStrategyBuilder.Infrastructure;
     using System;
     using System.Net;
     using LogicNP.CryptoLicensing;
@@ -21,7 +22,7 @@ namespace ns0
             }
             catch (Exception ex)
             {
-                Class15.smethod_24(ex, this, request);
+                ExceptionManager.Publish(ex, this, request);
                 throw;
             }
         }

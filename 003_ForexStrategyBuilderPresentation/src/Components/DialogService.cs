@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -52,7 +53,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_23(exception, this);
+                ExceptionManager.Publish(exception, this);
 
                 throw;
             }
@@ -67,7 +68,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_23(exception, this);
+                ExceptionManager.Publish(exception, this);
 
                 throw;
             }
@@ -100,7 +101,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_25(exception, this, path, openFileDialog);
+                ExceptionManager.Publish(exception, this, path, openFileDialog);
 
                 throw;
             }
@@ -132,7 +133,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_27(exception, this, path, saveAsFilter, dialogTitle, saveFileDialog);
+                ExceptionManager.Publish(exception, this, path, saveAsFilter, dialogTitle, saveFileDialog);
 
                 throw;
             }
@@ -161,7 +162,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_25(exception, this, path, saveFileDialog);
+                ExceptionManager.Publish(exception, this, path, saveFileDialog);
 
                 throw;
             }
@@ -190,7 +191,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_25(exception, this, path, saveFileDialog);
+                ExceptionManager.Publish(exception, this, path, saveFileDialog);
 
                 throw;
             }
@@ -212,7 +213,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_24(exception, this, strategyName);
+                ExceptionManager.Publish(exception, this, strategyName);
 
                 throw;
             }
@@ -234,7 +235,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_24(exception, this, strategyName);
+                ExceptionManager.Publish(exception, this, strategyName);
 
                 throw;
             }
@@ -258,7 +259,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_25(exception, this, text, caption);
+                ExceptionManager.Publish(exception, this, text, caption);
 
                 throw;
             }
@@ -286,7 +287,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_25(exception, this, path, openFileDialog);
+                ExceptionManager.Publish(exception, this, path, openFileDialog);
 
                 throw;
             }
@@ -314,7 +315,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_25(exception, this, path, openFileDialog);
+                ExceptionManager.Publish(exception, this, path, openFileDialog);
 
                 throw;
             }
@@ -345,7 +346,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_25(exception, this, path, openFileDialog);
+                ExceptionManager.Publish(exception, this, path, openFileDialog);
 
                 throw;
             }
@@ -384,7 +385,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_26(exception, this, path, folderBrowserDialog, dialogResult);
+                ExceptionManager.Publish(exception, this, path, folderBrowserDialog, dialogResult);
 
                 throw;
             }
@@ -398,7 +399,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_25(exception, this, text, caption);
+                ExceptionManager.Publish(exception, this, text, caption);
                 
                 throw;
             }
@@ -412,7 +413,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_25(exception, this, text, caption);
+                ExceptionManager.Publish(exception, this, text, caption);
 
                 throw;
             }
@@ -432,7 +433,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_25(exception, this, text, caption);
+                ExceptionManager.Publish(exception, this, text, caption);
 
                 throw;
             }
@@ -446,7 +447,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_25(exception, this, text, caption);
+                ExceptionManager.Publish(exception, this, text, caption);
 
                 throw;
             }
@@ -473,7 +474,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_26(exception, this, message, question, questionCaption);
+                ExceptionManager.Publish(exception, this, message, question, questionCaption);
 
                 throw;
             }

@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -80,7 +81,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_25(exception, this, dataSet, statsBuffer);
+                ExceptionManager.Publish(exception, this, dataSet, statsBuffer);
 
                 throw;
             }
@@ -94,7 +95,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_24(exception, this, infoRecords);
+                ExceptionManager.Publish(exception, this, infoRecords);
 
                 throw;
             }
@@ -114,7 +115,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                 }
                 catch (Exception exception)
                 {
-                    Class6.smethod_24(exception, this, value);
+                    ExceptionManager.Publish(exception, this, value);
 
                     throw;
                 }
@@ -138,7 +139,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_25(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
 
                 throw;
             }
@@ -157,7 +158,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_25(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
 
                 throw;
             }
@@ -185,7 +186,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_25(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
 
                 throw;
             }
@@ -233,7 +234,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_24(exception, this, theme);
+                ExceptionManager.Publish(exception, this, theme);
 
                 throw;
             }
@@ -251,7 +252,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_25(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
 
                 throw;
             }
@@ -269,7 +270,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_25(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
 
                 throw;
             }
@@ -299,7 +300,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_25(exception, this, dynamicInfoEventArgs, handler);
+                ExceptionManager.Publish(exception, this, dynamicInfoEventArgs, handler);
 
                 throw;
             }
@@ -319,7 +320,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_24(exception, this, handler);
+                ExceptionManager.Publish(exception, this, handler);
 
                 throw;
             }
@@ -343,7 +344,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_24(exception, this, disposing);
+                ExceptionManager.Publish(exception, this, disposing);
 
                 throw;
             }
@@ -446,7 +447,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             }
             catch (Exception exception)
             {
-                Class6.smethod_23(exception, this);
+                ExceptionManager.Publish(exception, this);
 
                 throw;
             }
@@ -471,7 +472,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                 }
                 catch (Exception exception)
                 {
-                    Class6.smethod_23(exception, this);
+                    ExceptionManager.Publish(exception, this);
 
                     throw;
                 }
@@ -484,7 +485,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                 }
                 catch (Exception exception)
                 {
-                    Class6.smethod_24(exception, this, value);
+                    ExceptionManager.Publish(exception, this, value);
 
                     throw;
                 }
@@ -501,7 +502,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                 }
                 catch (Exception exception)
                 {
-                    Class6.smethod_23(exception, this);
+                    ExceptionManager.Publish(exception, this);
 
                     throw;
                 }
@@ -514,7 +515,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                 }
                 catch (Exception exception)
                 {
-                    Class6.smethod_24(exception, this, value);
+                    ExceptionManager.Publish(exception, this, value);
 
                     throw;
                 }
@@ -535,7 +536,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                 }
                 catch (Exception exception)
                 {
-                    Class6.smethod_24(exception, this, value);
+                    ExceptionManager.Publish(exception, this, value);
 
                     throw;
                 }
@@ -548,7 +549,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                 }
                 catch (Exception exception)
                 {
-                    Class6.smethod_24(exception, this, value);
+                    ExceptionManager.Publish(exception, this, value);
 
                     throw;
                 }

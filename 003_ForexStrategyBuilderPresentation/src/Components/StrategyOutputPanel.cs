@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using System.Windows.Forms;
 using Microsoft.Practices.Unity;
@@ -101,7 +102,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             catch (Exception exception)
             {
                 // Log
-                Log.Error("Error updating account statistics.", exception, infoRecords);
+                ExceptionManager.Publish("Error updating account statistics.", exception, infoRecords);
                 throw;
             }
         }
@@ -146,7 +147,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             catch (Exception exception)
             {
                 // Log
-                Log.Error("Error updating balance chart. ", exception, 
+                ExceptionManager.Publish("Error updating balance chart. ", exception, 
                           "Params", dto, dataSet, profile, currencyText);
 
                 throw;
@@ -168,7 +169,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                 catch (Exception exception)
                 {
                     // Log
-                    Log.Error("Error setting balance chart show dynamic info. ",
+                    ExceptionManager.Publish("Error setting balance chart show dynamic info. ",
                               exception, value.ToString());
 
                     throw;
@@ -194,7 +195,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                 catch (Exception exception)
                 {
                     // Log
-                    Log.Error("Error getting show account stats header. ", exception);
+                    ExceptionManager.Publish("Error getting show account stats header. ", exception);
                     throw;
                 }
             }
@@ -209,7 +210,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                 catch (Exception exception)
                 {
                     // Log
-                    Log.Error("Error setting show account stats header. ", exception,
+                    ExceptionManager.Publish("Error setting show account stats header. ", exception,
                               value.ToString());
                     throw;
                 }
@@ -275,7 +276,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             catch (Exception exception)
             {
                 // Log
-                Log.Error("Error applying theme. ", exception, theme);
+                ExceptionManager.Publish("Error applying theme. ", exception, theme);
                 throw;
             }
         }
@@ -301,7 +302,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             catch (Exception exception)
             {
                 // Log
-                Log.Error("Error on Panel Resize.", exception, sender, e);
+                ExceptionManager.Publish("Error on Panel Resize.", exception, sender, e);
                 throw;
             }
         }
@@ -319,7 +320,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             catch (Exception exception)
             {
                 // Log
-                Log.Error("", exception, sender, e);
+                ExceptionManager.Publish("", exception, sender, e);
                 throw;
             }
         }
@@ -338,7 +339,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             catch (Exception exception)
             {
                 // Log
-                Log.Error("", exception, sender, e);
+                ExceptionManager.Publish("", exception, sender, e);
                 throw;
             }
         }
@@ -354,7 +355,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             catch (Exception exception)
             {
                 // Log
-                Log.Error("", exception, sender, e);
+                ExceptionManager.Publish("", exception, sender, e);
                 throw;
             }
         }
@@ -373,7 +374,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             catch (Exception exception)
             {
                 // Log
-                Log.Error("", exception, sender, e);
+                ExceptionManager.Publish("", exception, sender, e);
                 throw;
             }
         }
@@ -397,7 +398,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             catch (Exception exception)
             {
                 // Log
-                Log.Error("Error on DynamicInfo.",
+                ExceptionManager.Publish("Error on DynamicInfo.",
                           exception, dynamicInfoEventArgs, handler);
 
                 throw;
@@ -422,7 +423,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             catch (Exception exception)
             {
                 // Log
-                Log.Error(
+                ExceptionManager.Publish(
                     "Error on balance chart click.",
                     exception, handler);
 
@@ -450,7 +451,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             catch (Exception exception)
             {
                 // Log
-                Log.Error("Error on Dispose.", exception, disposing);
+                ExceptionManager.Publish("Error on Dispose.", exception, disposing);
                 throw;
             }
         }
@@ -598,7 +599,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             catch (Exception exception)
             {
                 // Log
-                Log.Error("Error on InitializeComponent.", exception);
+                ExceptionManager.Publish("Error on InitializeComponent.", exception);
                 throw;
             }
         }

@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using System.Drawing;
 using System.Linq;
@@ -94,7 +95,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                 }
                 catch (Exception ex)
                 {
-                    ex.LogException(this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -372,7 +373,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             {
                 // The inputs are logged with the error, then the exception is passed on to the
                 // caller.
-                ex.LogException(this, properties, isReversingLocked);
+                ExceptionManager.Publish(ex, this, properties, isReversingLocked);
                 throw;
             }
         }
@@ -433,7 +434,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                 }
                 catch (Exception ex)
                 {
-                    ex.LogException(this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -445,7 +446,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                 }
                 catch (Exception ex)
                 {
-                    ex.LogException(this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -461,7 +462,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                 }
                 catch (Exception ex)
                 {
-                    ex.LogException(this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -473,7 +474,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                 }
                 catch (Exception ex)
                 {
-                    ex.LogException(this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }

@@ -137,7 +137,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
                 // Throws when no tab is selected (SelectedIndex -1); callers use it only where a
                 // tab is expected.
                 try { return _workspace.MainTabControl.TabPages[_workspace.MainTabControl.SelectedIndex]; }
-                catch (Exception exception) { Static.OnException(exception, this); throw; }
+                catch (Exception exception) { ExceptionManager.Publish(exception, this); throw; }
             }
         }
 
@@ -185,7 +185,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, sender, e, regionName, pageName, pageDto);
+                ExceptionManager.Publish(exception, this, sender, e, regionName, pageName, pageDto);
                 throw;
             }
         }
@@ -212,7 +212,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, pageName, pageDto);
+                ExceptionManager.Publish(exception, this, pageName, pageDto);
                 throw;
             }
         }
@@ -242,7 +242,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, pageName);
+                ExceptionManager.Publish(exception, this, pageName);
                 throw;
             }
         }
@@ -285,7 +285,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, pageName, pageDto, page, regionName);
+                ExceptionManager.Publish(exception, this, pageName, pageDto, page, regionName);
                 throw;
             }
         }
@@ -314,7 +314,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, pageName, pageDto);
+                ExceptionManager.Publish(exception, this, pageName, pageDto);
                 throw;
             }
         }
@@ -356,7 +356,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, strategyName, pageName, page, pagesCount);
+                ExceptionManager.Publish(exception, this, strategyName, pageName, page, pagesCount);
                 throw;
             }
         }
@@ -375,7 +375,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, pageName);
+                ExceptionManager.Publish(exception, this, pageName);
                 throw;
             }
         }
@@ -397,7 +397,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, pageName, pageDto, page, pagesCount);
+                ExceptionManager.Publish(exception, this, pageName, pageDto, page, pagesCount);
                 throw;
             }
         }
@@ -421,7 +421,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, pageName);
+                ExceptionManager.Publish(exception, this, pageName);
                 throw;
             }
         }
@@ -437,7 +437,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, pageName);
+                ExceptionManager.Publish(exception, this, pageName);
                 throw;
             }
         }
@@ -456,7 +456,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, pageName, pageDto);
+                ExceptionManager.Publish(exception, this, pageName, pageDto);
                 throw;
             }
         }
@@ -473,7 +473,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, pageName, pageDto);
+                ExceptionManager.Publish(exception, this, pageName, pageDto);
                 throw;
             }
         }
@@ -490,7 +490,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, pageName, pageDto);
+                ExceptionManager.Publish(exception, this, pageName, pageDto);
                 throw;
             }
         }
@@ -508,7 +508,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             try
             { ImportStrategy(e.XmlDocStrategy, e.StrategyName); }
             catch (Exception exception)
-            { Static.OnException(exception, this, sender, e); throw; }
+            { ExceptionManager.Publish(exception, this, sender, e); throw; }
         }
 
         /// <summary>
@@ -537,7 +537,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, sender, e, strategy, strategyName);
+                ExceptionManager.Publish(exception, this, sender, e, strategy, strategyName);
                 throw;
             }
         }
@@ -568,7 +568,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, sender, e, openedStrategies, strategy);
+                ExceptionManager.Publish(exception, this, sender, e, openedStrategies, strategy);
                 throw;
             }
         }
@@ -599,7 +599,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, sender, e, openedStrategies, strategy);
+                ExceptionManager.Publish(exception, this, sender, e, openedStrategies, strategy);
                 throw;
             }
         }
@@ -620,7 +620,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, sender, e, strategy);
+                ExceptionManager.Publish(exception, this, sender, e, strategy);
                 throw;
             }
         }
@@ -644,7 +644,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, sender, e, strategy, strategyName);
+                ExceptionManager.Publish(exception, this, sender, e, strategy, strategyName);
                 throw;
             }
         }
@@ -657,7 +657,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             try
             { _strategyManager.SaveAsStrategy(e.Strategy); }
             catch (Exception exception)
-            { Static.OnException(exception, this, sender, e); throw; }
+            { ExceptionManager.Publish(exception, this, sender, e); throw; }
         }
 
         /// <summary>
@@ -709,7 +709,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, sender, e, sourceStrategyName, suggestedPath, saveDialogPath, iStrategyCopy, expertAdvisor);
+                ExceptionManager.Publish(exception, this, sender, e, sourceStrategyName, suggestedPath, saveDialogPath, iStrategyCopy, expertAdvisor);
                 throw;
             }
         }
@@ -747,7 +747,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, sender, e, expertAdvisorsPaths, eAPaths, nFor, eAPath, iStrategyEA);
+                ExceptionManager.Publish(exception, this, sender, e, expertAdvisorsPaths, eAPaths, nFor, eAPath, iStrategyEA);
                 throw;
             }
         }
@@ -768,7 +768,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, sender, e, iStrategyLocal);
+                ExceptionManager.Publish(exception, this, sender, e, iStrategyLocal);
                 throw;
             }
         }
@@ -800,7 +800,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, sender, e, templatePath, xmlStrategy);
+                ExceptionManager.Publish(exception, this, sender, e, templatePath, xmlStrategy);
                 throw;
             }
         }        
@@ -827,7 +827,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, sender, e, iStrategyCopy, path);
+                ExceptionManager.Publish(exception, this, sender, e, iStrategyCopy, path);
                 throw;
             }
         }
@@ -860,7 +860,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, strategy, strategyName);
+                ExceptionManager.Publish(exception, this, strategy, strategyName);
                 throw;
             }
         }
@@ -896,7 +896,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, strategyName, strategy, cloneName);
+                ExceptionManager.Publish(exception, this, strategyName, strategy, cloneName);
                 throw;
             }
         }
@@ -909,7 +909,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             try
             { _workspace.MainTabControl.RenameTab(e.OldName, e.NewName); }
             catch (Exception exception)
-            { Static.OnException(exception, this, sender, e); throw; }
+            { ExceptionManager.Publish(exception, this, sender, e); throw; }
         }
 
         /// <summary>
@@ -936,7 +936,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, sender, e, pageName);
+                ExceptionManager.Publish(exception, this, sender, e, pageName);
                 throw;
             }
         }
@@ -971,7 +971,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, selectedIndex, pageName, pagesCount);
+                ExceptionManager.Publish(exception, this, selectedIndex, pageName, pagesCount);
                 throw;
             }
         }
@@ -1012,7 +1012,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, pageName, index, pagesCount);
+                ExceptionManager.Publish(exception, this, pageName, index, pagesCount);
                 throw;
             }
         }
@@ -1062,7 +1062,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, selectedIndex, count, nFor, pageName, pagesCount);
+                ExceptionManager.Publish(exception, this, selectedIndex, count, nFor, pageName, pagesCount);
                 throw;
             }
         }
@@ -1091,7 +1091,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this);
+                ExceptionManager.Publish(exception, this);
                 throw;
             }
         }
@@ -1125,7 +1125,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, count, index);
+                ExceptionManager.Publish(exception, this, count, index);
                 throw;
             }
         }
@@ -1171,7 +1171,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, pageIndex, strategyPage, dialogResult, message);
+                ExceptionManager.Publish(exception, this, pageIndex, strategyPage, dialogResult, message);
                 throw;
             }
         }
@@ -1205,7 +1205,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, count, index);
+                ExceptionManager.Publish(exception, this, count, index);
                 throw;
             }
         }
@@ -1252,7 +1252,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, pageIndex, strategyName, strategyPage);
+                ExceptionManager.Publish(exception, this, pageIndex, strategyName, strategyPage);
                 throw;
             }
         }
@@ -1289,7 +1289,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, count, nFor, pageName, pagesCount);
+                ExceptionManager.Publish(exception, this, count, nFor, pageName, pagesCount);
                 throw;
             }
         }
@@ -1312,7 +1312,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, sender, e, strategyPage);
+                ExceptionManager.Publish(exception, this, sender, e, strategyPage);
                 throw;
             }
         }
@@ -1335,7 +1335,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, sender, e, strategyPage);
+                ExceptionManager.Publish(exception, this, sender, e, strategyPage);
                 throw;
             }
         }
@@ -1368,7 +1368,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, sender, e, count, nFor, iStrategyPage);
+                ExceptionManager.Publish(exception, this, sender, e, count, nFor, iStrategyPage);
                 throw;
             }
         }
@@ -1405,7 +1405,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, sender, e, strategyPage, xmlStrategy, exception0);
+                ExceptionManager.Publish(exception, this, sender, e, strategyPage, xmlStrategy, exception0);
                 throw;
             }
         }
@@ -1438,7 +1438,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, sender, e, xmlStrategy, exception0);
+                ExceptionManager.Publish(exception, this, sender, e, xmlStrategy, exception0);
                 throw;
             }
         }
@@ -1485,7 +1485,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, xmlStrategy, strategyName, strategy, loadException);
+                ExceptionManager.Publish(exception, this, xmlStrategy, strategyName, strategy, loadException);
                 throw;
             }
         }
@@ -1514,7 +1514,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -1550,7 +1550,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -1563,7 +1563,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             try
             { _workspace.MainTabControl.SetBusyFlag(e.StrategyName, e.BusyStatus); }
             catch (Exception exception)
-            { Static.OnException(exception, this, sender, e); throw; }
+            { ExceptionManager.Publish(exception, this, sender, e); throw; }
         }
 
         /// <summary>
@@ -1610,7 +1610,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, currentPage, strategyPage, strategyPath);
+                ExceptionManager.Publish(exception, this, currentPage, strategyPage, strategyPath);
                 throw;
             }
         }
@@ -1694,7 +1694,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, strategy);
+                ExceptionManager.Publish(exception, this, strategy);
                 throw;
             }
         }
@@ -1707,7 +1707,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             try
             { _workspace.MainTabControl.SetAsterisk(e.StrategyName, e.DocStatus.IsDirty); }
             catch (Exception exception)
-            { Static.OnException(exception, this, sender, e); throw; }
+            { ExceptionManager.Publish(exception, this, sender, e); throw; }
         }
 
         /// <summary>
@@ -1738,7 +1738,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, strategyName, folderPath);
+                ExceptionManager.Publish(exception, this, strategyName, folderPath);
                 throw;
             }
         }
@@ -1757,7 +1757,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, strategyName);
+                ExceptionManager.Publish(exception, this, strategyName);
                 throw;
             }
         }
@@ -1770,7 +1770,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             try
             { _workspace.ShowWarningMessage(e); }
             catch (Exception exception)
-            { Static.OnException(exception, this, sender, e); throw; }
+            { ExceptionManager.Publish(exception, this, sender, e); throw; }
         }
 
         /// <summary>
@@ -1813,7 +1813,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, sender, e, tag, webTag, page);
+                ExceptionManager.Publish(exception, this, sender, e, tag, webTag, page);
                 throw;
             }
         }
@@ -1840,7 +1840,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, caption, message);
+                ExceptionManager.Publish(exception, this, caption, message);
                 throw;
             }
         }
@@ -1889,7 +1889,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this);
+                ExceptionManager.Publish(exception, this);
                 throw;
             }
         }
@@ -1940,7 +1940,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -1961,7 +1961,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, pageNavigationEventArgs);
+                ExceptionManager.Publish(exception, this, pageNavigationEventArgs);
                 throw;
             }
         }
@@ -1981,7 +1981,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, workspace);
+                ExceptionManager.Publish(exception, this, workspace);
                 throw;
             }
         }
@@ -2002,7 +2002,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this);
+                ExceptionManager.Publish(exception, this);
                 throw;
             }
         }
@@ -2017,14 +2017,14 @@ namespace ForexStrategyBuilder.Presentation.Composition
                 try
                 { return _leftSidebarWidth; }
                 catch (Exception exception)
-                { Static.OnException(exception, this); throw; }
+                { ExceptionManager.Publish(exception, this); throw; }
             }
             set
             {
                 try
                 { _leftSidebarWidth = value; }
                 catch (Exception exception)
-                { Static.OnException(exception, this, value); throw; }
+                { ExceptionManager.Publish(exception, this, value); throw; }
             }
         }
 
@@ -2038,14 +2038,14 @@ namespace ForexStrategyBuilder.Presentation.Composition
                 try
                 { return _rightSidebarWidth; }
                 catch (Exception exception)
-                { Static.OnException(exception, this); throw; }
+                { ExceptionManager.Publish(exception, this); throw; }
             }
             set
             {
                 try
                 { _rightSidebarWidth = value; }
                 catch (Exception exception)
-                { Static.OnException(exception, this, value); throw; }
+                { ExceptionManager.Publish(exception, this, value); throw; }
             }
         }
 
@@ -2059,14 +2059,14 @@ namespace ForexStrategyBuilder.Presentation.Composition
                 try
                 { return _lowerRegionHeight; }
                 catch (Exception exception)
-                { Static.OnException(exception, this); throw; }
+                { ExceptionManager.Publish(exception, this); throw; }
             }
             set
             {
                 try
                 { _lowerRegionHeight = value; }
                 catch (Exception exception)
-                { Static.OnException(exception, this, value); throw; }
+                { ExceptionManager.Publish(exception, this, value); throw; }
             }
         }
 
@@ -2143,7 +2143,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, command, strategyPage, saveMessage, saveAsMessage);
+                ExceptionManager.Publish(exception, this, command, strategyPage, saveMessage, saveAsMessage);
                 throw;
             }
         }
@@ -2170,7 +2170,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, pageName, strategyPage, pagesCount);
+                ExceptionManager.Publish(exception, this, pageName, strategyPage, pagesCount);
                 throw;
             }
         }
@@ -2206,7 +2206,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, pageName, pagesCount, selectedPageName);
+                ExceptionManager.Publish(exception, this, pageName, pagesCount, selectedPageName);
                 throw;
             }
         }
@@ -2225,7 +2225,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, pageName);
+                ExceptionManager.Publish(exception, this, pageName);
                 throw;
             }
         }
@@ -2238,7 +2238,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             try
             { _webService.GoToWebTag(tag.ToString()); }
             catch (Exception exception)
-            { Static.OnException(exception, this, tag); throw; }
+            { ExceptionManager.Publish(exception, this, tag); throw; }
         }
         
         /// <summary>
@@ -2266,7 +2266,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception exception)
             {
-                Static.OnException(exception, this, tag, subTag, pageName, page);
+                ExceptionManager.Publish(exception, this, tag, subTag, pageName, page);
                 throw;
             }
         }
@@ -2284,7 +2284,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
         {
             try { return _traderManager.GetTraderActions(connectionId); }
             catch (Exception exception)
-            { Static.OnException(exception, this, connectionId); throw; }
+            { ExceptionManager.Publish(exception, this, connectionId); throw; }
         }
 
         #endregion Private Method

@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -111,7 +112,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Logger.LogFSB(exception, this, chartDto, dataSet, profile);
+                ExceptionManager.Publish(exception, this, chartDto, dataSet, profile);
                 throw;
             }
         }
@@ -145,7 +146,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Logger.LogFSB(exception, this, pageDto);
+                ExceptionManager.Publish(exception, this, pageDto);
                 throw;
             }
         }
@@ -158,7 +159,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Logger.LogFSB(exception, this);
+                ExceptionManager.Publish(exception, this);
                 throw;
             }
         }
@@ -192,7 +193,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Logger.LogFSB(exception, this);
+                ExceptionManager.Publish(exception, this);
                 throw;
             }
         }
@@ -207,7 +208,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Logger.LogFSB(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -220,7 +221,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Logger.LogFSB(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -233,7 +234,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Logger.LogFSB(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -250,7 +251,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Logger.LogFSB(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -267,7 +268,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Logger.LogFSB(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -297,7 +298,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Logger.LogFSB(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -325,7 +326,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Logger.LogFSB(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -353,7 +354,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Logger.LogFSB(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -378,7 +379,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Logger.LogFSB(exception, this, disposing);
+                ExceptionManager.Publish(exception, this, disposing);
                 throw;
             }
         }
@@ -521,7 +522,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Logger.LogFSB(exception, this);
+                ExceptionManager.Publish(exception, this);
                 throw;
             }
         }

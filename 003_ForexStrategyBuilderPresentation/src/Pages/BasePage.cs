@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using System.Windows.Forms;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
@@ -43,7 +44,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    Logger.LogFSB(exception, this, value);
+                    ExceptionManager.Publish(exception, this, value);
                     throw;
                 }
             }
@@ -55,7 +56,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    Logger.LogFSB(exception, this);
+                    ExceptionManager.Publish(exception, this);
                     throw;
                 }
             }
@@ -74,7 +75,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    Logger.LogFSB(exception, this, value);
+                    ExceptionManager.Publish(exception, this, value);
                     throw;
                 }
             }
@@ -86,7 +87,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    Logger.LogFSB(exception, this);
+                    ExceptionManager.Publish(exception, this);
                     throw;
                 }
             }
@@ -105,7 +106,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    Logger.LogFSB(exception, this, value);
+                    ExceptionManager.Publish(exception, this, value);
                     throw;
                 }
             }
@@ -117,7 +118,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    Logger.LogFSB(exception, this);
+                    ExceptionManager.Publish(exception, this);
                     throw;
                 }
             }
@@ -136,7 +137,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    Logger.LogFSB(exception, this);
+                    ExceptionManager.Publish(exception, this);
                     throw;
                 }
             }
@@ -148,7 +149,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    Logger.LogFSB(exception, this, value);
+                    ExceptionManager.Publish(exception, this, value);
                     throw;
                 }
             }
@@ -167,7 +168,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    Logger.LogFSB(exception, this);
+                    ExceptionManager.Publish(exception, this);
                     throw;
                 }
             }
@@ -179,7 +180,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    Logger.LogFSB(exception, this, value);
+                    ExceptionManager.Publish(exception, this, value);
                     throw;
                 }
             }
@@ -198,7 +199,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    Logger.LogFSB(exception, this);
+                    ExceptionManager.Publish(exception, this);
                     throw;
                 }
             }
@@ -210,7 +211,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    Logger.LogFSB(exception, this, value);
+                    ExceptionManager.Publish(exception, this, value);
                     throw;
                 }
             }
@@ -229,7 +230,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    Logger.LogFSB(exception, this, value);
+                    ExceptionManager.Publish(exception, this, value);
                     throw;
                 }
             }
@@ -241,7 +242,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    Logger.LogFSB(exception, this);
+                    ExceptionManager.Publish(exception, this);
                     throw;
                 }
             }
@@ -260,7 +261,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    Logger.LogFSB(exception, this, value);
+                    ExceptionManager.Publish(exception, this, value);
                     throw;
                 }
             }
@@ -272,7 +273,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    Logger.LogFSB(exception, this);
+                    ExceptionManager.Publish(exception, this);
                     throw;
                 }
             }
@@ -288,7 +289,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Logger.LogFSB(exception, this);
+                ExceptionManager.Publish(exception, this);
                 throw;
             }
         }
@@ -317,7 +318,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Logger.LogFSB(exception, this, userControl);
+                ExceptionManager.Publish(exception, this, userControl);
                 throw;
             }
         }
@@ -335,7 +336,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Logger.LogFSB(exception, this);
+                ExceptionManager.Publish(exception, this);
                 throw;
             }
         }
@@ -385,7 +386,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Logger.LogFSB(exception, this, container);
+                ExceptionManager.Publish(exception, this, container);
                 throw;
             }
         }
@@ -410,7 +411,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Logger.LogFSB(exception, this, controlStrip);
+                ExceptionManager.Publish(exception, this, controlStrip);
                 throw;
             }
         }
@@ -429,7 +430,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Logger.LogFSB(exception, this, tabControl);
+                ExceptionManager.Publish(exception, this, tabControl);
                 throw;
             }
         }
@@ -467,7 +468,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Logger.LogFSB(exception, this, toolStrip);
+                ExceptionManager.Publish(exception, this, toolStrip);
                 throw;
             }
         }
@@ -488,7 +489,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Logger.LogFSB(exception, this, menuStrip);
+                ExceptionManager.Publish(exception, this, menuStrip);
                 throw;
             }
         }
@@ -503,7 +504,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Logger.LogFSB(exception, this, pageDto);
+                ExceptionManager.Publish(exception, this, pageDto);
                 throw;
             }
         }
@@ -517,7 +518,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Logger.LogFSB(exception, this);
+                ExceptionManager.Publish(exception, this);
                 throw;
             }
         }

@@ -1,5 +1,7 @@
 #region Using directives
 
+using ForexStrategyBuilder.Infrastructure;
+
 using System;
 using System.Windows.Forms;
 using ForexStrategyBuilder.Presentation.Interfaces;
@@ -47,7 +49,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    ExceptionReporter.Report(exception, this);
+                    ExceptionManager.Publish(exception, this);
                     throw;
                 }
             }
@@ -59,7 +61,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    ExceptionReporter.Report(exception, this, value);
+                    ExceptionManager.Publish(exception, this, value);
                     throw;
                 }
             }
@@ -100,7 +102,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    ExceptionReporter.Report(exception, this);
+                    ExceptionManager.Publish(exception, this);
                     throw;
                 }
             }
@@ -112,7 +114,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    ExceptionReporter.Report(exception, this, value);
+                    ExceptionManager.Publish(exception, this, value);
                     throw;
                 }
             }
@@ -128,7 +130,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    ExceptionReporter.Report(exception, this);
+                    ExceptionManager.Publish(exception, this);
                     throw;
                 }
             }
@@ -145,7 +147,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    ExceptionReporter.Report(exception, this, value);
+                    ExceptionManager.Publish(exception, this, value);
                     throw;
                 }
             }
@@ -161,7 +163,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    ExceptionReporter.Report(exception, this);
+                    ExceptionManager.Publish(exception, this);
                     throw;
                 }
             }
@@ -175,7 +177,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    ExceptionReporter.Report(exception, this, value);
+                    ExceptionManager.Publish(exception, this, value);
                     throw;
                 }
             }
@@ -199,7 +201,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    ExceptionReporter.Report(exception, this, value);
+                    ExceptionManager.Publish(exception, this, value);
                     throw;
                 }
             }
@@ -215,7 +217,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    ExceptionReporter.Report(exception, this);
+                    ExceptionManager.Publish(exception, this);
                     throw;
                 }
             }
@@ -245,7 +247,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    ExceptionReporter.Report(exception, this, value);
+                    ExceptionManager.Publish(exception, this, value);
                     throw;
                 }
             }
@@ -261,7 +263,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    ExceptionReporter.Report(exception, this);
+                    ExceptionManager.Publish(exception, this);
                     throw;
                 }
             }
@@ -287,7 +289,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    ExceptionReporter.Report(exception, this, value);
+                    ExceptionManager.Publish(exception, this, value);
                     throw;
                 }
             }
@@ -303,7 +305,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    ExceptionReporter.Report(exception, this);
+                    ExceptionManager.Publish(exception, this);
                     throw;
                 }
             }
@@ -319,7 +321,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    ExceptionReporter.Report(exception, this, value);
+                    ExceptionManager.Publish(exception, this, value);
                     throw;
                 }
             }
@@ -335,7 +337,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    ExceptionReporter.Report(exception, this);
+                    ExceptionManager.Publish(exception, this);
                     throw;
                 }
             }
@@ -348,7 +350,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    ExceptionReporter.Report(exception, this, value);
+                    ExceptionManager.Publish(exception, this, value);
                     throw;
                 }
             }
@@ -375,7 +377,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 {
                     // The partial array and the loop index are reported so the failing item can be
                     // found.
-                    ExceptionReporter.Report(exception, this, num, allDataSourceNames, index);
+                    ExceptionManager.Publish(exception, this, num, allDataSourceNames, index);
                     throw;
                 }
             }
@@ -398,7 +400,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    ExceptionReporter.Report(exception, this, value, num, index);
+                    ExceptionManager.Publish(exception, this, value, num, index);
                     throw;
                 }
             }
@@ -416,7 +418,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    ExceptionReporter.Report(exception, this, value);
+                    ExceptionManager.Publish(exception, this, value);
                     throw;
                 }
             }
@@ -432,7 +434,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception exception)
                 {
-                    ExceptionReporter.Report(exception, this, value);
+                    ExceptionManager.Publish(exception, this, value);
                     throw;
                 }
             }
@@ -449,7 +451,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                ExceptionReporter.Report(exception, this, pageDto);
+                ExceptionManager.Publish(exception, this, pageDto);
                 throw;
             }
         }
@@ -462,7 +464,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                ExceptionReporter.Report(exception, this);
+                ExceptionManager.Publish(exception, this);
                 throw;
             }
         }
@@ -477,7 +479,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                ExceptionReporter.Report(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -503,7 +505,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                ExceptionReporter.Report(exception, this, sender, e, point);
+                ExceptionManager.Publish(exception, this, sender, e, point);
                 throw;
             }
         }
@@ -516,7 +518,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                ExceptionReporter.Report(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -533,7 +535,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                ExceptionReporter.Report(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -546,7 +548,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                ExceptionReporter.Report(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -562,7 +564,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                ExceptionReporter.Report(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -576,7 +578,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                ExceptionReporter.Report(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -599,7 +601,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                ExceptionReporter.Report(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -619,7 +621,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                ExceptionReporter.Report(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -632,7 +634,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                ExceptionReporter.Report(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -651,7 +653,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                ExceptionReporter.Report(exception, this);
+                ExceptionManager.Publish(exception, this);
                 throw;
             }
         }
@@ -670,7 +672,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                ExceptionReporter.Report(exception, this, disposing);
+                ExceptionManager.Publish(exception, this, disposing);
                 throw;
             }
         }
@@ -875,7 +877,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                ExceptionReporter.Report(exception, this);
+                ExceptionManager.Publish(exception, this);
                 throw;
             }
         }

@@ -101,7 +101,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                     // Every member follows this pattern: the exception is passed to
                     // ExceptionProcessor with the member's inputs, then rethrown so the caller
                     // still sees the failure.
-                    ExceptionProcessor.HandleException(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -114,7 +114,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -145,7 +145,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -166,7 +166,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -181,7 +181,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -211,7 +211,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -230,7 +230,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -243,7 +243,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -259,7 +259,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -272,7 +272,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -288,7 +288,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -301,7 +301,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -317,7 +317,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -330,7 +330,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -346,7 +346,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -359,7 +359,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -375,7 +375,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -388,7 +388,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -404,7 +404,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -417,7 +417,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -433,7 +433,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -446,7 +446,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -471,7 +471,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -500,7 +500,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -519,7 +519,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -532,7 +532,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -548,7 +548,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -561,7 +561,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -580,7 +580,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    ExceptionProcessor.HandleException(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -594,7 +594,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 catch (Exception ex)
                 {
                     // Unlike the other setters, the handler here is not given the assigned value.
-                    ExceptionProcessor.HandleException(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -618,7 +618,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                ExceptionProcessor.HandleException(ex, this, pageDto);
+                ExceptionManager.Publish(ex, this, pageDto);
                 throw;
             }
         }
@@ -632,7 +632,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                ExceptionProcessor.HandleException(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -647,7 +647,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                ExceptionProcessor.HandleException(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -678,7 +678,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                ExceptionProcessor.HandleException(ex, this, sender, e, pos);
+                ExceptionManager.Publish(ex, this, sender, e, pos);
                 throw;
             }
         }
@@ -695,7 +695,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                ExceptionProcessor.HandleException(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -708,7 +708,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                ExceptionProcessor.HandleException(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -721,7 +721,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                ExceptionProcessor.HandleException(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -734,7 +734,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                ExceptionProcessor.HandleException(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -747,7 +747,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                ExceptionProcessor.HandleException(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -760,7 +760,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                ExceptionProcessor.HandleException(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -773,7 +773,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                ExceptionProcessor.HandleException(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -793,7 +793,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                ExceptionProcessor.HandleException(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -810,7 +810,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                ExceptionProcessor.HandleException(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -823,7 +823,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                ExceptionProcessor.HandleException(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -836,7 +836,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                ExceptionProcessor.HandleException(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -862,7 +862,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                ExceptionProcessor.HandleException(ex, this, proxyType, proxyControlled);
+                ExceptionManager.Publish(ex, this, proxyType, proxyControlled);
                 throw;
             }
         }
@@ -882,7 +882,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                ExceptionProcessor.HandleException(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -901,7 +901,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                ExceptionProcessor.HandleException(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -914,7 +914,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                ExceptionProcessor.HandleException(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -934,7 +934,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                ExceptionProcessor.HandleException(ex, this, disposing);
+                ExceptionManager.Publish(ex, this, disposing);
                 throw;
             }
         }
@@ -1292,7 +1292,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                ExceptionProcessor.HandleException(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }

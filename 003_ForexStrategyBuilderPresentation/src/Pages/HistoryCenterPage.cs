@@ -37,7 +37,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exp)
             {
-                Log.Error(exp, this);
+                ExceptionManager.Publish(exp, this);
                 // Rethrowing after logging keeps the setup failure visible to the caller.
                 throw;
             }

@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -50,7 +51,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception e)
             {
-                Error.ExceptionPublish(e, this, disposing);
+                ExceptionManager.Publish(e, this, disposing);
                 throw;
             }
         }
@@ -107,7 +108,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception e)
                 {
-                    Error.ExceptionPublish(e, this);
+                    ExceptionManager.Publish(e, this);
                     throw;
                 }
             }
@@ -119,7 +120,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception e)
                 {
-                    Error.ExceptionPublish(e, this, value);
+                    ExceptionManager.Publish(e, this, value);
                     throw;
                 }
             }
@@ -144,7 +145,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception e)
             {
-                Error.ExceptionPublish(e, this);
+                ExceptionManager.Publish(e, this);
                 throw;
             }
         }
@@ -169,7 +170,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception e)
             {
-                Error.ExceptionPublish(e, this, isEnabled);
+                ExceptionManager.Publish(e, this, isEnabled);
                 throw;
             }
         }
@@ -192,7 +193,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception e)
             {
-                Error.ExceptionPublish(e, this, progressPercent);
+                ExceptionManager.Publish(e, this, progressPercent);
                 throw;
             }
         }
@@ -215,7 +216,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception e)
             {
-                Error.ExceptionPublish(e, this, message);
+                ExceptionManager.Publish(e, this, message);
                 throw;
             }
         }
@@ -239,7 +240,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception e)
             {
-                Error.ExceptionPublish(e, this, status);
+                ExceptionManager.Publish(e, this, status);
                 throw;
             }
         }
@@ -262,7 +263,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception e)
             {
-                Error.ExceptionPublish(e, this, enabled);
+                ExceptionManager.Publish(e, this, enabled);
                 throw;
             }
         }
@@ -285,7 +286,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception e)
             {
-                Error.ExceptionPublish(e, this, count);
+                ExceptionManager.Publish(e, this, count);
                 throw;
             }
         }
@@ -315,7 +316,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception e)
             {
-                Error.ExceptionPublish(e, this, busyStatus);
+                ExceptionManager.Publish(e, this, busyStatus);
                 throw;
             }
         }
@@ -339,7 +340,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception e)
             {
-                Error.ExceptionPublish(e, this);
+                ExceptionManager.Publish(e, this);
                 throw;
             }
         }
@@ -383,7 +384,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception e)
             {
-                Error.ExceptionPublish(e, this, dto);
+                ExceptionManager.Publish(e, this, dto);
                 throw;
             }
         }
@@ -410,7 +411,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception e)
             {
-                Error.ExceptionPublish(e, this);
+                ExceptionManager.Publish(e, this);
                 throw;
             }
         }
@@ -433,7 +434,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception e)
             {
-                Error.ExceptionPublish(e, this);
+                ExceptionManager.Publish(e, this);
                 throw;
             }
         }
@@ -468,7 +469,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception e)
             {
-                Error.ExceptionPublish(e, this, infoRecords, dto, dataSet, profile);
+                ExceptionManager.Publish(e, this, infoRecords, dto, dataSet, profile);
                 throw;
             }
         }
@@ -509,7 +510,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception e)
             {
-                Error.ExceptionPublish(e, this, sources, symbols, dataId, tag);
+                ExceptionManager.Publish(e, this, sources, symbols, dataId, tag);
                 throw;
             }
         }
@@ -543,7 +544,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception e)
             {
-                Error.ExceptionPublish(e, this, optionTag);
+                ExceptionManager.Publish(e, this, optionTag);
                 throw;
             }
         }
@@ -567,7 +568,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception e)
             {
-                Error.ExceptionPublish(e, this, sources);
+                ExceptionManager.Publish(e, this, sources);
                 throw;
             }
         }
@@ -594,7 +595,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception e)
             {
-                Error.ExceptionPublish(e, this, dataSourceName, symbols);
+                ExceptionManager.Publish(e, this, dataSourceName, symbols);
                 throw;
             }
         }
@@ -621,7 +622,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception e)
             {
-                Error.ExceptionPublish(e, this, optionTag, symbols);
+                ExceptionManager.Publish(e, this, optionTag, symbols);
                 throw;
             }
         }
@@ -690,7 +691,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception e)
             {
-                Error.ExceptionPublish(e, this);
+                ExceptionManager.Publish(e, this);
                 throw;
             }
         }
@@ -711,7 +712,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception e)
             {
-                Error.ExceptionPublish(e, this, pageDto);
+                ExceptionManager.Publish(e, this, pageDto);
                 throw;
             }
         }
@@ -735,7 +736,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception e)
             {
-                Error.ExceptionPublish(e, this);
+                ExceptionManager.Publish(e, this);
                 throw;
             }
         }
@@ -752,7 +753,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Error.ExceptionPublish(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -765,7 +766,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Error.ExceptionPublish(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -778,7 +779,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Error.ExceptionPublish(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -791,7 +792,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Error.ExceptionPublish(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -804,7 +805,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Error.ExceptionPublish(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -820,7 +821,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Error.ExceptionPublish(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -834,7 +835,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Error.ExceptionPublish(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -849,7 +850,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Error.ExceptionPublish(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -864,7 +865,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Error.ExceptionPublish(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -879,7 +880,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception exception)
             {
-                Error.ExceptionPublish(exception, this, sender, e, position);
+                ExceptionManager.Publish(exception, this, sender, e, position);
                 throw;
             }
         }

@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
@@ -119,7 +120,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -149,7 +150,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, pageDto);
+                ExceptionManager.Publish(ex, this, pageDto);
                 throw;
             }
         }
@@ -166,7 +167,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -179,7 +180,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -192,7 +193,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -204,7 +205,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -217,7 +218,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -249,7 +250,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, collectionList);
+                ExceptionManager.Publish(ex, this, collectionList);
                 throw;
             }
         }
@@ -269,7 +270,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, folder);
+                ExceptionManager.Publish(ex, this, folder);
                 throw;
             }
         }
@@ -290,7 +291,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, dataSources);
+                ExceptionManager.Publish(ex, this, dataSources);
                 throw;
             }
         }
@@ -303,7 +304,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, dataSource);
+                ExceptionManager.Publish(ex, this, dataSource);
                 throw;
             }
         }
@@ -327,7 +328,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, symbols);
+                ExceptionManager.Publish(ex, this, symbols);
                 throw;
             }
         }
@@ -347,7 +348,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, symbol);
+                ExceptionManager.Publish(ex, this, symbol);
                 throw;
             }
         }
@@ -370,7 +371,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, profiles);
+                ExceptionManager.Publish(ex, this, profiles);
                 throw;
             }
         }
@@ -390,7 +391,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, profile);
+                ExceptionManager.Publish(ex, this, profile);
                 throw;
             }
         }
@@ -425,7 +426,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, pathStrategies, folderBrowser, folder);
+                ExceptionManager.Publish(ex, this, pathStrategies, folderBrowser, folder);
                 throw;
             }
         }
@@ -445,7 +446,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -458,7 +459,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -480,7 +481,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, percent);
+                ExceptionManager.Publish(ex, this, percent);
                 throw;
             }
         }
@@ -500,7 +501,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, count);
+                ExceptionManager.Publish(ex, this, count);
                 throw;
             }
         }
@@ -520,7 +521,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, count);
+                ExceptionManager.Publish(ex, this, count);
                 throw;
             }
         }
@@ -540,7 +541,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, percent);
+                ExceptionManager.Publish(ex, this, percent);
                 throw;
             }
         }
@@ -562,7 +563,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -586,7 +587,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, text);
+                ExceptionManager.Publish(ex, this, text);
                 throw;
             }
         }
@@ -612,7 +613,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, value);
+                ExceptionManager.Publish(ex, this, value);
                 throw;
             }
         }
@@ -632,7 +633,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, value);
+                ExceptionManager.Publish(ex, this, value);
                 throw;
             }
         }
@@ -652,7 +653,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, value);
+                ExceptionManager.Publish(ex, this, value);
                 throw;
             }
         }
@@ -672,7 +673,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, value);
+                ExceptionManager.Publish(ex, this, value);
                 throw;
             }
         }
@@ -692,7 +693,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, value);
+                ExceptionManager.Publish(ex, this, value);
                 throw;
             }
         }
@@ -712,7 +713,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, value);
+                ExceptionManager.Publish(ex, this, value);
                 throw;
             }
         }
@@ -732,7 +733,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, name);
+                ExceptionManager.Publish(ex, this, name);
                 throw;
             }
         }
@@ -752,7 +753,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, inputCollection);
+                ExceptionManager.Publish(ex, this, inputCollection);
                 throw;
             }
         }
@@ -774,7 +775,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, period);
+                ExceptionManager.Publish(ex, this, period);
                 throw;
             }
         }
@@ -796,7 +797,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, value);
+                ExceptionManager.Publish(ex, this, value);
                 throw;
             }
         }
@@ -816,7 +817,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, value);
+                ExceptionManager.Publish(ex, this, value);
                 throw;
             }
         }
@@ -841,7 +842,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, message);
+                ExceptionManager.Publish(ex, this, message);
                 throw;
             }
         }
@@ -860,7 +861,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, status);
+                ExceptionManager.Publish(ex, this, status);
                 throw;
             }
         }
@@ -879,7 +880,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, enabled);
+                ExceptionManager.Publish(ex, this, enabled);
                 throw;
             }
         }
@@ -902,7 +903,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, busyStatus);
+                ExceptionManager.Publish(ex, this, busyStatus);
                 throw;
             }
         }
@@ -921,7 +922,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -941,7 +942,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, enabled);
+                ExceptionManager.Publish(ex, this, enabled);
                 throw;
             }
         }
@@ -954,7 +955,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -972,7 +973,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -985,7 +986,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -998,7 +999,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -1014,7 +1015,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -1030,7 +1031,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -1046,7 +1047,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -1063,7 +1064,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -1078,7 +1079,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -1091,7 +1092,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -1104,7 +1105,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -1117,7 +1118,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -1130,7 +1131,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -1143,7 +1144,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -1156,7 +1157,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -1172,7 +1173,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -1185,7 +1186,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -1198,7 +1199,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -1211,7 +1212,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -1224,7 +1225,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -1237,7 +1238,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -1266,7 +1267,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, sender, e, pnlScrolled);
+                ExceptionManager.Publish(ex, this, sender, e, pnlScrolled);
                 throw;
             }
         }
@@ -1282,7 +1283,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -1307,7 +1308,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this, disposing);
+                ExceptionManager.Publish(ex, this, disposing);
                 throw;
             }
         }
@@ -1713,7 +1714,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                logger.Log(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }

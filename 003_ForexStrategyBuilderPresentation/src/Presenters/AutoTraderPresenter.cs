@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -113,7 +114,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this,
+                ExceptionManager.Publish(ex, this,
                     autoTraderPage, pageDto, strategyName);
                 throw;
             }
@@ -134,7 +135,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -149,7 +150,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -164,7 +165,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -224,7 +225,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, enumerator, connectionId);
+                ExceptionManager.Publish(ex, this, enumerator, connectionId);
                 throw;
             }
         }
@@ -244,7 +245,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -266,7 +267,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, connectionId);
+                ExceptionManager.Publish(ex, this, connectionId);
                 throw;
             }
         }
@@ -283,7 +284,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, text);
+                ExceptionManager.Publish(ex, this, text);
                 throw;
             }
         }
@@ -299,7 +300,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -362,7 +363,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, connectionId, enumerator, enumereratorConnectionId);
+                ExceptionManager.Publish(ex, this, connectionId, enumerator, enumereratorConnectionId);
                 throw;
             }
         }
@@ -391,7 +392,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, slotSize);
+                ExceptionManager.Publish(ex, this, slotSize);
                 throw;
             }
         }
@@ -419,7 +420,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, slotSize);
+                ExceptionManager.Publish(ex, this, slotSize);
                 throw;
             }
         }
@@ -438,7 +439,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, strategyDescription);
+                ExceptionManager.Publish(ex, this, strategyDescription);
                 throw;
             }
         }
@@ -457,7 +458,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -476,7 +477,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -496,7 +497,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, connectionId, threadedTrader);
+                ExceptionManager.Publish(ex, this, connectionId, threadedTrader);
                 throw;
             }
         }
@@ -512,7 +513,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -528,7 +529,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -552,7 +553,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -581,7 +582,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, tradeSettings);
+                ExceptionManager.Publish(ex, this, tradeSettings);
                 throw;
             }
         }
@@ -602,7 +603,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -624,7 +625,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, ts);
+                ExceptionManager.Publish(ex, this, ts);
                 throw;
             }
         }
@@ -659,7 +660,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex,
+                ExceptionManager.Publish(ex,
                     this, connections, i, connectionId);
                 throw;
             }
@@ -694,7 +695,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, connectionId);
+                ExceptionManager.Publish(ex, this, connectionId);
                 throw;
             }
         }
@@ -744,7 +745,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, connectionId, eventArgs);
+                ExceptionManager.Publish(ex, this, connectionId, eventArgs);
                 throw;
             }
         }
@@ -799,7 +800,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex,
+                ExceptionManager.Publish(ex,
                     this, active, connectionIds, i, connectionId,
                     threadedTrader, connectionRecordDto);
                 throw;
@@ -838,7 +839,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, connectionId, threadedTrader);
+                ExceptionManager.Publish(ex, this, connectionId, threadedTrader);
                 throw;
             }
         }
@@ -858,7 +859,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, feedInfo);
+                ExceptionManager.Publish(ex, this, feedInfo);
                 throw;
             }
         }
@@ -879,7 +880,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, connectionId);
+                ExceptionManager.Publish(ex, this, connectionId);
                 throw;
             }
         }
@@ -900,7 +901,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, connectionId);
+                ExceptionManager.Publish(ex, this, connectionId);
                 throw;
             }
         }
@@ -929,7 +930,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -953,7 +954,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -978,7 +979,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -1011,7 +1012,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, connectionId, connectionRecordDto);
+                ExceptionManager.Publish(ex, this, connectionId, connectionRecordDto);
                 throw;
             }
         }
@@ -1051,7 +1052,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, sender, e,
+                ExceptionManager.Publish(ex, this, sender, e,
                     connectionIds, i, connectionId, threadedTrader);
                 throw;
             }
@@ -1097,7 +1098,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, sender, e, newStrategyName, enumerator, connectionId);
+                ExceptionManager.Publish(ex, this, sender, e, newStrategyName, enumerator, connectionId);
                 throw;
             }
         }
@@ -1127,7 +1128,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, sender, e,
+                ExceptionManager.Publish(ex, this, sender, e,
                     connectionIds, i, connectionId, threadedTrader);
                 throw;
             }
@@ -1158,7 +1159,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, sender, e,
+                ExceptionManager.Publish(ex, this, sender, e,
                     connectionIds, i, connectionId, threadedTrader);
                 throw;
             }
@@ -1179,7 +1180,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -1197,7 +1198,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -1215,7 +1216,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -1233,7 +1234,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -1253,7 +1254,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -1275,7 +1276,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, sender, e, marketInfo);
+                ExceptionManager.Publish(ex, this, sender, e, marketInfo);
                 throw;
             }
         }
@@ -1295,7 +1296,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, sender, e, accountInfo);
+                ExceptionManager.Publish(ex, this, sender, e, accountInfo);
                 throw;
             }
         }
@@ -1315,7 +1316,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -1331,7 +1332,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -1366,7 +1367,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Total.InformAndLog(ex, this, connectionIdStr, validationResponce);
+                ExceptionManager.Publish(ex, this, connectionIdStr, validationResponce);
                 throw;
             }
         }

@@ -1,5 +1,6 @@
 namespace ForexStrategyBuilder.Presentation.Presenters
 {
+    using ForexStrategyBuilder.Infrastructure;
     using System;
     using System.Collections.Generic;
     using System.IO;
@@ -116,7 +117,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, collectionsPage, pageDto);
+                ExceptionManager.Publish(ex, this, collectionsPage, pageDto);
                 throw;
             }
         }
@@ -129,7 +130,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -149,7 +150,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -162,7 +163,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -175,7 +176,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -196,7 +197,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, collectionId);
+                ExceptionManager.Publish(ex, this, collectionId);
                 throw;
             }
         }
@@ -210,7 +211,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, strategy);
+                ExceptionManager.Publish(ex, this, strategy);
                 throw;
             }
         }
@@ -246,7 +247,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -265,7 +266,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -296,7 +297,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, newCollectionId, thisIndex, collectionsCount);
+                ExceptionManager.Publish(ex, this, newCollectionId, thisIndex, collectionsCount);
                 throw;
             }
         }
@@ -320,7 +321,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, collections, thisIndex, newCollectionId);
+                ExceptionManager.Publish(ex, this, collections, thisIndex, newCollectionId);
                 throw;
             }
         }
@@ -346,7 +347,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, collections, thisIndex, newCollectionId);
+                ExceptionManager.Publish(ex, this, collections, thisIndex, newCollectionId);
                 throw;
             }
         }
@@ -369,7 +370,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, strategy);
+                ExceptionManager.Publish(ex, this, strategy);
                 throw;
             }
         }
@@ -389,7 +390,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, strategy);
+                ExceptionManager.Publish(ex, this, strategy);
                 throw;
             }
         }
@@ -403,7 +404,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, info);
+                ExceptionManager.Publish(ex, this, info);
                 throw;
             }
         }
@@ -460,7 +461,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, collections, index);
+                ExceptionManager.Publish(ex, this, collections, index);
                 throw;
             }
         }
@@ -477,7 +478,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -509,7 +510,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, fileName, newCollectionId);
+                ExceptionManager.Publish(ex, this, fileName, newCollectionId);
                 throw;
             }
         }
@@ -523,7 +524,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -540,7 +541,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, strategy);
+                ExceptionManager.Publish(ex, this, strategy);
                 throw;
             }
         }
@@ -559,7 +560,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, sortingSettings);
+                ExceptionManager.Publish(ex, this, sortingSettings);
                 throw;
             }
         }
@@ -583,7 +584,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -656,7 +657,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, collectionId);
+                ExceptionManager.Publish(ex, this, collectionId);
                 throw;
             }
         }
@@ -698,7 +699,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, collectionId);
+                ExceptionManager.Publish(ex, this, collectionId);
                 throw;
             }
         }
@@ -747,7 +748,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, strategiesList, sortingMethod);
+                ExceptionManager.Publish(ex, this, strategiesList, sortingMethod);
                 throw;
             }
         }
@@ -768,7 +769,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, strategiesList, takeCount, count, lastIndex);
+                ExceptionManager.Publish(ex, this, strategiesList, takeCount, count, lastIndex);
                 throw;
             }
         }
@@ -784,7 +785,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -806,7 +807,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -821,7 +822,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -839,7 +840,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, state);
+                ExceptionManager.Publish(ex, this, state);
                 throw;
             }
         }
@@ -858,7 +859,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, collections);
+                ExceptionManager.Publish(ex, this, collections);
                 throw;
             }
         }
@@ -873,7 +874,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, collectionId);
+                ExceptionManager.Publish(ex, this, collectionId);
                 throw;
             }
         }
@@ -899,7 +900,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -926,7 +927,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, collections, collectionIndex);
+                ExceptionManager.Publish(ex, this, collections, collectionIndex);
                 throw;
             }
         }
@@ -943,7 +944,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, collectionId);
+                ExceptionManager.Publish(ex, this, collectionId);
                 throw;
             }
         }
@@ -987,7 +988,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, newCollectionId);
+                ExceptionManager.Publish(ex, this, newCollectionId);
                 throw;
             }
         }
@@ -1022,7 +1023,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, activeStrategy);
+                ExceptionManager.Publish(ex, this, activeStrategy);
                 throw;
             }
         }
@@ -1052,7 +1053,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, slot, i);
+                ExceptionManager.Publish(ex, this, slot, i);
                 throw;
             }
         }
@@ -1077,7 +1078,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -1096,7 +1097,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -1112,7 +1113,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -1139,7 +1140,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, sender, e, backtestObject);
+                ExceptionManager.Publish(ex, this, sender, e, backtestObject);
                 throw;
             }
         }
@@ -1160,7 +1161,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, backtestObject, dataSet, profile);
+                ExceptionManager.Publish(ex, this, backtestObject, dataSet, profile);
                 throw;
             }
         }
@@ -1191,7 +1192,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -1209,7 +1210,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -1227,7 +1228,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionHandling.ProcessUiException(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }

@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
 using ForexStrategyBuilder.Presentation.Interfaces;
@@ -96,7 +97,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                 // Every handler in this class records its context with ExceptionManager and then
                 // rethrows with a bare throw, which keeps the original stack trace; no exception
                 // is swallowed.
-                ExceptionManager.Capture(ex, this, chartPage, pageDto);
+                ExceptionManager.Publish(ex, this, chartPage, pageDto);
                 throw;
             }
         }
@@ -112,7 +113,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -128,7 +129,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -149,7 +150,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -175,7 +176,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -200,7 +201,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -218,7 +219,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -239,7 +240,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -278,7 +279,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, profileName, profile);
+                ExceptionManager.Publish(ex, this, profileName, profile);
                 throw;
             }
         }
@@ -317,7 +318,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, profileName, profile);
+                ExceptionManager.Publish(ex, this, profileName, profile);
                 throw;
             }
         }
@@ -352,7 +353,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, dataId, data, statsBuffer, profileName, profile);
+                ExceptionManager.Publish(ex, this, dataId, data, statsBuffer, profileName, profile);
                 throw;
             }
 

@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -106,7 +107,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, intrabarStatsPage, pageDto);
+                ExceptionManager.Publish(ex, this, intrabarStatsPage, pageDto);
                 throw;
             }
         }
@@ -121,7 +122,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -137,7 +138,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -152,7 +153,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -172,7 +173,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -193,7 +194,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, selectedDataId, dataId);
+                ExceptionManager.Publish(ex, this, selectedDataId, dataId);
                 throw;
             }
         }
@@ -219,7 +220,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -241,7 +242,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, dataId, dirPath);
+                ExceptionManager.Publish(ex, this, dataId, dirPath);
                 throw;
             }
         }
@@ -323,7 +324,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, new object[]
+                ExceptionManager.Publish(ex, new object[]
                 {
                     this, intrabarIds, idList, num, tickIdList, tickIds, tickIndex, list, addedIds, addedIndex, item
                 });
@@ -361,7 +362,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, dataId, intrabarDataSet, intrabarDataStats);
+                ExceptionManager.Publish(ex, this, dataId, intrabarDataSet, intrabarDataStats);
                 throw;
             }
         }
@@ -410,7 +411,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, releaseEnabled, idArray, index, dataId, id2);
+                ExceptionManager.Publish(ex, this, releaseEnabled, idArray, index, dataId, id2);
                 throw;
             }
         }
@@ -429,7 +430,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -453,7 +454,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, sender, e, dataId);
+                ExceptionManager.Publish(ex, this, sender, e, dataId);
                 throw;
             }
         }
@@ -474,7 +475,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, sender, e, dataId);
+                ExceptionManager.Publish(ex, this, sender, e, dataId);
                 throw;
             }
         }
@@ -491,7 +492,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -504,7 +505,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -520,7 +521,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -536,7 +537,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }

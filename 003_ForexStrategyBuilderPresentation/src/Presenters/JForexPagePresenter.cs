@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using ForexStrategyBuilder.Infrastructure.Entities;
 using ForexStrategyBuilder.Infrastructure.Events;
@@ -61,7 +62,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, jForexPage, pageDto);
+                ExceptionManager.Publish(ex, this, jForexPage, pageDto);
                 throw;
             }
         }
@@ -97,7 +98,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, jForexSettings);
+                ExceptionManager.Publish(ex, this, jForexSettings);
                 throw;
             }
         }
@@ -122,7 +123,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -137,7 +138,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -152,7 +153,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
 
@@ -172,7 +173,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, path);
+                ExceptionManager.Publish(ex, this, path);
                 throw;
             }
         }
@@ -189,7 +190,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, path);
+                ExceptionManager.Publish(ex, this, path);
                 throw;
             }
         }
@@ -213,7 +214,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -233,7 +234,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -258,7 +259,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, jForexSettings);
+                ExceptionManager.Publish(ex, this, jForexSettings);
                 throw;
             }
         }
@@ -274,7 +275,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -294,7 +295,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -310,7 +311,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -328,7 +329,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -344,7 +345,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionManager.Capture(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }

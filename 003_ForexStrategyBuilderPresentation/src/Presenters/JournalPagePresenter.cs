@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using ForexStrategyBuilder.Infrastructure.Entities;
 using ForexStrategyBuilder.Infrastructure.Events;
@@ -74,7 +75,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this, journalPage, pageDto);
+                ExceptionManager.Publish(ex, this, journalPage, pageDto);
                 throw;
             }
         }
@@ -90,7 +91,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this, dto);
+                ExceptionManager.Publish(ex, this, dto);
                 throw;
             }
         }
@@ -103,7 +104,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -116,7 +117,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -129,7 +130,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -148,7 +149,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -168,7 +169,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -182,7 +183,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -200,7 +201,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -228,7 +229,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this, profileName, dataId, dataSetLtf, profile, statsBuffer);
+                ExceptionManager.Publish(ex, this, profileName, dataId, dataSetLtf, profile, statsBuffer);
                 throw;
             }
         }

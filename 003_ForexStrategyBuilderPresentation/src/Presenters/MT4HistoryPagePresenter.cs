@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using System.Linq;
 using ForexStrategyBuilder.Infrastructure.Entities;
@@ -70,7 +71,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, mt4HistoryPage, pageDto);
+                ExceptionManager.Publish(ex, this, mt4HistoryPage, pageDto);
                 throw;
             }
         }
@@ -107,7 +108,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, mt4HistorySettings, now);
+                ExceptionManager.Publish(ex, this, mt4HistorySettings, now);
                 throw;
             }
         }
@@ -128,7 +129,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -140,7 +141,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -152,7 +153,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -168,7 +169,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, path);
+                ExceptionManager.Publish(ex, this, path);
                 throw;
             }
         }
@@ -182,7 +183,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, path);
+                ExceptionManager.Publish(ex, this, path);
                 throw;
             }
         }
@@ -204,7 +205,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -218,7 +219,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -257,7 +258,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, dataDays, settings, timeSpan);
+                ExceptionManager.Publish(ex, this, dataDays, settings, timeSpan);
                 throw;
             }
         }
@@ -270,7 +271,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -291,7 +292,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, dataDir, source);
+                ExceptionManager.Publish(ex, this, dataDir, source);
                 throw;
             }
         }
@@ -308,7 +309,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -321,7 +322,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -337,7 +338,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -350,7 +351,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }

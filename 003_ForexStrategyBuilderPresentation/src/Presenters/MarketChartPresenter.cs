@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -74,7 +75,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this, marketChartPage, pageDto);
+                ExceptionManager.Publish(ex, this, marketChartPage, pageDto);
                 throw;
             }
         }
@@ -121,7 +122,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this, connectionId, connections, i, id, traderActions);
+                ExceptionManager.Publish(ex, this, connectionId, connections, i, id, traderActions);
                 throw;
             }
         }
@@ -134,7 +135,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -147,7 +148,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -168,7 +169,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -189,7 +190,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this, chartSettings, profileName1, profile1);
+                ExceptionManager.Publish(ex, this, chartSettings, profileName1, profile1);
                 throw;
             }
         }
@@ -216,7 +217,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this, sender, e, connections, i, id, traderActions);
+                ExceptionManager.Publish(ex, this, sender, e, connections, i, id, traderActions);
                 throw;
             }
         }
@@ -239,7 +240,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this, sender, e, connections, i, id, traderActions);
+                ExceptionManager.Publish(ex, this, sender, e, connections, i, id, traderActions);
                 throw;
             }
         }
@@ -263,7 +264,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this, sender, e, connections, i, id);
+                ExceptionManager.Publish(ex, this, sender, e, connections, i, id);
                 throw;
             }
         }
@@ -291,7 +292,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this, connectionId, traderConnectionEventArgs);
+                ExceptionManager.Publish(ex, this, connectionId, traderConnectionEventArgs);
                 throw;
             }
         }
@@ -304,7 +305,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -325,7 +326,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -367,7 +368,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this, profileName, profile, dataSetLtf, strategy, barStats, position);
+                ExceptionManager.Publish(ex, this, profileName, profile, dataSetLtf, strategy, barStats, position);
                 throw;
             }
         }
@@ -396,7 +397,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this, strategy, dataSetLtf, barStats, position, flag);
+                ExceptionManager.Publish(ex, this, strategy, dataSetLtf, barStats, position, flag);
                 throw;
             }
         }
@@ -424,7 +425,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this, dataSet);
+                ExceptionManager.Publish(ex, this, dataSet);
                 throw;
             }
         }

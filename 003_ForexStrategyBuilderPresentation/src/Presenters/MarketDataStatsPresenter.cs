@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -60,7 +61,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this, statsPanel);
+                ExceptionManager.Publish(ex, this, statsPanel);
                 throw;
             }
         }
@@ -73,7 +74,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this, name);
+                ExceptionManager.Publish(ex, this, name);
                 throw;
             }
         }
@@ -97,7 +98,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this, dataId, dataSetLtf);
+                ExceptionManager.Publish(ex, this, dataId, dataSetLtf);
                 throw;
             }
         }
@@ -142,7 +143,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this, dataId, dataSetLtf, fileName, csvFileName, path, exception);
+                ExceptionManager.Publish(ex, this, dataId, dataSetLtf, fileName, csvFileName, path, exception);
                 throw;
             }
         }
@@ -158,7 +159,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -175,7 +176,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -194,7 +195,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -210,7 +211,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -228,7 +229,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -265,7 +266,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.Error(ex, this, connectionId, traderActions, dataIdCollection, strArray);
+                ExceptionManager.Publish(ex, this, connectionId, traderActions, dataIdCollection, strArray);
                 throw;
             }
         }

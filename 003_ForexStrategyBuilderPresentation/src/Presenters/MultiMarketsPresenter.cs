@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -93,7 +94,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                 // Each method logs with its local values and then rethrows, so the caller still
                 // sees the failure. The locals are declared before the try block so the log can
                 // read them.
-                BuildupLogger.LogError(ex, this, multiMarketsPage, pageDto, backtestObject);
+                ExceptionManager.Publish(ex, this, multiMarketsPage, pageDto, backtestObject);
                 throw;
             }
         }
@@ -106,7 +107,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -156,7 +157,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, data);
+                ExceptionManager.Publish(ex, this, data);
                 throw;
             }
         }
@@ -169,7 +170,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -182,7 +183,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -207,7 +208,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, status);
+                ExceptionManager.Publish(ex, this, status);
                 throw;
             }
         }
@@ -220,7 +221,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -245,7 +246,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -263,7 +264,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, optionTag, dataId);
+                ExceptionManager.Publish(ex, this, optionTag, dataId);
                 throw;
             }
         }
@@ -284,7 +285,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, optionTag);
+                ExceptionManager.Publish(ex, this, optionTag);
                 throw;
             }
         }
@@ -396,7 +397,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, validationErrorMessage);
+                ExceptionManager.Publish(ex, this, validationErrorMessage);
                 throw;
             }
         }
@@ -413,7 +414,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -434,7 +435,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, dataId, allSourceNames, symbols, nextTag);
+                ExceptionManager.Publish(ex, this, dataId, allSourceNames, symbols, nextTag);
                 throw;
             }
         }
@@ -455,7 +456,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -489,7 +490,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, dataIdArray);
+                ExceptionManager.Publish(ex, this, dataIdArray);
                 throw;
             }
         }
@@ -528,7 +529,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, backtestObject, balanceChartDto, dataSet, text, lineChartDto, dataId, i);
+                ExceptionManager.Publish(ex, this, backtestObject, balanceChartDto, dataSet, text, lineChartDto, dataId, i);
                 throw;
             }
         }
@@ -576,7 +577,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, backtestObject, balanceChartDto, dataSet, dataSetName, accountInfoRecords, profile, dataId, value);
+                ExceptionManager.Publish(ex, this, backtestObject, balanceChartDto, dataSet, dataSetName, accountInfoRecords, profile, dataId, value);
                 throw;
             }
         }
@@ -594,7 +595,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -610,7 +611,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -631,7 +632,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -646,7 +647,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -661,7 +662,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -689,7 +690,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -726,7 +727,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, sender, e, backtestObject);
+                ExceptionManager.Publish(ex, this, sender, e, backtestObject);
                 throw;
             }
         }
@@ -739,7 +740,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                BuildupLogger.LogError(ex, this, dataId);
+                ExceptionManager.Publish(ex, this, dataId);
                 throw;
             }
         }

@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -104,7 +105,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             {
                 // The exception is logged with the local state and then rethrown, so callers still
                 // see the failure.
-                Log.ExceptionDispose(e, this, multiTesterPage, pageDto);
+                ExceptionManager.Publish(e, this, multiTesterPage, pageDto);
                 throw;
             }
         }
@@ -119,7 +120,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception e)
             {
-                Log.ExceptionDispose(e, this);
+                ExceptionManager.Publish(e, this);
                 throw;
             }
         }
@@ -134,7 +135,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception e)
             {
-                Log.ExceptionDispose(e, this);
+                ExceptionManager.Publish(e, this);
                 throw;
             }
         }
@@ -149,7 +150,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception e)
             {
-                Log.ExceptionDispose(e, this);
+                ExceptionManager.Publish(e, this);
                 throw;
             }
         }
@@ -191,7 +192,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception e)
             {
-                Log.ExceptionDispose(e, this, statusMessageEventArgs);
+                ExceptionManager.Publish(e, this, statusMessageEventArgs);
                 throw;
             }
         }
@@ -210,7 +211,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception e)
             {
-                Log.ExceptionDispose(e, this, folderPath);
+                ExceptionManager.Publish(e, this, folderPath);
                 throw;
             }
         }
@@ -231,7 +232,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception e)
             {
-                Log.ExceptionDispose(e, this, prevSymbol);
+                ExceptionManager.Publish(e, this, prevSymbol);
                 throw;
             }
         }
@@ -259,7 +260,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception e)
             {
-                Log.ExceptionDispose(e, this, status);
+                ExceptionManager.Publish(e, this, status);
                 throw;
             }
         }
@@ -276,7 +277,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception e)
             {
-                Log.ExceptionDispose(e, this);
+                ExceptionManager.Publish(e, this);
                 throw;
             }
         }
@@ -334,7 +335,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception e)
             {
-                Log.ExceptionDispose(e, this, input, statusMessageEventArgs);
+                ExceptionManager.Publish(e, this, input, statusMessageEventArgs);
                 throw;
             }
         }
@@ -354,7 +355,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception e)
             {
-                Log.ExceptionDispose(e, this, folderPath);
+                ExceptionManager.Publish(e, this, folderPath);
                 throw;
             }
         }
@@ -380,7 +381,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception e)
             {
-                Log.ExceptionDispose(e, this, inputCollectionOrPath, path);
+                ExceptionManager.Publish(e, this, inputCollectionOrPath, path);
                 throw;
             }
         }
@@ -457,7 +458,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception e)
             {
-                Log.ExceptionDispose(e, this, collectionsList, symbols);
+                ExceptionManager.Publish(e, this, collectionsList, symbols);
                 throw;
             }
         }
@@ -494,7 +495,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception e)
             {
-                Log.ExceptionDispose(e, this);
+                ExceptionManager.Publish(e, this);
                 throw;
             }
         }
@@ -526,7 +527,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception e)
             {
-                Log.ExceptionDispose(e, this, validationErrorMessage);
+                ExceptionManager.Publish(e, this, validationErrorMessage);
                 throw;
             }
         }
@@ -569,7 +570,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception e)
             {
-                Log.ExceptionDispose(e, this, output, enumerator, current);
+                ExceptionManager.Publish(e, this, output, enumerator, current);
                 throw;
             }
         }
@@ -592,7 +593,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.ExceptionDispose(ex, this, sender, e, prevProfileName);
+                ExceptionManager.Publish(ex, this, sender, e, prevProfileName);
                 throw;
             }
         }
@@ -614,7 +615,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.ExceptionDispose(ex, this, sender, e, prevSelectedDataSourceName);
+                ExceptionManager.Publish(ex, this, sender, e, prevSelectedDataSourceName);
                 throw;
             }
         }
@@ -639,7 +640,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.ExceptionDispose(ex, this, sender, e, prevSymbol, symbols);
+                ExceptionManager.Publish(ex, this, sender, e, prevSymbol, symbols);
                 throw;
             }
         }
@@ -655,7 +656,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.ExceptionDispose(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -671,7 +672,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.ExceptionDispose(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -687,7 +688,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.ExceptionDispose(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -703,7 +704,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.ExceptionDispose(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -719,7 +720,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.ExceptionDispose(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -744,7 +745,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.ExceptionDispose(ex, this, sender, e, statusMessageEventArgs);
+                ExceptionManager.Publish(ex, this, sender, e, statusMessageEventArgs);
                 throw;
             }
         }
@@ -760,7 +761,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.ExceptionDispose(ex, this, path);
+                ExceptionManager.Publish(ex, this, path);
                 throw;
             }
         }
@@ -778,7 +779,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                Log.ExceptionDispose(ex, this, xmlDocument);
+                ExceptionManager.Publish(ex, this, xmlDocument);
                 throw;
             }
         }
@@ -797,7 +798,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception e)
             {
-                Log.ExceptionDispose(e, this);
+                ExceptionManager.Publish(e, this);
                 throw;
             }
         }

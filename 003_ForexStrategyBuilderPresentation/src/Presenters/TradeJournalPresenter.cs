@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
@@ -65,7 +66,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             catch (Exception exception)
             {
                 // Log the exception and throw it
-                Log.Instance.Process(exception, this, journalPage);
+                ExceptionManager.Publish(exception, this, journalPage);
                 throw;
             }
         }
@@ -84,7 +85,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             catch (Exception exception)
             {
                 // Log the exception and throw it
-                Log.Instance.Process(exception, this);
+                ExceptionManager.Publish(exception, this);
                 throw;
             }
         }
@@ -115,7 +116,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             catch (Exception exception)
             {
                 // Log the exception and throw it
-                Log.Instance.Process(exception, this, sender, e, balance);
+                ExceptionManager.Publish(exception, this, sender, e, balance);
                 throw;
             }
         }
@@ -142,7 +143,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             catch (Exception exception)
             {
                 // Log the exception and throw it
-                Log.Instance.Process(exception, this, message, match);
+                ExceptionManager.Publish(exception, this, message, match);
                 throw;
             }
         }
@@ -160,7 +161,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             catch (Exception exception)
             {
                 // Log the exception and throw it
-                Log.Instance.Process(exception, this, balance);
+                ExceptionManager.Publish(exception, this, balance);
                 throw;
             }
         }
@@ -184,7 +185,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             catch (Exception exception)
             {
                 // Log the exception and throw it
-                Log.Instance.Process(exception, this, enumerator, current);
+                ExceptionManager.Publish(exception, this, enumerator, current);
                 throw;
             }
         }

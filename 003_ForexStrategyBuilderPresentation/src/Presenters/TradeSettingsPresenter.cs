@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
 using ForexStrategyBuilder.Presentation.Interfaces;
@@ -66,7 +67,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             catch (Exception exception)
             {
                 // Log the exception and throw it
-                Log.Instance.Process(exception, this, tradeSettingsPage, pageDto);
+                ExceptionManager.Publish(exception, this, tradeSettingsPage, pageDto);
                 throw;
             }
         }
@@ -94,7 +95,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             catch (Exception exception)
             {
                 // Log the exception and throw it
-                Log.Instance.Process(exception, this);
+                ExceptionManager.Publish(exception, this);
                 throw;
             }
         }
@@ -110,7 +111,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             catch (Exception exception)
             {
                 // Log the exception and throw it
-                Log.Instance.Process(exception, this);
+                ExceptionManager.Publish(exception, this);
                 throw;
             }
         }

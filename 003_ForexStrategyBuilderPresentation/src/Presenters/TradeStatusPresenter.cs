@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using System.Data;
 using System.Drawing;
@@ -69,7 +70,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             catch (Exception exception)
             {
                 // Log the exception and throw it
-                Log.Instance.Process(exception, this, tradeStatusPage, pageDto);
+                ExceptionManager.Publish(exception, this, tradeStatusPage, pageDto);
                 throw;
             }
         }
@@ -88,7 +89,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             catch (Exception exception)
             {
                 // Log the exception and throw it
-                Log.Instance.Process(exception, this);
+                ExceptionManager.Publish(exception, this);
                 throw;
             }
         }
@@ -107,7 +108,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             catch (Exception exception)
             {
                 // Log the exception and throw it
-                Log.Instance.Process(exception, this);
+                ExceptionManager.Publish(exception, this);
                 throw;
             }
         }
@@ -123,7 +124,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             catch (Exception exception)
             {
                 // Log the exception and throw it
-                Log.Instance.Process(exception, this);
+                ExceptionManager.Publish(exception, this);
                 throw;
             }
         }
@@ -139,7 +140,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             catch (Exception exception)
             {
                 // Log the exception and throw it
-                Log.Instance.Process(exception, this);
+                ExceptionManager.Publish(exception, this);
                 throw;
             }
         }
@@ -162,7 +163,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                 catch (Exception exception)
                 {
                     // Log the exception and throw it
-                    Log.Instance.Process(exception, this);
+                    ExceptionManager.Publish(exception, this);
                     throw;
                 }
             }
@@ -175,7 +176,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                 catch (Exception exception)
                 {
                     // Log the exception and throw it
-                    Log.Instance.Process(exception, this, value);
+                    ExceptionManager.Publish(exception, this, value);
                     throw;
                 }
             }
@@ -212,7 +213,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             catch (Exception exception)
             {
                 // Log the exception and throw it
-                Log.Instance.Process(exception, this, connections, index, connectionId);
+                ExceptionManager.Publish(exception, this, connections, index, connectionId);
                 throw;
             }
         }
@@ -244,7 +245,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             catch (Exception exception)
             {
                 // Log the exception and throw it
-                Log.Instance.Process(exception, this, connections, index, connectionId);
+                ExceptionManager.Publish(exception, this, connections, index, connectionId);
                 throw;
             }
         }
@@ -264,7 +265,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             catch (Exception exception)
             {
                 // Log the exception and throw it
-                Log.Instance.Process(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -287,7 +288,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             catch (Exception exception)
             {
                 // Log the exception and throw it
-                Log.Instance.Process(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -310,7 +311,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             catch (Exception exception)
             {
                 // Log the exception and throw it
-                Log.Instance.Process(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -330,7 +331,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             catch (Exception exception)
             {
                 // Log the exception and throw it
-                Log.Instance.Process(exception, this, sender, e);
+                ExceptionManager.Publish(exception, this, sender, e);
                 throw;
             }
         }
@@ -375,7 +376,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             catch (Exception exception)
             {
                 // Log the exception and throw it
-                Log.Instance.Process(exception, this, dataColumn);
+                ExceptionManager.Publish(exception, this, dataColumn);
                 throw;
             }
         }
@@ -456,7 +457,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             catch (Exception exception)
             {
                 // Log the exception and throw it
-                Log.Instance.Process(exception, this, updateArgs, connectionRecordDto, dataRow, image,
+                ExceptionManager.Publish(exception, this, updateArgs, connectionRecordDto, dataRow, image,
                     posDirection, openTime, value);
                 throw;
             }
@@ -480,7 +481,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             catch (Exception exception)
             {
                 // Log the exception and throw it
-                Log.Instance.Process(exception, this, connectionId);
+                ExceptionManager.Publish(exception, this, connectionId);
                 throw;
             }
         }
@@ -504,7 +505,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             catch (Exception exception)
             {
                 // Log the exception and throw it
-                Log.Instance.Process(exception, this, connectionId);
+                ExceptionManager.Publish(exception, this, connectionId);
                 throw;
             }
         }
@@ -532,7 +533,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             catch (Exception exception)
             {
                 // Log the exception and throw it
-                Log.Instance.Process(exception, direction, bid, ask);
+                ExceptionManager.Publish(exception, direction, bid, ask);
                 throw;
             }
         }

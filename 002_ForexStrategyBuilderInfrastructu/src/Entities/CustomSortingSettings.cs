@@ -1,0 +1,6 @@
+namespace ForexStrategyBuilder.Infrastructure.Entities
+{
+    public class CustomSortingSettings
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ForexStrategyBuilder.Infrastructure.Enums
+{
+    public enum SlotTypes
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ForexStrategyBuilder.Infrastructure.Events
+{
+    public class MessagePostedEventArgs
+    {
+    }
+}

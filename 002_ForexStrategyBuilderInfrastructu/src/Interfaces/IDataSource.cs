@@ -1,0 +1,6 @@
+namespace ForexStrategyBuilder.Infrastructure.Interfaces
+{
+    public interface IDataSource
+    {
+    }
+}

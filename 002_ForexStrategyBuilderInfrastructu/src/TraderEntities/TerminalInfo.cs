@@ -1,0 +1,6 @@
+namespace ForexStrategyBuilder.Infrastructure.TraderEntities
+{
+    public class TerminalInfo
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ForexStrategyBuilder.Infrastructure.TraderEvents
+{
+    public class ConnectionStatusUpdateEventArgs
+    {
+    }
+}
