@@ -825,7 +825,7 @@ namespace ForexStrategyBuilder.Core
             {
                 message = string.Empty;
                 // Percent commission is allowed only with the per-deal scope.
-                if (commissionType == CommissionType.Percent && commissionScope != CommissionScope.OnDeal)
+                if (commissionType == CommissionType.percents && commissionScope != CommissionScope.deal)
                     message = string.Format(T("When commission is in Percent, commission scope must be Deal."));
 
                 return message;

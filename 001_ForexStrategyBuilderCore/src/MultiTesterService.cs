@@ -452,7 +452,7 @@ namespace ForexStrategyBuilder.Core
             // StrategyIsAppropriate.
             missingDataIdList.Remove(dataId);
             // Listeners are told the repository is free again after each file event.
-            var strategyBusyEventArgs = new StrategyBusyEventArgs("Repository", BusyStatus.ReadyWithNoStrategy);
+            var strategyBusyEventArgs = new StrategyBusyEventArgs("Repository", BusyStatus.Ready);
             eventAggregator.OnStrategyBusyChanged(strategyBusyEventArgs);
 
             OnMessageLogged(message);

@@ -271,7 +271,7 @@ namespace ForexStrategyBuilder.Core
                     slot.UsePreviousBarValue = strategy.GetUsePreviousBarValue(slot.SlotNumber);
 
                 if (strategy.CloseSlot.IndicatorName == "Close and Reverse")
-                    strategy.OppSignalAction = OppositeDirSignalAction.CloseAndReverseTheSameLotAmount;
+                    strategy.OppSignalAction = OppositeDirSignalAction.Reverse;
             }
             catch (Exception exception)
             {
@@ -372,7 +372,7 @@ namespace ForexStrategyBuilder.Core
                 // A "Close and Reverse" closing slot always forces the same-lot reverse action,
                 // whatever the file said about opposite signals.
                 if (stratLoaded.CloseSlot.IndicatorName == "Close and Reverse")
-                    stratLoaded.OppSignalAction = OppositeDirSignalAction.CloseAndReverseTheSameLotAmount;
+                    stratLoaded.OppSignalAction = OppositeDirSignalAction.Reverse;
 
             }
             catch (Exception exception)

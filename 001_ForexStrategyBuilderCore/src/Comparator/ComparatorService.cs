@@ -94,7 +94,7 @@ namespace ForexStrategyBuilder.Core.Comparator
             // Random interpolation is counted once in the loop above but runs RandomLines times,
             // so the missing runs are added here. Example: three methods checked including random,
             // with 20 random lines, gives 2 + 20 = 22 calculations.
-            if (_comparatorOptions.IsMethodCheck[(int) InterpolationMethod.RandomInterpolation])
+            if (_comparatorOptions.IsMethodCheck[(int) InterpolationMethod.Random])
                 _totalCalculations += _comparatorOptions.RandomLines - 1; // For random the accounted calculations are less
         }
 
@@ -115,7 +115,7 @@ namespace ForexStrategyBuilder.Core.Comparator
                 // comparison ends.
                 istrategy.InterpolationMethod = interpolation;
 
-                if (interpolation == InterpolationMethod.RandomInterpolation)
+                if (interpolation == InterpolationMethod.Random)
                 {
                     var randomDictionary = new Dictionary<int, double[]>();
                     for (var i = 0; i < _comparatorOptions.RandomLines; i++)
@@ -193,7 +193,7 @@ namespace ForexStrategyBuilder.Core.Comparator
             // bands.
             if (dictionary.Count == 1)
             {
-                comparatorDto.MethodResult.Add(InterpolationMethod.RandomInterpolation, dictionary[0]);
+                comparatorDto.MethodResult.Add(InterpolationMethod.Random, dictionary[0]);
                 return;
             }
 
@@ -201,7 +201,7 @@ namespace ForexStrategyBuilder.Core.Comparator
             var totalBars = dictionary[0].Length;
             comparatorDto.RandomLowerLine = new double[totalBars];
             comparatorDto.RandomUpperLine = new double[totalBars];
-            comparatorDto.MethodResult.Add(InterpolationMethod.RandomInterpolation, new double[totalBars]);
+            comparatorDto.MethodResult.Add(InterpolationMethod.Random, new double[totalBars]);
             for (var bar = 0; bar < totalBars; bar++)
             {
                 // These seeds make the first run's value replace both extremes.
@@ -217,7 +217,7 @@ namespace ForexStrategyBuilder.Core.Comparator
                 }
                 comparatorDto.RandomUpperLine[bar] = upper;
                 comparatorDto.RandomLowerLine[bar] = lower;
-                comparatorDto.MethodResult[InterpolationMethod.RandomInterpolation][bar] = sum/dictionary.Count;
+                comparatorDto.MethodResult[InterpolationMethod.Random][bar] = sum/dictionary.Count;
             }
         }
 

@@ -397,8 +397,8 @@ namespace ForexStrategyBuilder.Core.Generator
                     break;
 
                 if (slot == strategy.CloseSlotNumber ||
-                    strategy.Slot[slot].SlotLockStatus == SlotLockStatus.Lock ||
-                    strategy.Slot[slot].SlotLockStatus == SlotLockStatus.LockIndicator)
+                    strategy.Slot[slot].SlotLockStatus == SlotLockStatus.Locked ||
+                    strategy.Slot[slot].SlotLockStatus == SlotLockStatus.Linked)
                     continue;
 
                 var slotTmp = strategy.Slot[slot].Clone();
@@ -526,7 +526,7 @@ namespace ForexStrategyBuilder.Core.Generator
         {
             for (int slot = 0; slot < strategy.Slots; slot++)
             {
-                if (strategy.Slot[slot].SlotLockStatus == SlotLockStatus.Lock)
+                if (strategy.Slot[slot].SlotLockStatus == SlotLockStatus.Locked)
                     continue;
 
                 for (int param = 0; param < 6; param++)
@@ -665,7 +665,7 @@ namespace ForexStrategyBuilder.Core.Generator
             }
 
             // Generate strategy slots
-            if (initStrategy.OpenSlot.SlotLockStatus == SlotLockStatus.UnLock)
+            if (initStrategy.OpenSlot.SlotLockStatus == SlotLockStatus.NotLocked)
             {
                 SetOpenSlot(strategy);
             }
@@ -678,7 +678,7 @@ namespace ForexStrategyBuilder.Core.Generator
                 SetOpenFilterIndicator(strategy, slot);
             }
 
-            if (initStrategy.CloseSlot.SlotLockStatus == SlotLockStatus.UnLock)
+            if (initStrategy.CloseSlot.SlotLockStatus == SlotLockStatus.NotLocked)
             {
                 SetCloseSlot(strategy);
             }
@@ -702,8 +702,8 @@ namespace ForexStrategyBuilder.Core.Generator
             // Random indicator parameters generation
             foreach (IIndicatorSlot slot in strategy.Slot)
             {
-                if (slot.SlotLockStatus == SlotLockStatus.UnLock ||
-                    slot.SlotLockStatus == SlotLockStatus.LockIndicator)
+                if (slot.SlotLockStatus == SlotLockStatus.NotLocked ||
+                    slot.SlotLockStatus == SlotLockStatus.Linked)
                 {
                     GenerateIndicatorParameters(slot);
                 }
@@ -1019,7 +1019,7 @@ namespace ForexStrategyBuilder.Core.Generator
 
                 for (int slot = 0; slot < strategy.Slots; slot++)
                 {
-                    if (strategy.Slot[slot].SlotLockStatus == SlotLockStatus.Lock)
+                    if (strategy.Slot[slot].SlotLockStatus == SlotLockStatus.Locked)
                         continue;
 
                     if (backgroundWorker.CancellationPending)
@@ -1235,8 +1235,8 @@ namespace ForexStrategyBuilder.Core.Generator
 
             for (int slot = 0; slot < initStrategy.Slots; slot++)
             {
-                if (initStrategy.Slot[slot].SlotLockStatus == SlotLockStatus.Lock ||
-                    initStrategy.Slot[slot].SlotLockStatus == SlotLockStatus.LockIndicator)
+                if (initStrategy.Slot[slot].SlotLockStatus == SlotLockStatus.Locked ||
+                    initStrategy.Slot[slot].SlotLockStatus == SlotLockStatus.Linked)
                 {
                     if (initStrategy.Slot[slot].SlotType == SlotTypes.Open)
                     {
@@ -1451,7 +1451,7 @@ namespace ForexStrategyBuilder.Core.Generator
             // the group ids on separated charts.
             foreach (var slot in istrategy.Slot)
             {
-                if (slot.SlotLockStatus == SlotLockStatus.Lock)
+                if (slot.SlotLockStatus == SlotLockStatus.Locked)
                     continue;
 
                 slot.LogicalGroup = istrategy.GetDefaultGroup(slot.SlotNumber);

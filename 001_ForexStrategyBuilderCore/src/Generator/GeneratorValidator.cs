@@ -75,9 +75,9 @@ namespace ForexStrategyBuilder.Core.Generator
             // filters are all fully locked.
             int maxEntryLogicSlots = profile.GeneratorOptions.MaxOpenLogicSlots;
 
-            bool isEntryFilterSlotLocked = strategy.OpenSlot.SlotLockStatus == SlotLockStatus.AllLocked;
+            bool isEntryFilterSlotLocked = strategy.OpenSlot.SlotLockStatus == SlotLockStatus.Locked;
             int openFilterCount = strategy.Slot.Count(
-                slot => slot.SlotType == SlotTypes.OpenFilter && slot.SlotLockStatus == SlotLockStatus.AllLocked);
+                slot => slot.SlotType == SlotTypes.OpenFilter && slot.SlotLockStatus == SlotLockStatus.Locked);
 
             if (isEntryFilterSlotLocked && openFilterCount >= maxEntryLogicSlots)
             {
@@ -118,9 +118,9 @@ namespace ForexStrategyBuilder.Core.Generator
 
             int maxExitLogicSlots = profile.GeneratorOptions.MaxCloseLogicSlots;
 
-            bool isExitSignalSlotLocked = strategy.CloseSlot.SlotLockStatus == SlotLockStatus.AllLocked;
+            bool isExitSignalSlotLocked = strategy.CloseSlot.SlotLockStatus == SlotLockStatus.Locked;
             int closeFilterCount = strategy.Slot.Count(
-                slot => slot.SlotType == SlotTypes.CloseFilter && slot.SlotLockStatus == SlotLockStatus.AllLocked);
+                slot => slot.SlotType == SlotTypes.CloseFilter && slot.SlotLockStatus == SlotLockStatus.Locked);
 
             if (isExitSignalSlotLocked)
             {
@@ -190,9 +190,9 @@ namespace ForexStrategyBuilder.Core.Generator
             int maxExitLogicSlots = profile.GeneratorOptions.MaxCloseLogicSlots;
             int maxEntryLogicSlots = profile.GeneratorOptions.MaxOpenLogicSlots;
             int openFilterCount = strategy.Slot.Count(
-                slot => slot.SlotType == SlotTypes.OpenFilter && slot.SlotLockStatus == SlotLockStatus.AllLocked);
+                slot => slot.SlotType == SlotTypes.OpenFilter && slot.SlotLockStatus == SlotLockStatus.Locked);
             int closeFilterCount = strategy.Slot.Count(
-                slot => slot.SlotType == SlotTypes.CloseFilter && slot.SlotLockStatus == SlotLockStatus.AllLocked);
+                slot => slot.SlotType == SlotTypes.CloseFilter && slot.SlotLockStatus == SlotLockStatus.Locked);
 
             // Each check rejects when the generator would have to fill a free slot but has no
             // candidate indicators for it.

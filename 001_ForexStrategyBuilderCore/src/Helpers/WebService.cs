@@ -87,12 +87,12 @@ namespace ForexStrategyBuilder.Core.Helpers
                 // empty WebProxy.
                 switch ((ProxyType)settings.ProxyType)
                 {
-                    case ProxyType.Browser:
+                    case ProxyType.Auto:
                         // The Browser choice returns null, which callers pass straight to
                         // WebClient.Proxy.
                         webProxy = null;
                         break;
-                    case ProxyType.Manual:
+                    case ProxyType.Custom:
                         // All three fields must be filled. If any is empty, the Manual setting
                         // yields an empty WebProxy with no address, which means a direct
                         // connection.

@@ -257,7 +257,7 @@ namespace ForexStrategyBuilder.Core.HistData
         {
             DataFilesLoaderResult result = null;
             IDataSet dataSet = null;
-            DataParams dataParams = null;
+            DataParams dataParams = default(DataParams);
 
             result = (DataFilesLoaderResult)e.Result;
             dataSet = result.DataSet;

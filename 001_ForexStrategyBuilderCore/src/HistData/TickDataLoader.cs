@@ -103,7 +103,7 @@ namespace ForexStrategyBuilder.Core.HistData
 		/// </summary>
 		private ITickDataSet LoadTickData(IDataSet dataSet)
 		{
-			DataParams dataParams = null;
+			DataParams dataParams = default(DataParams);
 			ITickDataSet tickDataSet = null;
 			string path = null;
 			string fileName = null;

@@ -33,10 +33,10 @@ namespace ForexStrategyBuilder.Core.Reports
                 sb.AppendLine(string.Format("     {0}  -  {1:F2}", "Martingale multiplier", strategy.MartingaleMultiplier));
 
             // Adding units are shown only for the actions that can increase an open position.
-            if (strategy.SameSignalAction == SameDirSignalAction.IncreasePosition || strategy.SameSignalAction == SameDirSignalAction.ReverseAndIncrease || strategy.SameSignalAction == SameDirSignalAction.WaitAndIncrease)
+            if (strategy.SameSignalAction == SameDirSignalAction.AddLots || strategy.SameSignalAction == SameDirSignalAction.AddLotsIfProfitOnly || strategy.SameSignalAction == SameDirSignalAction.AddLotsIfLossOnly)
                 sb.AppendLine(string.Format("     {0}  -  {1}", "Adding units", strategy.AddingLots));
 
-            if (strategy.OppSignalAction == OppositeDirSignalAction.CloseAndReverse)
+            if (strategy.OppSignalAction == OppositeDirSignalAction.Reduce)
                 sb.AppendLine(string.Format("     {0}  -  {1}", "Reducing units", strategy.ReducingLots));
 
             sb.AppendLine();
@@ -61,10 +61,10 @@ namespace ForexStrategyBuilder.Core.Reports
                 string slotColor;
                 switch (indicatorSlot.SlotType)
                 {
-                    // The ExitShort slot is captioned as a closing logic condition and is grouped
+                    // The CloseFilter slot is captioned as a closing logic condition and is grouped
                     // with OpenFilter for the logical group and signal repeat lines below. Any
                     // slot type not listed gets an empty caption in black.
-                    case SlotTypes.ExitShort:
+                    case SlotTypes.CloseFilter:
                         slotCaption = "Closing Logic Condition";
                         slotColor = "#d99";
                         break;
@@ -125,19 +125,19 @@ namespace ForexStrategyBuilder.Core.Reports
                     // after the parameter block.
                     sb.AppendLine(slotParams.ToString());
 
-                    if (indicatorSlot.SlotType == SlotTypes.OpenFilter || indicatorSlot.SlotType == SlotTypes.ExitShort)
+                    if (indicatorSlot.SlotType == SlotTypes.OpenFilter || indicatorSlot.SlotType == SlotTypes.CloseFilter)
                         sb.AppendLine(string.Format("     {0}  -  {1}", "Logical group", indicatorSlot.LogicalGroup));
 
                     if (indicatorSlot.IndParam.IsAllowLTF)
                     {
                         string signalShift = indicatorSlot.SignalShift.ToString(CultureInfo.InvariantCulture);
                         string signalRepeat = indicatorSlot.SignalRepeat.ToString(CultureInfo.InvariantCulture);
-                        // An empty symbol and the MN1 period are both shown as "Default".
+                        // An empty symbol and the M1 period are both shown as "Default".
                         string indicatorSymbol = indicatorSlot.IndicatorSymbol == "" ? "Default" : indicatorSlot.IndicatorSymbol;
-                        string indicatorPeriod = indicatorSlot.IndicatorPeriod != DataPeriod.MN1 ? indicatorSlot.IndicatorPeriod.ToString() : "Default";
+                        string indicatorPeriod = indicatorSlot.IndicatorPeriod != DataPeriod.M1 ? indicatorSlot.IndicatorPeriod.ToString() : "Default";
                         sb.AppendLine(string.Format("     {0}  -  {1}", "Signal shift", signalShift));
 
-                        if (indicatorSlot.SlotType == SlotTypes.OpenFilter || indicatorSlot.SlotType == SlotTypes.ExitShort)
+                        if (indicatorSlot.SlotType == SlotTypes.OpenFilter || indicatorSlot.SlotType == SlotTypes.CloseFilter)
                             sb.AppendLine(string.Format("     {0}  -  {1}", "Signal repeat", signalRepeat));
 
                         sb.AppendLine(string.Format("     {0}  -  {1}", "Indicator symbol", indicatorSymbol));

@@ -206,7 +206,7 @@ namespace ForexStrategyBuilder.Core.Reports
             }
             // Red marks rows whose value could not be determined, so missing data stands out in
             // the report.
-            item.Flag = (hasData ? InfoRecordFlag.None : InfoRecordFlag.Red);
+            item.Flag = (hasData ? InfoRecordFlag.Normal : InfoRecordFlag.Bad);
             list.Add(item);
             item = new InfoRecord
             {
@@ -221,7 +221,7 @@ namespace ForexStrategyBuilder.Core.Reports
             {
                 item.Value = this.translationManager.T("Statistics", "Unknown");
             }
-            item.Flag = (hasData ? InfoRecordFlag.None : InfoRecordFlag.Red);
+            item.Flag = (hasData ? InfoRecordFlag.Normal : InfoRecordFlag.Bad);
             list.Add(item);
             item = new InfoRecord
             {
@@ -235,7 +235,7 @@ namespace ForexStrategyBuilder.Core.Reports
             {
                 item.Value = this.translationManager.T("Statistics", "Unknown");
             }
-            item.Flag = (hasData ? InfoRecordFlag.None : InfoRecordFlag.Red);
+            item.Flag = (hasData ? InfoRecordFlag.Normal : InfoRecordFlag.Bad);
             list.Add(item);
             item = new InfoRecord
             {
@@ -251,7 +251,7 @@ namespace ForexStrategyBuilder.Core.Reports
                 value = this.translationManager.T("Statistics", "Unknown");
             }
             item.Value = value;
-            item.Flag = (isSymbol ? InfoRecordFlag.None : InfoRecordFlag.Red);
+            item.Flag = (isSymbol ? InfoRecordFlag.Normal : InfoRecordFlag.Bad);
             list.Add(item);
             item = new InfoRecord
             {
@@ -270,7 +270,7 @@ namespace ForexStrategyBuilder.Core.Reports
                 value2 = this.translationManager.T("Statistics", "Unknown");
             }
             item.Value = value2;
-            item.Flag = (isSymbol ? InfoRecordFlag.None : InfoRecordFlag.Red);
+            item.Flag = (isSymbol ? InfoRecordFlag.Normal : InfoRecordFlag.Bad);
             list.Add(item);
             item = new InfoRecord
             {
@@ -286,7 +286,7 @@ namespace ForexStrategyBuilder.Core.Reports
                 value3 = this.translationManager.T("Statistics", "Unknown");
             }
             item.Value = value3;
-            item.Flag = (isSymbol ? InfoRecordFlag.None : InfoRecordFlag.Red);
+            item.Flag = (isSymbol ? InfoRecordFlag.Normal : InfoRecordFlag.Bad);
             list.Add(item);
             item = new InfoRecord
             {
@@ -303,7 +303,7 @@ namespace ForexStrategyBuilder.Core.Reports
                 value4 = this.translationManager.T("Statistics", "Unknown");
             }
             item.Value = value4;
-            item.Flag = (isSymbol ? InfoRecordFlag.None : InfoRecordFlag.Red);
+            item.Flag = (isSymbol ? InfoRecordFlag.Normal : InfoRecordFlag.Bad);
             list.Add(item);
             item = new InfoRecord
             {
@@ -319,16 +319,16 @@ namespace ForexStrategyBuilder.Core.Reports
                 value5 = this.translationManager.T("Statistics", "Unknown");
             }
             item.Value = value5;
-            item.Flag = (isSymbol ? InfoRecordFlag.None : InfoRecordFlag.Red);
+            item.Flag = (isSymbol ? InfoRecordFlag.Normal : InfoRecordFlag.Bad);
             list.Add(item);
             item = new InfoRecord
             {
                 Name = this.translationManager.T("Statistics", "Interpolation method"),
                 Value = this.translationManager.T("Statistics", interpolationMethod.ToString())
             };
-            // Any interpolation method other than Linear is flagged red, even though its value is
+            // Any interpolation method other than Pessimistic is flagged red, even though its value is
             // still shown.
-            item.Flag = ((interpolationMethod == InterpolationMethod.Linear) ? InfoRecordFlag.None : InfoRecordFlag.Red);
+            item.Flag = ((interpolationMethod == InterpolationMethod.Pessimistic) ? InfoRecordFlag.Normal : InfoRecordFlag.Bad);
             list.Add(item);
             item = new InfoRecord
             {

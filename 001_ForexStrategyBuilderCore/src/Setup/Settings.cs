@@ -740,7 +740,7 @@ namespace ForexStrategyBuilder.Core.Setup
             IsProfessionalMode             = true;
             // The proxy fields default to empty strings, never null, so readers can test their
             // length without a null check.
-            ProxyType                      = ProxyType.System;
+            ProxyType                      = ProxyType.Auto;
             ProxyAddress                   = string.Empty;
             ProxyUsername                  = string.Empty;
             ProxyPassword                  = string.Empty;

@@ -169,12 +169,12 @@ namespace ForexStrategyBuilder.Core.Trader
                 }
                 else if (!oldRecord.IsTrading && newRecord.IsTrading)
                 {
-                    var journalRecord = new JournalRecord(JournalIcons.AutoTradeStart, _timeService.TimeNow(), connectionId, strategyName, "Automatic trade started");
+                    var journalRecord = new JournalRecord(JournalIcons.StartTrading, _timeService.TimeNow(), connectionId, strategyName, "Automatic trade started");
                     AddRecord(journalRecord, newRecord);
                 }
                 else if (oldRecord.IsTrading && !newRecord.IsTrading)
                 {
-                    var journalRecord = new JournalRecord(JournalIcons.AutoTradeStop, _timeService.TimeNow(), connectionId, strategyName, "Automatic trade stopped");
+                    var journalRecord = new JournalRecord(JournalIcons.StopTrading, _timeService.TimeNow(), connectionId, strategyName, "Automatic trade stopped");
                     AddRecord(journalRecord, newRecord);
                 }
             }

@@ -232,7 +232,7 @@ namespace ForexStrategyBuilder.Core.Trader
                 }
 
                 UpdateTickData(feedInfo, true);
-                SetConnectionStatus(ConnectionStatus.Receiving);
+                SetConnectionStatus(ConnectionStatus.Connected);
                 PublishAccountUpdate(feedInfo);
             }
         }
@@ -266,11 +266,11 @@ namespace ForexStrategyBuilder.Core.Trader
             if (pingAttempt == 30)
                 WriteToJournal(JournalIcons.Warning, "There is no connection with MetaTrader.");
 
-            // Status is Waiting for attempts 1 to 29 and Lost for 30 to 59. At 60, PingCompleted
+            // Status is WrongPing for attempts 1 to 29 and WrongPings for 30 to 59. At 60, PingCompleted
             // disconnects and sets NotConnected.
             if (pingAttempt < 60)
             {
-                ConnectionStatus status = pingAttempt < 30 ? ConnectionStatus.Waiting : ConnectionStatus.Lost;
+                ConnectionStatus status = pingAttempt < 30 ? ConnectionStatus.WrongPing : ConnectionStatus.WrongPings;
                 SetConnectionStatus(status);
             }
         }
@@ -290,7 +290,7 @@ namespace ForexStrategyBuilder.Core.Trader
             OnFeedInfoUpdated(new FeedInfoUpdateEventArgs(Data.ConnectionId, feedInfo));
 
             string message = string.Format("Connected to {0} by {1}", Data.TerminalName, Data.TerminalCompany);
-            WriteToJournal(JournalIcons.Ok, "{0} {1} {2}", feedInfo.Symbol, feedInfo.Period, message);
+            WriteToJournal(JournalIcons.Connected, "{0} {1} {2}", feedInfo.Symbol, feedInfo.Period, message);
 
             PublishAccountUpdate(feedInfo);
             eventAggregator.OnTraderConnectionConnected(new TraderConnectionEventArgs(StrategyName, Data.ConnectionId));
@@ -1242,7 +1242,7 @@ namespace ForexStrategyBuilder.Core.Trader
                     priceTickOld = Data.OldAsk;
                     break;
 
-                case LongTradeEntryPrice.Close:
+                case LongTradeEntryPrice.Chart:
                     priceTick = Data.LastClose;
                     priceTickOld = Data.OldClose;
                     break;
@@ -1433,7 +1433,6 @@ namespace ForexStrategyBuilder.Core.Trader
                             allowLong = allowLong && valueLong > compValue + Epsilon;
                             allowShort = allowShort && valueShort < compValue - Epsilon;
                             break;
-                        case PositionPriceDependence.BuyLowerSelHigher:
                         case PositionPriceDependence.BuyLowerSellHigher:
                             allowLong = allowLong && valueLong < compValue - Epsilon;
                             allowShort = allowShort && valueShort > compValue + Epsilon;
@@ -1481,7 +1480,7 @@ namespace ForexStrategyBuilder.Core.Trader
                 {
                     switch (Strategy.SameSignalAction)
                     {
-                        case SameDirSignalAction.MakeNothing: break;
+                        case SameDirSignalAction.DoNothing: break;
                         case SameDirSignalAction.AddLots: result = empty; break;
                         case SameDirSignalAction.AddLotsIfProfitOnly: 
                             if (Data.PositionProfit > 0.000001) result = empty;
@@ -1499,7 +1498,7 @@ namespace ForexStrategyBuilder.Core.Trader
                 oppSignalAction = Strategy.OppSignalAction;
                 switch (oppSignalAction)
                 {
-                    case OppositeDirSignalAction.MakeNothing:
+                    case OppositeDirSignalAction.DoNothing:
                         result = 0.0;
                         newPosDirection = posDir;
                         break;
@@ -1802,7 +1801,7 @@ namespace ForexStrategyBuilder.Core.Trader
 
                     price = Data.Ask;
                     orderDirection = OrderDirection.Buy;
-                    accountStatsOp = OperationType.EntryLong;
+                    accountStatsOp = OperationType.Buy;
                     traderOrderType = TraderOrderType.Buy;
                     journalIcon = JournalIcons.OrderBuy;
                     break;
@@ -1812,7 +1811,7 @@ namespace ForexStrategyBuilder.Core.Trader
 
                     price = Data.Bid;
                     orderDirection = OrderDirection.Sell;
-                    accountStatsOp = OperationType.EntryShort;
+                    accountStatsOp = OperationType.Sell;
                     traderOrderType = TraderOrderType.Sell;
                     journalIcon = JournalIcons.OrderSell;
                     break;
@@ -2170,7 +2169,7 @@ namespace ForexStrategyBuilder.Core.Trader
 
             if (bridge.OrderModify(ticket, orderPrice, wrongStopLoss, wrongTakeProf, stringModifier))
             {
-                Data.AddBarStats(OperationType.ModifyPosition, closeLots, orderPrice);
+                Data.AddBarStats(OperationType.Modify, closeLots, orderPrice);
 
                 // Reset Stop Loss and Take Profit retry counters.
                 Data.WrongStopLoss = 0;
@@ -2439,7 +2438,7 @@ namespace ForexStrategyBuilder.Core.Trader
                 case OrderDirection.Sell:
                     price = Data.Bid;
                     orderDirection = OrderDirection.Sell;
-                    accountStatsOp = OperationType.EntryShort;
+                    accountStatsOp = OperationType.Sell;
                     traderOrderType = TraderOrderType.Sell;
                     journalIcon = JournalIcons.OrderSell;
                     break;
@@ -2447,7 +2446,7 @@ namespace ForexStrategyBuilder.Core.Trader
                 case OrderDirection.Buy:
                     price = Data.Ask;
                     orderDirection = OrderDirection.Buy;
-                    accountStatsOp = OperationType.EntryLong;
+                    accountStatsOp = OperationType.Buy;
                     traderOrderType = TraderOrderType.Buy;
                     journalIcon = JournalIcons.OrderBuy;
                     break;

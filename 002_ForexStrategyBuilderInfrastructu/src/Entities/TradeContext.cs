@@ -1,6 +1,32 @@
+using ForexStrategyBuilder.Infrastructure.Enums;
+
 namespace ForexStrategyBuilder.Infrastructure.Entities
 {
+    /// <summary> The data, profile and mode a strategy works with </summary>
     public class TradeContext
     {
+        /// <summary> The strategy's main data </summary>
+        public DataId DataId { get; set; }
+
+        /// <summary> Profile name </summary>
+        public string ProfileName { get; set; }
+
+        /// <summary> Interpolation method of the backtest </summary>
+        public InterpolationMethod InterpolationMethod { get; set; }
+
+        /// <summary> True in building mode, false in trading mode </summary>
+        public bool IsBuilderMode { get; set; }
+
+        /// <summary> A copy of this context. DataId is shared, since it is never changed. </summary>
+        public TradeContext Clone()
+        {
+            return new TradeContext
+            {
+                DataId = DataId,
+                ProfileName = ProfileName,
+                InterpolationMethod = InterpolationMethod,
+                IsBuilderMode = IsBuilderMode
+            };
+        }
     }
 }

@@ -9,6 +9,7 @@ namespace ForexStrategyBuilder.Infrastructure.Interfaces
     public interface IInstrumentProperties
     {
         string Symbol { get; set; }
+        InstrumentType InstrType { get; set; }
         string Comment { get; set; }
         string PriceIn { get; set; }
         string BaseCurrency { get; set; }
@@ -41,6 +42,14 @@ namespace ForexStrategyBuilder.Infrastructure.Interfaces
         double MaxLot { get; set; }
         double LotStep { get; set; }
         double MarginRequired { get; set; }
+        /// <summary>
+        /// Rates that convert the price currency into an account currency of USD, EUR, GBP or
+        /// JPY.
+        /// </summary>
+        double RateToUSD { get; set; }
+        double RateToEUR { get; set; }
+        double RateToGBP { get; set; }
+        double RateToJPY { get; set; }
 
         /// <summary>
         /// GetClone returns the concrete InstrumentProperties type, not this interface.

@@ -11,6 +11,10 @@ namespace ForexStrategyBuilder.Infrastructure.TraderEnums
         WrongPings,
         WrongPing,
         NoTicks,
-        Connected
+        Connected,
+        Loading,
+        ConnectionFailed,
+        Disconnection,
+        Subscribed
     }
 }

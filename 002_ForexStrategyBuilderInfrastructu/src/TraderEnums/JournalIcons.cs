@@ -23,6 +23,9 @@ namespace ForexStrategyBuilder.Infrastructure.TraderEnums
         BarClose,
         PosBuy,
         PosSell,
-        PosSquare
+        PosSquare,
+        Disconnected,
+        Symbol,
+        Custom
     }
 }

@@ -47,12 +47,12 @@ namespace ForexStrategyBuilder.Presentation.Components
             // The designer items are replaced with texts from the utilities, so the names match
             // the strings that the slot type comparisons use.
             ddbSlotType.DropDownItems.Clear();
-            ddbSlotType.DropDownItems.Add(utils.SlotTypeToString(SlotTypes.OpenSlot));
+            ddbSlotType.DropDownItems.Add(utils.SlotTypeToString(SlotTypes.Open));
             ddbSlotType.DropDownItems.Add(utils.SlotTypeToString(SlotTypes.OpenFilter));
-            ddbSlotType.DropDownItems.Add(utils.SlotTypeToString(SlotTypes.CloseSlot));
+            ddbSlotType.DropDownItems.Add(utils.SlotTypeToString(SlotTypes.Close));
             ddbSlotType.DropDownItems.Add(utils.SlotTypeToString(SlotTypes.CloseFilter));
             // The dialog opens on the opening slot type.
-            SlotType = utils.SlotTypeToString(SlotTypes.OpenSlot);
+            SlotType = utils.SlotTypeToString(SlotTypes.Open);
         }
 
         string SlotType
@@ -186,7 +186,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                 allControlIndicators = allIndicators.OpenFilterIndicators;
                 bannedControlIndicators = Indicators.OpenFilterIndicators;
             }
-            else if (slotType == utils.SlotTypeToString(SlotTypes.CloseSlot))
+            else if (slotType == utils.SlotTypeToString(SlotTypes.Close))
             {
                 allControlIndicators = allIndicators.CloseSlotIndicators;
                 bannedControlIndicators = Indicators.CloseSlotIndicators;
@@ -242,7 +242,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                 else
                     Indicators.OpenFilterIndicators.Remove(indicatorName);
             }
-            else if (slotType == utils.SlotTypeToString(SlotTypes.CloseSlot))
+            else if (slotType == utils.SlotTypeToString(SlotTypes.Close))
             {
                 if (ban)
                     Indicators.CloseSlotIndicators.Add(indicatorName);
@@ -274,7 +274,7 @@ namespace ForexStrategyBuilder.Presentation.Components
         {
             if (slotType == utils.SlotTypeToString(SlotTypes.OpenFilter))
                 Indicators.OpenFilterIndicators.Clear();
-            else if (slotType == utils.SlotTypeToString(SlotTypes.CloseSlot))
+            else if (slotType == utils.SlotTypeToString(SlotTypes.Close))
                 Indicators.CloseSlotIndicators.Clear();
             else if (slotType == utils.SlotTypeToString(SlotTypes.CloseFilter))
                 Indicators.CloseFilterIndicators.Clear();
@@ -297,7 +297,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                 // list for this slot type, without entries left over from before.
                 Indicators.OpenFilterIndicators.AddRange(allIndicators.OpenFilterIndicators);
             }
-            else if (slotType == utils.SlotTypeToString(SlotTypes.CloseSlot))
+            else if (slotType == utils.SlotTypeToString(SlotTypes.Close))
             {
                 Indicators.CloseSlotIndicators.Clear();
                 Indicators.CloseSlotIndicators.AddRange(allIndicators.CloseSlotIndicators);

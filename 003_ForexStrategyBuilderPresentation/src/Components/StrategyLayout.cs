@@ -388,7 +388,7 @@ namespace ForexStrategyBuilder.Presentation.Components
 
             // The extra large size already shows every parameter in the tile, so no tooltip is
             // shown for it.
-            if (ShowToolTipPanel && SlotSize != SlotSize.ExtraLarge)
+            if (ShowToolTipPanel && SlotSize != SlotSize.Large)
             {
                 ShowToolTip(panelHoverIndex);
                 StartToolTipTimer();
@@ -603,7 +603,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             // adding signal repeat, with no gap.
             if (slot.IndParam.IsAllowLTF)
             {
-                if (slot.SlotType == SlotTypes.Opening || slot.SlotType == SlotTypes.Closing)
+                if (slot.SlotType == SlotTypes.Open || slot.SlotType == SlotTypes.Close)
                 {
                     height += 5;
                     height += 3*Font.Height;
@@ -702,15 +702,15 @@ namespace ForexStrategyBuilder.Presentation.Components
             rowPosition += font.Height;
 
             var sameSigAdd = translationManager.T("Interface", "No adding");
-            if (strategy.SameSignalAction == SameDirSignalAction.AddToWinner)
+            if (strategy.SameSignalAction == SameDirSignalAction.AddLots)
                 sameSigAdd = string.Format("{0} {1} {2}",
                     translationManager.T("Interface", "Add"),
                     strategy.AddingLots, unitAddingLots);
-            else if (strategy.SameSignalAction == SameDirSignalAction.IncreaseWinner)
+            else if (strategy.SameSignalAction == SameDirSignalAction.AddLotsIfProfitOnly)
                 sameSigAdd = string.Format("{0} {1} {2}",
                     translationManager.T("Interface", "Winner"),
                     strategy.AddingLots, unitAddingLots);
-            else if (strategy.SameSignalAction == SameDirSignalAction.IncreaseLoser)
+            else if (strategy.SameSignalAction == SameDirSignalAction.AddLotsIfLossOnly)
                 sameSigAdd = string.Format("{0} {1} {2}",
                     translationManager.T("Interface", "Loser"),
                     strategy.AddingLots, unitAddingLots);
@@ -718,7 +718,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             var oppReduce = translationManager.T("Interface", "No reduction");
             if (strategy.OppSignalAction == OppositeDirSignalAction.Close)
                 oppReduce = translationManager.T("Interface", "Close");
-            if (strategy.OppSignalAction == OppositeDirSignalAction.ReduceCurrent)
+            if (strategy.OppSignalAction == OppositeDirSignalAction.Reduce)
                 oppReduce = string.Format("{0} {1} {2}",
                     translationManager.T("Interface", "Reduce"),
                     strategy.ReducingLots, unitReducingLots);
@@ -784,13 +784,13 @@ namespace ForexStrategyBuilder.Presentation.Components
                 case SlotTypes.CloseFilter:
                     backColor = theme.SlotCloseFilterBackColor;
                     break;
-                case SlotTypes.Opening:
+                case SlotTypes.Open:
                     backColor = theme.SlotOpenBackColor;
                     break;
                 case SlotTypes.OpenFilter:
                     backColor = theme.SlotOpenFilterBackColor;
                     break;
-                case SlotTypes.Closing:
+                case SlotTypes.Close:
                     backColor = theme.SlotCloseBackColor;
                     break;
             }
@@ -1053,7 +1053,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                 string[] texts;
                 // Filters also show signal repeat, 4 rows. Opening and Closing slots show 3 rows
                 // after a 5-pixel gap, as GetClientSlotHeight counts.
-                if (slotType != SlotTypes.Opening && slotType != SlotTypes.Closing)
+                if (slotType != SlotTypes.Open && slotType != SlotTypes.Close)
                 {
                     captions = new[]
                     {
@@ -1067,7 +1067,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                         slot.SignalShift.ToString(CultureInfo.InvariantCulture),
                         slot.SignalRepeat.ToString(CultureInfo.InvariantCulture),
                         string.IsNullOrEmpty(slot.IndicatorSymbol) ? "Default" : slot.IndicatorSymbol,
-                        slot.IndicatorPeriod == DataPeriod.Default ? "Default" : slot.IndicatorPeriod.ToString()
+                        slot.IndicatorPeriod == DataPeriod.M1 ? "Default" : slot.IndicatorPeriod.ToString()
                     };
                 }
                 else
@@ -1084,7 +1084,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                     {
                         slot.SignalShift.ToString(CultureInfo.InvariantCulture),
                         string.IsNullOrEmpty(slot.IndicatorSymbol) ? "Default" : slot.IndicatorSymbol,
-                        slot.IndicatorPeriod == DataPeriod.Default ? "Default" : slot.IndicatorPeriod.ToString()
+                        slot.IndicatorPeriod == DataPeriod.M1 ? "Default" : slot.IndicatorPeriod.ToString()
                     };
                 }
 

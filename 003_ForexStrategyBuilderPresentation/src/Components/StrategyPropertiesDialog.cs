@@ -184,10 +184,10 @@ namespace ForexStrategyBuilder.Presentation.Components
                 optionStripComboBox_1.ItemsClear();
                 optionStripComboBox_1.ItemsAddRange(new[]
                                                                {
-                                                                   ForexStrategyBuilder.Infrastructure.Enums.SameDirSignalAction.Ignore.ToString(),
-                                                                   ForexStrategyBuilder.Infrastructure.Enums.SameDirSignalAction.Add.ToString(),
-                                                                   ForexStrategyBuilder.Infrastructure.Enums.SameDirSignalAction.Reduce.ToString(),
-                                                                   ForexStrategyBuilder.Infrastructure.Enums.SameDirSignalAction.Close.ToString()
+                                                                   ForexStrategyBuilder.Infrastructure.Enums.SameDirSignalAction.DoNothing.ToString(),
+                                                                   ForexStrategyBuilder.Infrastructure.Enums.SameDirSignalAction.AddLots.ToString(),
+                                                                   ForexStrategyBuilder.Infrastructure.Enums.SameDirSignalAction.AddLotsIfProfitOnly.ToString(),
+                                                                   ForexStrategyBuilder.Infrastructure.Enums.SameDirSignalAction.AddLotsIfLossOnly.ToString()
                                                                });
                 // The selected index is the enum's integer value, so the items above must stay in
                 // the same order as the SameDirSignalAction members; a value outside 0 to 3 would
@@ -218,10 +218,10 @@ namespace ForexStrategyBuilder.Presentation.Components
                 optionStripComboBox_0.ItemsClear();
                 optionStripComboBox_0.ItemsAddRange(new[]
                                                        {
-                                                           ForexStrategyBuilder.Infrastructure.Enums.OppositeDirSignalAction.Ignore.ToString(),
+                                                           ForexStrategyBuilder.Infrastructure.Enums.OppositeDirSignalAction.DoNothing.ToString(),
                                                            ForexStrategyBuilder.Infrastructure.Enums.OppositeDirSignalAction.Close.ToString(),
                                                            ForexStrategyBuilder.Infrastructure.Enums.OppositeDirSignalAction.Reduce.ToString(),
-                                                           ForexStrategyBuilder.Infrastructure.Enums.OppositeDirSignalAction.CloseAndReverse.ToString()
+                                                           ForexStrategyBuilder.Infrastructure.Enums.OppositeDirSignalAction.Reverse.ToString()
                                                        });
                 // Same index-to-enum rule as the same-direction list: items must follow the
                 // OppositeDirSignalAction member order.

@@ -24,7 +24,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
     {
         /// <summary>
         /// Last trading state this presenter reported for each strategy name, either Ready or
-        /// StrategyActive. It lets UpdateTradingStatuses raise an event only when a strategy's
+        /// Trading. It lets UpdateTradingStatuses raise an event only when a strategy's
         /// state actually flips, not on every trade-strip update.
         /// </summary>
         private readonly ConcurrentDictionary<string, BusyStatus> tradingStatuses;
@@ -190,7 +190,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
                 title = translationManager.T("General", "Language was Changed");
                 message = translationManager.T("General", "Restart the program to activate the new language.");
 
-                eventAggregator.OnWarningMessageSend(new WarningMessageEventArgs(title, message, WarningType.Informational));
+                eventAggregator.OnWarningMessageSend(new WarningMessageEventArgs(title, message, WarningType.Information));
             }
             catch (Exception ex)
             {
@@ -421,8 +421,8 @@ namespace ForexStrategyBuilder.Presentation.Composition
                     return;
                 }
 
-                // Example: entries {A: Optimizing, B: StrategyActive} give a tooltip of
-                // "Optimizing... A\nStrategyActive... B\n". The short text uses the last status
+                // Example: entries {A: Optimizing, B: Trading} give a tooltip of
+                // "Optimizing... A\nTrading... B\n". The short text uses the last status
                 // enumerated followed by "... (+1 more)".
                 fullActivity = activities.Aggregate(string.Empty, (string current, string line) => current + line + Environment.NewLine);
                 // The format string itself is translated, so a translation must keep the {0} and
@@ -650,8 +650,8 @@ namespace ForexStrategyBuilder.Presentation.Composition
 
         /// <summary>
         /// Works out which strategy names are trading on at least one connection. It raises
-        /// StrategyBusyChanged only for names whose recorded state flips: Ready to StrategyActive,
-        /// or StrategyActive to Ready.
+        /// StrategyBusyChanged only for names whose recorded state flips: Ready to Trading,
+        /// or Trading to Ready.
         /// </summary>
         private void UpdateTradingStatuses()
         {
@@ -717,11 +717,11 @@ namespace ForexStrategyBuilder.Presentation.Composition
                         tradingStatuses.TryAdd(activeName, BusyStatus.Ready);
                         if (tradingStatuses[activeName] == BusyStatus.Ready)
                         {
-                            tradingStatuses[activeName] = BusyStatus.StrategyActive;
+                            tradingStatuses[activeName] = BusyStatus.Trading;
                             // This event reaches EventAggregator_StrategyBusyChanged, which
                             // records the name in BusyStatusDictionary and refreshes the status
                             // bar.
-                            eventAggregator.OnStrategyBusyChanged(new StrategyBusyEventArgs(activeName, BusyStatus.StrategyActive));
+                            eventAggregator.OnStrategyBusyChanged(new StrategyBusyEventArgs(activeName, BusyStatus.Trading));
                         }
                     }
                 }
@@ -741,7 +741,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
                         // Only names previously marked active are switched back. Already-Ready
                         // names raise no event. Names no longer on any connection keep whatever
                         // state was last recorded.
-                        if (tradingStatuses[idleName] == BusyStatus.StrategyActive)
+                        if (tradingStatuses[idleName] == BusyStatus.Trading)
                         {
                             tradingStatuses[idleName] = BusyStatus.Ready;
                             eventAggregator.OnStrategyBusyChanged(new StrategyBusyEventArgs(idleName, BusyStatus.Ready));

@@ -157,7 +157,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
                 string[] details = message.Replace("#notificationInfo#", "").Split(new[] {"#header#"}, StringSplitOptions.RemoveEmptyEntries);
                 if (details.Length == 2)
                 {
-                    var wme = new WarningMessageEventArgs(details[1], details[0], ForexStrategyBuilder.Infrastructure.Enums.WarningType.Info)
+                    var wme = new WarningMessageEventArgs(details[1], details[0], ForexStrategyBuilder.Infrastructure.Enums.WarningType.Information)
                     {
                         LinkText = "Release Notes",
                         LinkTag = "blog"

@@ -54,7 +54,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
         private CloseButton btnClose;
 
         private bool showPosition = true;
-        private PosDirection positionDir = PosDirection.buy;
+        private PosDirection positionDir = PosDirection.Long;
 
         #endregion Variables
 
@@ -233,7 +233,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
         {
             // Called first with a state that differs from the field defaults, so the position
             // image is always assigned.
-            UpdatePosition(false, PosDirection.none);
+            UpdatePosition(false, PosDirection.None);
             UpdateConnectionStatus(ConnectionStatus.Loading);
             UpdateRecord(new ConnectionRecordDto { IsConnected = false });
             UpdateTradeStrip(false, trading: false);
@@ -255,7 +255,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
                 // Exactly one lot reads "1 lot"; any other size uses the default number format,
                 // e.g. 0.1 gives "0.1 lots".
                 var posLots = Math.Abs(dto.PositionLots - 1.0) < Eps ? "1 lot" : dto.PositionLots + " lots";
-                lineB = dto.PositionDir != PosDirection.none
+                lineB = dto.PositionDir != PosDirection.None
                     ? $"{dto.PositionDir} {posLots} at {dto.PositionPrice.ToString(dto.Ff)}, SL {posSL}, TP {posTP}, Profit {dto.PositionProfit.ToString("F2")}"
                     : "No position";
             }
@@ -283,7 +283,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
             {
                 switch (status)
                 {
-                    case ConnectionStatus.Disconnected:
+                    case ConnectionStatus.NotConnected:
                         connectionStatusImage = Resources.journal_error;
                         break;
                     case ConnectionStatus.Loading:
@@ -377,9 +377,9 @@ namespace ForexStrategyBuilder.Presentation.Controls
             positionDir = posDir;
             // Sell and buy get their own icons; any other direction, including none, uses the
             // square icon.
-            var pic = posDir == PosDirection.sell
+            var pic = posDir == PosDirection.Short
                 ? Resources.pos_sell
-                : posDir == PosDirection.buy
+                : posDir == PosDirection.Long
                     ? Resources.pos_buy
                     : Resources.pos_square;
 

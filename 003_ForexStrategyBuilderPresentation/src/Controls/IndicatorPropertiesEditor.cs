@@ -486,13 +486,13 @@ namespace ForexStrategyBuilder.Presentation.Controls
             }
 
             // Logical group
-            if (IndicatorParam.SlotType == SlotTypes.Opening || IndicatorParam.SlotType == SlotTypes.Closing)
+            if (IndicatorParam.SlotType == SlotTypes.OpenFilter || IndicatorParam.SlotType == SlotTypes.CloseFilter)
             {
                 comboBoxGroup.Enabled = true;
                 comboBoxGroup.Visible = true;
                 comboBoxGroup.HideOption = false;
                 comboBoxGroup.ItemsClear();
-                if (IndicatorParam.SlotType == SlotTypes.Closing)
+                if (IndicatorParam.SlotType == SlotTypes.CloseFilter)
                 {
                     // Closing groups are lowercase letters, opening groups uppercase. With the
                     // default of 8 this gives "a" to "h" plus "all".
@@ -501,7 +501,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
                     comboBoxGroup.ItemsAdd("all");
                 }
 
-                if (IndicatorParam.SlotType == SlotTypes.Opening)
+                if (IndicatorParam.SlotType == SlotTypes.OpenFilter)
                 {
                     var items = "ABCDEFGHIJKLMNOPQRSTUVWXYZ".Select(c => c.ToString()).Take(MaxOpeningLogicSlots);
                     comboBoxGroup.ItemsAddRange(items);
@@ -523,7 +523,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
                 // Shift and repeat are limited to 0–200 bars here, whatever the slot holds.
                 signalShiftOption.Value = new NudDto { Minimum = 0, Maximum = 200, Value = slotDto.SignalShift };
 
-                if (IndicatorParam.SlotType == SlotTypes.Opening || IndicatorParam.SlotType == SlotTypes.Closing)
+                if (IndicatorParam.SlotType == SlotTypes.OpenFilter || IndicatorParam.SlotType == SlotTypes.CloseFilter)
                 {
                     // Show signal repeat option
                     signalRepeatOption.Enabled = true;
@@ -560,9 +560,9 @@ namespace ForexStrategyBuilder.Presentation.Controls
                 comboBoxPeriod.Visible = true;
                 comboBoxPeriod.HideOption = false;
 
-                // MIN1 is shown as "Default", meaning the chart's own period. The handler maps
-                // "Default" back to MIN1.
-                if (slotDto.IndicatorPeriod == DataPeriod.MIN1)
+                // M1 is shown as "Default", meaning the chart's own period. The handler maps
+                // "Default" back to M1.
+                if (slotDto.IndicatorPeriod == DataPeriod.M1)
                 {
                     comboBoxPeriod.SelectedIndex = 0;
                 }
@@ -656,7 +656,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
             {
                 if (comboBoxPeriod.SelectedItem.ToString() == "Default")
                 {
-                    slotDto.IndicatorPeriod = DataPeriod.MIN1;
+                    slotDto.IndicatorPeriod = DataPeriod.M1;
                 }
                 else
                 {

@@ -168,7 +168,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             // Building and trading use different active-tab colors, and any other status leaves
             // the color unchanged.
             if (busyStatus == BusyStatus.Optimizing ||
-                busyStatus == BusyStatus.Testing ||
+                busyStatus == BusyStatus.MultipleBacktest ||
                 busyStatus == BusyStatus.Generating)
                 sideBar.ActiveTabBackColor = Theme.MainTabControlActiveBuildingBack;
 

@@ -605,17 +605,17 @@ namespace ForexStrategyBuilder.Presentation.Pages
 
         private void btnSelectAll_Click(object sender, EventArgs e)
         {
-            presenter.SelectOptions_Click(OptimizerSelectParams.SelectAll);
+            presenter.SelectOptions_Click(OptimizerSelectParams.All);
         }
 
         private void btnSelectNone_Click(object sender, EventArgs e)
         {
-            presenter.SelectOptions_Click(OptimizerSelectParams.SelectNone);
+            presenter.SelectOptions_Click(OptimizerSelectParams.None);
         }
 
         private void btnSelectRandom_Click(object sender, EventArgs e)
         {
-            presenter.SelectOptions_Click(OptimizerSelectParams.SelectRandom);
+            presenter.SelectOptions_Click(OptimizerSelectParams.Random);
         }
 
         private void SettingsDialog_OptionChanged(object sender, EventArgs e)

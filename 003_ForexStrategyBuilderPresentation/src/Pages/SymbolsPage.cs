@@ -197,7 +197,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             this.cbxNewType.Items.Clear();
             this.cbxNewType.Items.Add(InstrumentType.Custom.ToString());
             this.cbxNewType.Items.Add(InstrumentType.CFD.ToString());
-            this.cbxNewType.Items.Add(InstrumentType.FX.ToString());
+            this.cbxNewType.Items.Add(InstrumentType.Forex.ToString());
             this.cbxNewType.SelectedIndex = 0;
 
             // This matches index 0, Custom, because setting SelectedIndex in code before this line
@@ -431,12 +431,12 @@ namespace ForexStrategyBuilder.Presentation.Pages
             this.ResetAddNewSymbol();
 
             // Spread has a single unit, so its box is locked to that unit.
-            this.cbxSpreadUnit.Items.Add(CommissionType.Percent.ToString());
+            this.cbxSpreadUnit.Items.Add(CommissionType.percents.ToString());
             this.cbxSpreadUnit.SelectedIndex = 0;
             this.cbxSpreadUnit.Enabled = false;
 
             // Slippage also has a single unit, so its box is locked to that unit.
-            this.cbxSlippageUnit.Items.Add(CommissionType.Percent.ToString());
+            this.cbxSlippageUnit.Items.Add(CommissionType.percents.ToString());
             this.cbxSlippageUnit.SelectedIndex = 0;
             this.cbxSlippageUnit.Enabled = false;
 

@@ -1092,7 +1092,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                                                                                     {
                                                                                         Name = "Wanted data", 
                                                                                         Value = dataId.ToString().Replace(';', ' '),
-                                                                                        Flag = InfoRecordFlag.Neutral
+                                                                                        Flag = InfoRecordFlag.Normal
                                                                                     }).ToArray());
             }
             catch (Exception ex)

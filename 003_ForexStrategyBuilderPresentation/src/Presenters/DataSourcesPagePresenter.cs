@@ -499,16 +499,16 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                 instrumentProperties = (InstrumentProperties)this.traderManager
                     .GetTraderActions(connectionId).Data.Set.Properties;
                 symbol = instrumentProperties.Symbol;
-                // A non-empty validation message means the symbol does not pass as Forex_Major, so
+                // A non-empty validation message means the symbol does not pass as Forex, so
                 // it is imported as CFD.
-                if (!string.IsNullOrEmpty(this.dataSourceManager.ValidateSymbolName(symbol, InstrumentType.Forex_Major)))
+                if (!string.IsNullOrEmpty(this.dataSourceManager.ValidateSymbolName(symbol, InstrumentType.Forex)))
                     instrumentProperties.InstrType = InstrumentType.CFD;
                 // For Forex_Major, the price currency is the second three letters. For example,
                 // "EURUSD" gives PriceIn "USD" and the comment "EUR vs USD". These Substring calls
                 // need at least six characters. All other types are priced in "USD".
-                instrumentProperties.PriceIn = instrumentProperties.InstrType == InstrumentType.Forex_Major
+                instrumentProperties.PriceIn = instrumentProperties.InstrType == InstrumentType.Forex
                     ? symbol.Substring(3, 3) : "USD";
-                instrumentProperties.Comment = instrumentProperties.InstrType == InstrumentType.Forex_Major
+                instrumentProperties.Comment = instrumentProperties.InstrType == InstrumentType.Forex
                     ? string.Format("{0} vs {1}", symbol.Substring(0, 3), symbol.Substring(3, 3))
                     : string.Format("{0} {1}", symbol, instrumentProperties.InstrType);
 

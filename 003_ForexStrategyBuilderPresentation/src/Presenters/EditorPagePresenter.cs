@@ -360,7 +360,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                 if (slotSize == SlotSize.Small)
                     slotSize = SlotSize.Medium;
                 else if (slotSize == SlotSize.Medium)
-                    slotSize = SlotSize.Big;
+                    slotSize = SlotSize.Large;
                 // Else do nothing.
                 if (this.view.SlotSize == slotSize)
                     return;
@@ -383,7 +383,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             {
                 slotSize = this.view.SlotSize;
                 // This is the reverse of ZoomIn. At Small nothing changes.
-                if (slotSize == SlotSize.Big)
+                if (slotSize == SlotSize.Large)
                     slotSize = SlotSize.Medium;
                 else if (slotSize == SlotSize.Medium)
                     slotSize = SlotSize.Small;
@@ -514,8 +514,8 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                 {
                     isCloseAndReverse = true;
                     // With a "Close and Reverse" closing slot, the opposite-signal action is kept
-                    // at Ignore, the same rule BlockOppositeSignalCombination applies.
-                    sp.OppSignalAction = OppositeDirSignalAction.Ignore;
+                    // at Reverse, the same rule BlockOppositeSignalCombination applies.
+                    sp.OppSignalAction = OppositeDirSignalAction.Reverse;
                 }
 
                 // The dialog is refilled with reporting off so it does not fire a change. The
@@ -1068,9 +1068,9 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                 string oldIndicatorName = strategy.Slot[slotNumber].IndicatorName;
                 // If the new one is a Close & Reverse indicator, than we have to switch in block opposite signal mode.
                 if (newIndicatorName == "Close and Reverse" &&
-                    this.strategy.OppSignalAction != OppositeDirSignalAction.Ignore)
+                    this.strategy.OppSignalAction != OppositeDirSignalAction.Reverse)
                 {
-                    this.strategy.OppSignalAction = OppositeDirSignalAction.Ignore;
+                    this.strategy.OppSignalAction = OppositeDirSignalAction.Reverse;
                     this.view.InvalidateStrategyProperties(this.strategy);
                 }
 
@@ -1078,7 +1078,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                 if (oldIndicatorName == "Close and Reverse" && newIndicatorName != "Close and Reverse")
                 {
                     // Leaving "Close and Reverse" resets the action to DoNothing rather than
-                    // keeping Ignore.
+                    // keeping Reverse.
                     this.strategy.OppSignalAction = OppositeDirSignalAction.DoNothing;
                     this.view.InvalidateStrategyProperties(this.strategy);
                 }
@@ -1276,7 +1276,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
         /// <summary>
         /// Each still-missing data id is shown as a "Wanted data" record in the statistics panel.
         /// </summary>
-        private void SetInfoForTooShortRecord(InfoRecordFlag infoRecordFlag = InfoRecordFlag.InputParameter)
+        private void SetInfoForTooShortRecord(InfoRecordFlag infoRecordFlag = InfoRecordFlag.Warning)
         {
             try
             {

@@ -270,7 +270,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             {
                 generatorService.Stop();
                 eventAggregator.OnStrategyBusyChanged(new StrategyBusyEventArgs(strategy.StrategyName,
-                                                                                BusyStatus.NotBusy));
+                                                                                BusyStatus.Ready));
             }
 
             // Closes the timer
@@ -709,7 +709,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
 
             // Change the docstatus
             eventAggregator.OnStrategyBusyChanged(
-                new StrategyBusyEventArgs(strategy.StrategyName, BusyStatus.NotBusy));
+                new StrategyBusyEventArgs(strategy.StrategyName, BusyStatus.Ready));
         }
 
         private void ProfileManager_ProfileChanged(object sender, ProfileChangedEventArgs e)

@@ -65,13 +65,13 @@ namespace ForexStrategyBuilder.Presentation.Presenters
         }
 
         /// <summary>
-        /// Broadcasts the busy state and allows undo/redo only while the strategy is Free, so
+        /// Broadcasts the busy state and allows undo/redo only while the strategy is Ready, so
         /// history cannot change under a running backtest.
         /// </summary>
         public void SetStrategyBusyStatus(BusyStatus busyStatus)
         {
             eventAggregator.OnStrategyBusyChanged(new StrategyBusyEventArgs(strategyName, busyStatus));
-            if (busyStatus == BusyStatus.Free)
+            if (busyStatus == BusyStatus.Ready)
             {
                 EnableUndoRedo();
                 return;

@@ -122,7 +122,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             // isRunning is always false at this point because Stop above has already cleared it,
             // so this branch never runs.
             if (isRunning)
-                helperPresenter.SetStrategyBusyStatus(BusyStatus.Normal);
+                helperPresenter.SetStrategyBusyStatus(BusyStatus.Ready);
         }
 
         public void View_Enter()
@@ -209,7 +209,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             monteCarloPage.EnableSideBar();
             monteCarloPage.SetOptionsEnabled(true);
             monteCarloPage.SetStartStopButton(StartStopStatus.Stop);
-            helperPresenter.SetStrategyBusyStatus(BusyStatus.Normal);
+            helperPresenter.SetStrategyBusyStatus(BusyStatus.Ready);
 
             isRunning = false;
 

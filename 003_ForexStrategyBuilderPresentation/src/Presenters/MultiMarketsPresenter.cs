@@ -138,7 +138,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
 
                     data = new StrategyBusyEventArgs(
                         strategyName,
-                        BusyStatus.Available);
+                        BusyStatus.Ready);
                     eventAggregator.OnStrategyBusyChanged(data);
                 }
 
@@ -628,7 +628,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                 multiMarketsPage.EnableSideBar();
                 multiMarketsPage.SetStartStopButton(StartStopStatus.Stop);
                 multiMarketsPage.SetStartStopButtonEnable(true);
-                helperPresenter.SetStrategyBusyStatus(BusyStatus.Available);
+                helperPresenter.SetStrategyBusyStatus(BusyStatus.Ready);
             }
             catch (Exception ex)
             {

@@ -179,7 +179,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                 if (multiTesterService.IsWorking)
                 {
                     multiTesterService.Stop();
-                    statusMessageEventArgs = new StrategyBusyEventArgs("Repository", BusyStatus.Free);
+                    statusMessageEventArgs = new StrategyBusyEventArgs("Repository", BusyStatus.Ready);
                     eventAggregator.OnStrategyBusyChanged(statusMessageEventArgs);
                 }
                 // Resets the button and log so the page opens idle the next time it is shown.
@@ -736,7 +736,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                 // This undoes what StartMultiTester disabled: options, sidebar, busy status and
                 // the start/stop button.
                 multiTesterPage.SetOptionsEnabled(true);
-                statusMessageEventArgs = new StrategyBusyEventArgs("Repository", BusyStatus.Free);
+                statusMessageEventArgs = new StrategyBusyEventArgs("Repository", BusyStatus.Ready);
                 eventAggregator.OnStrategyBusyChanged(statusMessageEventArgs);
                 multiTesterPage.EnableSideBar();
 

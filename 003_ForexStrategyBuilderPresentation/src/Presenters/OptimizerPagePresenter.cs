@@ -202,7 +202,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters {
             this.profileManager.ProfileChanged -= new EventHandler<ProfileChangedEventArgs>(this.ProfileManager_ProfileChanged);
             if (this.isOptimizing) {
                 this.optimizerService.Stop();
-                StrategyBusyEventArgs e = new StrategyBusyEventArgs(this.strategy.StrategyName, BusyStatus.Normal);
+                StrategyBusyEventArgs e = new StrategyBusyEventArgs(this.strategy.StrategyName, BusyStatus.Ready);
                 this.eventAggregator.OnStrategyBusyChanged(e);
             }
             // The optimizer settings and acceptance criteria held by this page are saved into the
@@ -361,10 +361,10 @@ namespace ForexStrategyBuilder.Presentation.Presenters {
             this.optimizerPage.UpdateCollected(0);
             this.optimizerPage.ResetEnabled = false;
             this.optimizerPage.CollectionNameEnabled = false;
-            this.optimizerPage.DisableSideBar(BusyStatus.StrategyOptimizer);
+            this.optimizerPage.DisableSideBar(BusyStatus.Optimizing);
             this.optimizerPage.DisableOptionPanels();
             this.optimizerPage.DisableOptionsAndButtons();
-            this.eventAggregator.OnStrategyBusyChanged(new StrategyBusyEventArgs(this.strategy.StrategyName, BusyStatus.StrategyOptimizer));
+            this.eventAggregator.OnStrategyBusyChanged(new StrategyBusyEventArgs(this.strategy.StrategyName, BusyStatus.Optimizing));
             OptimizerParam[] optimizerParams = this.optimizerPage.GetOptimizerParams();
             IProfile iprofile = this.profileManager.GetProfile(this.strategy.TradeContext.ProfileName);
             this.profile.AcceptanceCriteria = iprofile.AcceptanceCriteria.GetClone();
@@ -492,7 +492,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters {
                 if (this.wantedData.All(this.IsCacheRecord)) {
                     return false;
                 }
-                this.ShowWantedData(InfoRecordFlag.Alert);
+                this.ShowWantedData(InfoRecordFlag.Warning);
                 this.optimizerPage.UpdateInputParameters(this.statsBuilder.GetInputParameters(this.strategy.StrategyName));
                 return false;
             }
@@ -617,7 +617,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters {
             // Reset is available only when the result differs from the strategy as it stood when
             // the page opened, or after the last undo or redo. The hashes are compared.
             this.optimizerPage.ResetEnabled = (this.strategy.StrategyHash != this.initialStrategy.StrategyHash);
-            this.eventAggregator.OnStrategyBusyChanged(new StrategyBusyEventArgs(this.strategy.StrategyName, BusyStatus.Normal));
+            this.eventAggregator.OnStrategyBusyChanged(new StrategyBusyEventArgs(this.strategy.StrategyName, BusyStatus.Ready));
             this.optimizerPage.SetStartStopButton(StartStopStatus.Stop);
             this.optimizerPage.SetStartStopButtonEnable(true);
         }
@@ -682,7 +682,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters {
             }
             if (this.wantedData.Count > 0) {
                 if (this.wantedData.Any(this.IsNotCacheRecord)) {
-                    this.ShowWantedData(InfoRecordFlag.Alert);
+                    this.ShowWantedData(InfoRecordFlag.Warning);
                 }
                 return;
             }
@@ -715,7 +715,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters {
             if (!this.wantedData.Contains(dataId)) {
                 return;
             }
-            this.ShowWantedData(InfoRecordFlag.Alert);
+            this.ShowWantedData(InfoRecordFlag.Warning);
             this.optimizerPage.UpdateInputParameters(this.statsBuilder.GetInputParameters(this.strategy.StrategyName));
             this.ShowStrategyNotCalculated();
         }
@@ -924,7 +924,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters {
             }
             if (this.strategy.UseBreakEven) {
                 optimizerParameterDto3 = new OptimizerParameterDto {
-                    ParameterType = OptimizerParameterType.BreakEvenValue,
+                    ParameterType = OptimizerParameterType.BreakEven,
                     SlotNumber = -1,
                     ParameterName = "Break Even",
                     InitialValueText = this.strategy.BreakEven.ToString(System.Globalization.CultureInfo.InvariantCulture),
@@ -986,7 +986,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters {
                         // one unit.
                         double num2 = System.Math.Round(System.Math.Pow(10, -numericParam.Point), numericParam.Point);
                         OptimizerParameterDto optimizerParameterDto = new OptimizerParameterDto {
-                            ParameterType = OptimizerParameterType.IndicatorValue,
+                            ParameterType = OptimizerParameterType.StrategyParameter,
                             SlotNumber = indicatorSlot.SlotNumber,
                             NumParam = num,
                             ParameterName = numericParam.Caption,

@@ -101,7 +101,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             {
                 // Only wallet records are checked for balance repeats. Every other record is
                 // always appended.
-                if (e.Record.Icon == JournalIcons.Wallet)
+                if (e.Record.Icon == JournalIcons.Currency)
                 {
                     balance = GetPerformanceInfo(e.Record.Message);
                     // A wallet message with the same balance as the previous one is not shown.
