@@ -13,7 +13,8 @@ using ForexStrategyBuilder.Core.Setup;
 using ForexStrategyBuilder.Core.Trader;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
 using ForexStrategyBuilder.Infrastructure.TraderInterfaces;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using ProgReporter;
 
 namespace ForexStrategyBuilder.Core

@@ -132,7 +132,7 @@ namespace ForexStrategyBuilder.Core
 
                 // Symbols are sent as one semicolon-separated list in a single meta data request.
                 string arguments = "?symbols=" + string.Join(";", symbols);
-                string uriString = "https://bars-source.example" + arguments;
+                string uriString = Settings.DataServerUrl + arguments;
                 OperationResult<string> download = webService.DownloadString(uriString);
                 if (download.Success == false)
                 {

@@ -5,7 +5,6 @@ using System.Xml;
 using ForexStrategyBuilder.Infrastructure;
 using ForexStrategyBuilder.Infrastructure.Entities;
 using ForexStrategyBuilder.Infrastructure.Enums;
-using ForexStrategyBuilder.Infrastructure.Helpers;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
 using ForexStrategyBuilder.Core.Interfaces;
 

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
+using System.IO.Compression;
 using ForexStrategyBuilder.Infrastructure.Entities;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
 
@@ -29,6 +30,14 @@ namespace ForexStrategyBuilder.Core.Helpers
         #endregion
 
         #region IIoHelper Memebers
+
+        /// <summary>
+        /// Whether the name holds one of the characters that NormalizeFileName replaces.
+        /// </summary>
+        public bool IsContainsBadChar(string input)
+        {
+            return input.IndexOfAny(invalidChars) >= 0;
+        }
 
         /// <summary>
         /// Replaces one character per listed char, so the length never changes. For example,
@@ -414,7 +423,7 @@ namespace ForexStrategyBuilder.Core.Helpers
             }
         }
 
-        public string GetParrentDir()
+        public string GetParentDir()
         {
             return Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location);
         }

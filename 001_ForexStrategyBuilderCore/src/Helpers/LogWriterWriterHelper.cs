@@ -21,7 +21,7 @@ namespace ForexStrategyBuilder.Core.Helpers
     readonly IEventAggregator eventAggregator;
     readonly Logger logger;
     string lastCustomLine;
-    ILogger serilogLogger;
+    Serilog.ILogger serilogLogger;
 
     /// <summary>Initializes a new instance of the LogWriterWriterHelper class</summary>
     public LogWriterWriterHelper(Logger logger, IEventAggregator eventAggregator)

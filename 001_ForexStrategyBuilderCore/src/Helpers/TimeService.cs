@@ -24,7 +24,7 @@ namespace ForexStrategyBuilder.Core.Helpers
             }
         }
 
-        public void SetDelyEvent(int interval, Action action)
+        public void SetDelayEvent(int interval, Action action)
         {
             try
             {

@@ -444,13 +444,14 @@ namespace ForexStrategyBuilder.Core.Reports
             // With 1000 bars and a first bar of 40, that gives 960 points. If the first bar
             // reaches or passes Bars, points is zero or negative, and the array allocation below
             // depends on it.
-            int points = data.Bars - this.strategyHolder.StrategyFirstBar(strategyName);
+            int firstBar = this.strategyHolder.StrategyFirstBar(strategyName);
+            int points = data.Bars - firstBar;
             double[] balance = new double[points];
             double[] equity = new double[points];
             for (int i = 0; i < points; i++)
             {
-                balance[i] = statsBuffer.MoneyBalance(i);
-                equity[i] = statsBuffer.MoneyEquity(i);
+                balance[i] = statsBuffer.MoneyBalance(i + firstBar);
+                equity[i] = statsBuffer.MoneyEquity(i + firstBar);
             }
             // The chart length is capped at MaxChartPoints but never stretched. For example, 5000
             // bars of history scale down to 600 points, while 250 bars stay at 250.

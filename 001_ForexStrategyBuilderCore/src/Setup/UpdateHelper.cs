@@ -68,7 +68,7 @@ namespace ForexStrategyBuilder.Core.Setup
 
             try
             {
-                parrentDir = _ioHelper.GetParrentDir();
+                parrentDir = _ioHelper.GetParentDir();
 
                 dirs = GetOlderVersionDirs(parrentDir);
                 if (dirs == null)
@@ -104,7 +104,7 @@ namespace ForexStrategyBuilder.Core.Setup
                 if (!_settings.IsInstallUpdatesAutomatically)
                     return;
 
-                dirFolderPath = Path.GetDirectoryName(_ioHelper.GetParrentDir());
+                dirFolderPath = Path.GetDirectoryName(_ioHelper.GetParentDir());
                 if (dirFolderPath == null) 
                     return;
 
@@ -540,7 +540,7 @@ namespace ForexStrategyBuilder.Core.Setup
             {
                 newerFilter = new NewerVersionFilter();
 
-                ParrentDir = _ioHelper.GetParrentDir();
+                ParrentDir = _ioHelper.GetParentDir();
                 parentDir = Path.GetDirectoryName(ParrentDir);
                 if (parentDir == null)
                     return false;

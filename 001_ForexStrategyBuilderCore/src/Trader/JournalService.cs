@@ -45,13 +45,13 @@ namespace ForexStrategyBuilder.Core.Trader
             {
                 // When the list is already at the limit, one record is dropped to make room. When
                 // the limit was lowered, the surplus goes too. With a length of 100 and 103
-                // records, three are removed and the new one brings the count to 101.
+                // records, four are removed and the new one brings the count to 100.
                 int diff = _records.Count - _settings.TradeJournalLength;
 
                 if (diff == 0)
                     _records.RemoveAt(0);
                 else if (diff > 0)
-                    _records.RemoveRange(0, diff);
+                    _records.RemoveRange(0, diff + 1);
 
                 _records.Add(e.Record);
             }

@@ -10,7 +10,11 @@ namespace ForexStrategyBuilder.Infrastructure.Entities
         {
             AvailableSymbols = new[] {"AUDUSD", "EURUSD", "GBPUSD", "NZDUSD", "USDCAD", "USDCHF", "USDJPY"};
             CheckedSymbols = new[] {"EURUSD"};
+            DataServerUrl = "https://bars-source.example";
         }
+
+        /// <summary> Address of the data server; the local stand-in in stubs/ can be set here </summary>
+        public string DataServerUrl { get; set; }
 
         /// <summary> Symbols the feed offers </summary>
         public string[] AvailableSymbols { get; set; }

@@ -6,6 +6,12 @@ namespace ForexStrategyBuilder.Infrastructure.Entities
     /// <summary> An order sent by the backtester </summary>
     public class Order
     {
+        /// <summary> Number of the position state the order made </summary>
+        public int OrdPos { get; set; }
+
+        /// <summary> What sent the order, e.g. "Entry", "Exit", "Stop Loss" </summary>
+        public string OrdNote { get; set; }
+
         /// <summary> Order number </summary>
         public int OrdNumb { get; set; }
 

@@ -6,6 +6,27 @@ namespace ForexStrategyBuilder.Infrastructure.Entities
     /// <summary> The state of a position after a transaction </summary>
     public class Position
     {
+        /// <summary> Position number, the index in the position coordinates </summary>
+        public int PosNumb { get; set; }
+
+        /// <summary> The bar the position was opened at </summary>
+        public int OpeningBar { get; set; }
+
+        /// <summary> Amount in lots; for a closing state the closed lots </summary>
+        public double PosLots { get; set; }
+
+        /// <summary> Balance in points after this state </summary>
+        public double Balance { get; set; }
+
+        /// <summary> Equity in points after this state </summary>
+        public double Equity { get; set; }
+
+        /// <summary> Balance in the account currency after this state </summary>
+        public double MoneyBalance { get; set; }
+
+        /// <summary> Equity in the account currency after this state </summary>
+        public double MoneyEquity { get; set; }
+
         /// <summary> Position direction </summary>
         public PosDirection PosDir { get; set; }
 

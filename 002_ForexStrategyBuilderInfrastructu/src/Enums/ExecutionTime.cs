@@ -7,6 +7,7 @@ namespace ForexStrategyBuilder.Infrastructure.Enums
     {
         AtBarOpening,
         AtBarClosing,
-        CloseAndReverse
+        CloseAndReverse,
+        DuringTheBar
     }
 }

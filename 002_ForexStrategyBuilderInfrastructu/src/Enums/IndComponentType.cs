@@ -17,6 +17,7 @@ namespace ForexStrategyBuilder.Infrastructure.Enums
         AllowOpenShort,
         ForceClose,
         ForceCloseLong,
-        ForceCloseShort
+        ForceCloseShort,
+        IndicatorValue
     }
 }

@@ -26,7 +26,6 @@ namespace ForexStrategyBuilder.Infrastructure.Interfaces
         /// symbol and period.
         /// </summary>
         string GetCollectionName(string strategyName, string defaultName);
-        int CollectionCount(string collectionName);
         IStrategy[] GetStrategiesFromCollection(string collectionName);
         IStrategy[] GetStrategiesFromCollectionFile(string path);
         List<CollectionDto> RecordsList(string collectionId);
@@ -41,10 +40,8 @@ namespace ForexStrategyBuilder.Infrastructure.Interfaces
         /// </summary>
         void DeleteStrategy(string collectionId, string strategyHash);
         void LoadCollection();
-        void ImportCollection();
         void SaveCollection(string collectionId);
         void SaveAsCollection(string oldName, string newName);
-        void LoadEaStudioCollection(string fileName, string fileContent);
         event EventHandler<CollectionRecordEventArgs> CollectionAdded;
         event EventHandler<CollectionRecordEventArgs> RecordAdded;
         event EventHandler<CollectionRecordEventArgs> RecordUpdated;

@@ -1,12 +1,17 @@
+using ForexStrategyBuilder.Infrastructure.Entities;
+
 namespace ForexStrategyBuilder.Infrastructure.Interfaces
 {
     public interface ICurrencyHelper
     {
-        void LoadForexRatesSettings();
         /// <summary>
-        /// Loading the settings and downloading the rates are separate calls, each invoked
-        /// explicitly.
+        /// The last price of a Forex symbol such as "USDJPY"; failures come back in the result.
         /// </summary>
-        void DownloadForexRates();
+        OperationResult<double> DownloadForexRate(string symbol);
+
+        /// <summary>
+        /// The name of a currency code, or the code itself when it is not known.
+        /// </summary>
+        string GetCurrencyDescription(string currency);
     }
 }

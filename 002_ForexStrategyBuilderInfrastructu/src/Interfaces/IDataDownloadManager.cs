@@ -7,18 +7,15 @@ namespace ForexStrategyBuilder.Infrastructure.Interfaces
     public interface IDataDownloadManager
     {
         /// <summary>
-        /// Both settings objects are settable. SaveSettings is a separate call from assigning them.
+        /// The settings are settable. SaveSettings is a separate call from assigning them.
         /// </summary>
         DataFeedSettings Settings { get; set; }
-        ExchangeInfoSettings ExchangeInfoSettings { get; set; }
-        SymbolDescription[] SymbolDescriptions { get; }
         bool IsRunning { get; }
         /// <summary>
         /// Progress can be polled here or received through ProgressChanged.
         /// </summary>
         int Progress { get; }
         string OutputLog { get; }
-        void LoadJsonDataFile(string fileName, string fileContent);
         /// <summary>
         /// Takes several symbols in one call, together with one data source and one local path.
         /// </summary>

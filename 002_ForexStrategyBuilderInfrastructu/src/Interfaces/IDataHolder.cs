@@ -36,6 +36,7 @@ namespace ForexStrategyBuilder.Infrastructure.Interfaces
         IntrabarDataStats TickStats(DataId dataId);
         void ReleaseUnusedIntrabarData(List<DataId> usedDataId);
         void ReleaseLongData();
+        void ClearBadDataList();
         void ChangeInstrumentProperties(string dataSourceName, string symbol, InstrumentProperties properties);
         int DataBars(DataId dataId);
 

@@ -14,7 +14,6 @@ namespace ForexStrategyBuilder.Infrastructure.Interfaces
         IEnumerable<string> OpenStrategyDialog(string path);
         string OpenSymbolsDialog(string pathSystem);
         IEnumerable<string> OpenExpertAdvisorDialog(string path);
-        IEnumerable<string> OpenEAStudioExpertAdvisorDialog(string path);
         string SaveAsDialog(string path, string saveAsFilter, string dialogTitle);
         string ExportDataDialog(string path);
         string ExportXlsxDialog(string path);
@@ -25,7 +24,6 @@ namespace ForexStrategyBuilder.Infrastructure.Interfaces
         DialogResult KeepConnectionsYesNoCancelDialog(string strategyName);
         void ShowFancyMessageBox(string text, string caption);
         string OpenCollectionDialog(string path);
-        string ImportCollectionDialog(string path);
         string FolderBrowserDialog(string path);
         void ShowErrorBox(string text, string caption);
         void ShowInfoBox(string text, string caption);

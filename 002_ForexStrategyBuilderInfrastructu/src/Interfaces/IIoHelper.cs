@@ -31,7 +31,6 @@ namespace ForexStrategyBuilder.Infrastructure.Interfaces
         /// </summary>
         void DeleteFile(string dirPath, string searchPattern);
         void DeleteFile(string filePath);
-        void DeleteDirContent(string dirPath);
         string DesktopDirectory { get; }
         string ProgramFilesFolder { get; }
         string[] DirectoryGetFiles(string path);
@@ -62,6 +61,5 @@ namespace ForexStrategyBuilder.Infrastructure.Interfaces
         /// </summary>
         void RunFile(string path, string dir, bool window, string arguments);
         XDocument LoadXDocument(string path);
-        string GetFileName(string path);
     }
 }

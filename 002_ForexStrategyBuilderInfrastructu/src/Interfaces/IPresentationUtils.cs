@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Drawing;
 using System.Windows.Forms;
 using ForexStrategyBuilder.Infrastructure.Enums;
 
@@ -19,8 +18,5 @@ namespace ForexStrategyBuilder.Infrastructure.Interfaces
             string selectedText,
             string currentText,
             ToolStripDropDownButton button);
-
-        Image PositionIconImage(PositionIcons icon);
-        Image OrderIconImage(OrderIcons icon);
     }
 }

@@ -38,6 +38,7 @@ namespace ForexStrategyBuilder.Infrastructure.Interfaces
         bool OverrideMainIndicator { get; set; }
         bool UseCustomAccountStats { get; set; }
         bool IsInstallUpdatesAutomatically { get; set; }
+        bool IsParticipateCustomerExperienceProgram { get; set; }
         ProxyType ProxyType { get; set; }
         string ProxyAddress { get; set; }
         string ProxyUsername { get; set; }

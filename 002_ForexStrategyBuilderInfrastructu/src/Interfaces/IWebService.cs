@@ -29,13 +29,10 @@ namespace ForexStrategyBuilder.Infrastructure.Interfaces
         WebProxy GetWebProxy();
 
         /// <summary>
-        /// The Gz variants expect gzip data and return it unpacked; failures come back in the
-        /// result instead of as an exception.
+        /// Failures come back in the result instead of as an exception.
         /// </summary>
         OperationResult<byte[]> DownloadData(string url);
-        OperationResult<byte[]> DownloadDataGz(string url);
         OperationResult<string> DownloadString(string url);
-        OperationResult<string> DownloadStringGz(string url);
 
         /// <summary>
         /// Checks whether the internet can be reached.

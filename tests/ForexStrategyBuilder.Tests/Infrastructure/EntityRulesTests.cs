@@ -4,7 +4,7 @@ using ForexStrategyBuilder.Infrastructure;
 using ForexStrategyBuilder.Infrastructure.Entities;
 using ForexStrategyBuilder.Infrastructure.Enums;
 using ForexStrategyBuilder.Infrastructure.Events;
-using ForexStrategyBuilder.Infrastructure.Interfaces;
+using ForexStrategyBuilder.Tests.Core;
 using Xunit;
 
 namespace ForexStrategyBuilder.Tests.Infrastructure
@@ -55,16 +55,6 @@ namespace ForexStrategyBuilder.Tests.Infrastructure
             {
                 ExceptionManager.Logger = null;
             }
-        }
-
-        class ListLogger : ILogger
-        {
-            public readonly List<string> Errors = new List<string>();
-            public void LogError(string messageFormat = "", params object[] args) { Errors.Add(string.Format(messageFormat, args)); }
-            public void LogInfo(string messageFormat = "", params object[] args) { }
-            public void LogWarning(string messageFormat = "", params object[] args) { }
-            public List<LoggerRecord> GetLog(LoggerTags tag) { return null; }
-            public event EventHandler<LoggerEventArgs> RecordLogged { add { } remove { } }
         }
     }
 }

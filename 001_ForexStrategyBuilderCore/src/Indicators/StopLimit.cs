@@ -1,0 +1,72 @@
+using ForexStrategyBuilder.Infrastructure.Entities;
+using ForexStrategyBuilder.Infrastructure.Enums;
+using ForexStrategyBuilder.Infrastructure.Interfaces;
+
+namespace ForexStrategyBuilder.Core.Indicators
+{
+    /// <summary>
+    /// Exits at a stop loss set at the entry, Stop Loss points from the entry price,
+    /// or at a take profit Take Profit points from it. The
+    /// back-tester and the trader place the stop from the parameter; the exit price component
+    /// stays zero.
+    /// </summary>
+    public class StopLimit : Indicator
+    {
+        public StopLimit()
+        {
+            IndicatorName = "Stop Limit";
+            PossibleSlots = new[] {SlotTypes.Close};
+        }
+
+        public override void Initialize(SlotTypes slotType)
+        {
+            var param = new IndicatorParam
+            {
+                IndicatorName = IndicatorName,
+                SlotType = slotType,
+                ExecutionTime = ExecutionTime.DuringTheBar
+            };
+            const string logic = "Exit at Stop Loss or at Take Profit level";
+            param.ListParam[0] = new ListParam
+            {
+                Caption = "Logic",
+                ItemList = new[] {logic},
+                Text = logic,
+                Enabled = true,
+                ToolTip = "Logic of application of the indicator."
+            };
+            param.NumParam[0] = new NumericParam
+            {
+                Caption = "Stop Loss",
+                Value = 200,
+                Min = 5,
+                Max = 5000,
+                Enabled = true,
+                ToolTip = "The Stop Loss value in points."
+            };
+            param.NumParam[1] = new NumericParam
+            {
+                Caption = "Take Profit",
+                Value = 200,
+                Min = 5,
+                Max = 5000,
+                Enabled = true,
+                ToolTip = "The Take Profit value in points."
+            };
+            IndParam = param;
+        }
+
+        public override void Calculate(IDataSet dataSet)
+        {
+            DataSet = dataSet;
+            Component = new IndicatorComp[1];
+            Component[0] = new IndicatorComp
+            {
+                CompName = "Stop Limit",
+                DataType = IndComponentType.ClosePrice,
+                FirstBar = 0,
+                Value = new double[dataSet.Bars]
+            };
+        }
+    }
+}

@@ -1,0 +1,62 @@
+using ForexStrategyBuilder.Infrastructure.Entities;
+using ForexStrategyBuilder.Infrastructure.Enums;
+using ForexStrategyBuilder.Infrastructure.Interfaces;
+
+namespace ForexStrategyBuilder.Core.Indicators
+{
+    /// <summary>
+    /// Exits at a take profit set at the entry, Take Profit points from the entry price. The
+    /// back-tester and the trader place the limit from the parameter; the exit price component
+    /// stays zero.
+    /// </summary>
+    public class TakeProfit : Indicator
+    {
+        public TakeProfit()
+        {
+            IndicatorName = "Take Profit";
+            PossibleSlots = new[] {SlotTypes.Close};
+        }
+
+        public override void Initialize(SlotTypes slotType)
+        {
+            var param = new IndicatorParam
+            {
+                IndicatorName = IndicatorName,
+                SlotType = slotType,
+                ExecutionTime = ExecutionTime.DuringTheBar
+            };
+            const string logic = "Exit at Take Profit level";
+            param.ListParam[0] = new ListParam
+            {
+                Caption = "Logic",
+                ItemList = new[] {logic},
+                Text = logic,
+                Enabled = true,
+                ToolTip = "Logic of application of the indicator."
+            };
+            param.NumParam[0] = new NumericParam
+            {
+                Caption = "Take Profit",
+                Value = 200,
+                Min = 5,
+                Max = 5000,
+                Enabled = true,
+                ToolTip = "The Take Profit value in points."
+            };
+            IndParam = param;
+        }
+
+        public override void Calculate(IDataSet dataSet)
+        {
+            DataSet = dataSet;
+            Component = new IndicatorComp[1];
+            Component[0] = new IndicatorComp
+            {
+                CompName = "Take Profit",
+                DataType = IndComponentType.ClosePrice,
+                FirstBar = 0,
+                Value = new double[dataSet.Bars]
+            };
+        }
+    }
+}
