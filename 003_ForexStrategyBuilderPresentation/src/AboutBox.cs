@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
 using ForexStrategyBuilder.Presentation.Interfaces;
+using ForexStrategyBuilder.Presentation.Properties;
 using ForexStrategyBuilder.RedLine;
 
 namespace ForexStrategyBuilder.Presentation
@@ -126,7 +127,7 @@ namespace ForexStrategyBuilder.Presentation
             }
             catch (Exception c)
             {
-                ErrorReporter.ReportArgumentException(c, this, disposing);
+                ExceptionManager.Publish(c, this, disposing);
                 throw;
             }
         }
@@ -248,7 +249,7 @@ namespace ForexStrategyBuilder.Presentation
             }
             catch (Exception c)
             {
-                ErrorReporter.ReportException(c, this);
+                ExceptionManager.Publish(c, this);
                 throw;
             }
         }
@@ -265,7 +266,7 @@ namespace ForexStrategyBuilder.Presentation
             }
             catch (Exception e)
             {
-                ErrorReporter.ReportException(e, this);
+                ExceptionManager.Publish(e, this);
                 throw;
             }
         }

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
 using ForexStrategyBuilder.Presentation.Events;
 using ForexStrategyBuilder.Presentation.Interfaces;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace ForexStrategyBuilder.Presentation
 {

@@ -6,23 +6,22 @@ using System.Windows.Forms;
 
 using ForexStrategyBuilder.Infrastructure.Interfaces;
 using ForexStrategyBuilder.Presentation.Interfaces;
-using Microsoft.Practices.Unity;
-using ns0;
+using Unity;
 
 namespace ForexStrategyBuilder.Presentation.Components
 {
     /// <summary>
     /// Wraps the program's file, folder and message dialogs so callers get plain strings or
-    /// DialogResult values. Each method passes any exception with its arguments to Class6 and
+    /// DialogResult values. Each method passes any exception with its arguments to ExceptionManager and
     /// rethrows it unchanged.
     /// </summary>
     public class DialogService : IDialogService
     {
-        private readonly Microsoft.Practices.Unity.IUnityContainer unityContainer;
+        private readonly IUnityContainer unityContainer;
         private readonly ITranslationManager translationManager;
         private readonly IWebService webService;
 
-        public DialogService(Microsoft.Practices.Unity.IUnityContainer container, ITranslationManager tm, IWebService webService)
+        public DialogService(IUnityContainer container, ITranslationManager tm, IWebService webService)
         {
             // All three dependencies are required, and a null one fails at construction rather
             // than at the first dialog.

@@ -236,7 +236,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             // 
             // ddbDataId
             // 
-            ddbDataId.Image = ((System.Drawing.Image)(global::ForexStrategyBuilder.ResourceImages.server));
+            ddbDataId.Image = ((System.Drawing.Image)(global::ForexStrategyBuilder.Presentation.Properties.Resources.server));
             ddbDataId.ImageTransparentColor = System.Drawing.Color.Magenta;
             ddbDataId.Name = "ddbDataId";
             ddbDataId.Size = new System.Drawing.Size(65, 22);
@@ -247,7 +247,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             // 
             btnExport.Alignment = System.Windows.Forms.ToolStripItemAlignment.Right;
             btnExport.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            btnExport.Image = global::ForexStrategyBuilder.ResourceImages.export_data;
+            btnExport.Image = global::ForexStrategyBuilder.Presentation.Properties.Resources.export_data;
             btnExport.ImageTransparentColor = System.Drawing.Color.Magenta;
             btnExport.Name = "btnExport";
             btnExport.Size = new System.Drawing.Size(23, 22);

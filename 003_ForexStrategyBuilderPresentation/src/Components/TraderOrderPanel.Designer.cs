@@ -334,7 +334,7 @@ namespace ForexStrategyBuilder.Presentation.Components
 		  // 
 		  this.btnClose.BackColor = System.Drawing.Color.Yellow;
 		  this.btnClose.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-		  this.btnClose.Image = global::ForexStrategyBuilder.Presentation.Components.Images.ord_close;
+		  this.btnClose.Image = global::ForexStrategyBuilder.Presentation.Properties.Resources.ord_close;
 		  this.btnClose.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
 		  this.btnClose.Location = new System.Drawing.Point(195, 175);
 		  this.btnClose.Name = "btnClose";
@@ -348,7 +348,7 @@ namespace ForexStrategyBuilder.Presentation.Components
 		  // 
 		  this.btnModify.BackColor = System.Drawing.Color.LightBlue;
 		  this.btnModify.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-		  this.btnModify.Image = global::ForexStrategyBuilder.Presentation.Components.Images.order_modify;
+		  this.btnModify.Image = global::ForexStrategyBuilder.Presentation.Properties.Resources.order_modify;
 		  this.btnModify.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
 		  this.btnModify.Location = new System.Drawing.Point(17, 175);
 		  this.btnModify.Name = "btnModify";
@@ -362,7 +362,7 @@ namespace ForexStrategyBuilder.Presentation.Components
 		  // 
 		  this.btnSell.BackColor = System.Drawing.Color.Tomato;
 		  this.btnSell.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-		  this.btnSell.Image = global::ForexStrategyBuilder.Presentation.Components.Images.ord_sell;
+		  this.btnSell.Image = global::ForexStrategyBuilder.Presentation.Properties.Resources.ord_sell;
 		  this.btnSell.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
 		  this.btnSell.Location = new System.Drawing.Point(17, 39);
 		  this.btnSell.Name = "btnSell";
@@ -376,7 +376,7 @@ namespace ForexStrategyBuilder.Presentation.Components
 		  // 
 		  this.btnBuy.BackColor = System.Drawing.Color.LightGreen;
 		  this.btnBuy.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-		  this.btnBuy.Image = global::ForexStrategyBuilder.Presentation.Components.Images.ord_buy;
+		  this.btnBuy.Image = global::ForexStrategyBuilder.Presentation.Properties.Resources.ord_buy;
 		  this.btnBuy.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
 		  this.btnBuy.Location = new System.Drawing.Point(195, 39);
 		  this.btnBuy.Name = "btnBuy";

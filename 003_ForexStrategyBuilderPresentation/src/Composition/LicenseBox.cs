@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
 using ForexStrategyBuilder.Presentation.Interfaces;
+using ForexStrategyBuilder.Presentation.Properties;
 using ForexStrategyBuilder.RedLine;
 
 namespace ForexStrategyBuilder.Presentation.Composition

@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -12,6 +13,7 @@ using ForexStrategyBuilder.Infrastructure.TraderEvents;
 using ForexStrategyBuilder.Infrastructure.TraderInterfaces;
 using ForexStrategyBuilder.Presentation.Events;
 using ForexStrategyBuilder.Presentation.Interfaces;
+using ForexStrategyBuilder.Presentation.Properties;
 
 namespace ForexStrategyBuilder.Presentation.Composition
 {
@@ -173,7 +175,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             {
                 // The view was assigned before the failure, so handlers may already be attached
                 // when this rethrows.
-                ex.TraceError(mainComposition);
+                ExceptionManager.Publish(ex, mainComposition);
                 throw;
             }
         }
@@ -194,7 +196,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(language, title, message);
+                ExceptionManager.Publish(ex, language, title, message);
                 throw;
             }
         }
@@ -209,7 +211,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -247,7 +249,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -291,7 +293,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -334,7 +336,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(sender, e);
+                ExceptionManager.Publish(ex, sender, e);
                 throw;
             }
         }
@@ -366,7 +368,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(sender, e, busyStatus, strategyName, removedStatus);
+                ExceptionManager.Publish(ex, sender, e, busyStatus, strategyName, removedStatus);
                 throw;
             }
         }
@@ -433,7 +435,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(activities, topActivity, enumerator, keyValuePair, fullActivity, statusBarActivity);
+                ExceptionManager.Publish(ex, activities, topActivity, enumerator, keyValuePair, fullActivity, statusBarActivity);
                 throw;
             }
         }
@@ -446,7 +448,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(sender, e);
+                ExceptionManager.Publish(ex, sender, e);
                 throw;
             }
         }
@@ -468,7 +470,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(sender, e);
+                ExceptionManager.Publish(ex, sender, e);
                 throw;
             }
         }
@@ -483,7 +485,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(sender, e);
+                ExceptionManager.Publish(ex, sender, e);
                 throw;
             }
         }
@@ -500,7 +502,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(sender, e);
+                ExceptionManager.Publish(ex, sender, e);
                 throw;
             }
         }
@@ -519,7 +521,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(sender, e);
+                ExceptionManager.Publish(ex, sender, e);
                 throw;
             }
         }
@@ -546,7 +548,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(languages);
+                ExceptionManager.Publish(ex, languages);
                 throw;
             }
         }
@@ -563,7 +565,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(sender, e);
+                ExceptionManager.Publish(ex, sender, e);
                 throw;
             }
         }
@@ -576,7 +578,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(sender, e);
+                ExceptionManager.Publish(ex, sender, e);
                 throw;
             }
         }
@@ -595,7 +597,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(sender, e);
+                ExceptionManager.Publish(ex, sender, e);
                 throw;
             }
         }
@@ -613,7 +615,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(sender, e);
+                ExceptionManager.Publish(ex, sender, e);
                 throw;
             }
         }
@@ -643,7 +645,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(sender, e, busyStatus);
+                ExceptionManager.Publish(ex, sender, e, busyStatus);
                 throw;
             }
         }
@@ -755,7 +757,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(realStrategyNames, uiStrategyNames, connections, connectionIds, connectionId, index, traderActions, strategyName, idleConnectionId,
+                ExceptionManager.Publish(ex, realStrategyNames, uiStrategyNames, connections, connectionIds, connectionId, index, traderActions, strategyName, idleConnectionId,
                               idleTraderActions, idleStrategyName, enumerator, activeName, idleName);
                 throw;
             }
@@ -802,7 +804,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(connections, isAnyTrading, isAnyIdleConnected, connectionIds, connectionId, traderActions);
+                ExceptionManager.Publish(ex, connections, isAnyTrading, isAnyIdleConnected, connectionIds, connectionId, traderActions);
                 throw;
             }
         }
@@ -830,7 +832,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(sender, e);
+                ExceptionManager.Publish(ex, sender, e);
                 throw;
             }
         }
@@ -856,7 +858,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(sender, e);
+                ExceptionManager.Publish(ex, sender, e);
                 throw;
             }
         }
@@ -869,7 +871,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(sender, e);
+                ExceptionManager.Publish(ex, sender, e);
                 throw;
             }
         }
@@ -894,7 +896,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(sender, e, isStrategy);
+                ExceptionManager.Publish(ex, sender, e, isStrategy);
                 throw;
             }
         }
@@ -916,7 +918,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(sender, e);
+                ExceptionManager.Publish(ex, sender, e);
                 throw;
             }
         }
@@ -938,7 +940,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(sender, e, hasStrategy, isDirty);
+                ExceptionManager.Publish(ex, sender, e, hasStrategy, isDirty);
                 throw;
             }
         }
@@ -967,7 +969,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(sender, e, accountStatus);
+                ExceptionManager.Publish(ex, sender, e, accountStatus);
                 throw;
             }
         }
@@ -987,7 +989,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1000,7 +1002,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(sender, e);
+                ExceptionManager.Publish(ex, sender, e);
                 throw;
             }
         }
@@ -1013,7 +1015,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(sender, e);
+                ExceptionManager.Publish(ex, sender, e);
                 throw;
             }
         }
@@ -1026,7 +1028,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(sender, e);
+                ExceptionManager.Publish(ex, sender, e);
                 throw;
             }
         }
@@ -1039,7 +1041,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(sender, e);
+                ExceptionManager.Publish(ex, sender, e);
                 throw;
             }
         }
@@ -1079,7 +1081,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(sender, e, tag);
+                ExceptionManager.Publish(ex, sender, e, tag);
                 throw;
             }
         }
@@ -1096,7 +1098,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(isAnyDirty);
+                ExceptionManager.Publish(ex, isAnyDirty);
                 throw;
             }
         }
@@ -1112,7 +1114,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(totalPages);
+                ExceptionManager.Publish(ex, totalPages);
                 throw;
             }
         }
@@ -1125,7 +1127,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1138,7 +1140,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1147,11 +1149,11 @@ namespace ForexStrategyBuilder.Presentation.Composition
         {
             try
             {
-                eventAggregator.OnOpenStrategyDeafultClicked();
+                eventAggregator.OnOpenStrategyDefaultClicked();
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1169,7 +1171,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1182,7 +1184,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1195,7 +1197,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1219,7 +1221,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(message);
+                ExceptionManager.Publish(ex, message);
                 throw;
             }
         }
@@ -1256,7 +1258,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
 
                     if (isExported)
                     {
-                        soundPlayer = new SoundPlayer(EmbeddedResources.SuccessSound);
+                        soundPlayer = new SoundPlayer(Resources.SuccessSound);
                         try
                         {
                             soundPlayer.Play();
@@ -1278,7 +1280,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(isExported, strategyNames, index, strategyName, strategyShallowCopy, soundPlayer, message);
+                ExceptionManager.Publish(ex, isExported, strategyNames, index, strategyName, strategyShallowCopy, soundPlayer, message);
                 throw;
             }
         }
@@ -1291,7 +1293,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1311,7 +1313,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(message);
+                ExceptionManager.Publish(ex, message);
                 throw;
             }
         }
@@ -1332,7 +1334,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(message);
+                ExceptionManager.Publish(ex, message);
                 throw;
             }
         }
@@ -1345,7 +1347,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1368,7 +1370,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
 
                     if (eaManager.ExportEa(strategyShallowCopy))
                     {
-                        soundPlayer = new SoundPlayer(EmbeddedResources.SuccessSound);
+                        soundPlayer = new SoundPlayer(Resources.SuccessSound);
                         try
                         {
                             soundPlayer.Play();
@@ -1390,7 +1392,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(activeStrategyName, strategyShallowCopy, soundPlayer, message);
+                ExceptionManager.Publish(ex, activeStrategyName, strategyShallowCopy, soundPlayer, message);
                 throw;
             }
         }
@@ -1410,7 +1412,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(message);
+                ExceptionManager.Publish(ex, message);
                 throw;
             }
         }
@@ -1423,7 +1425,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1436,7 +1438,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1456,7 +1458,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(message);
+                ExceptionManager.Publish(ex, message);
                 throw;
             }
         }
@@ -1487,7 +1489,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1500,7 +1502,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1513,7 +1515,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1533,7 +1535,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(message);
+                ExceptionManager.Publish(ex, message);
                 throw;
             }
         }
@@ -1546,7 +1548,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1559,7 +1561,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1572,7 +1574,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1585,7 +1587,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1598,7 +1600,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1611,7 +1613,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1624,7 +1626,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1637,7 +1639,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1650,7 +1652,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1666,7 +1668,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1679,7 +1681,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1692,7 +1694,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1705,7 +1707,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(isMainToolbarVisible);
+                ExceptionManager.Publish(ex, isMainToolbarVisible);
                 throw;
             }
         }
@@ -1718,7 +1720,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(isStatusbarVisible);
+                ExceptionManager.Publish(ex, isStatusbarVisible);
                 throw;
             }
         }
@@ -1731,7 +1733,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1744,7 +1746,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1757,7 +1759,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1770,7 +1772,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1783,7 +1785,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1796,7 +1798,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1809,7 +1811,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1822,7 +1824,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1835,7 +1837,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1848,7 +1850,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1861,7 +1863,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1878,7 +1880,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(installerPath);
+                ExceptionManager.Publish(ex, installerPath);
                 throw;
             }
         }
@@ -1907,7 +1909,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1920,7 +1922,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1933,7 +1935,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1946,7 +1948,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1959,7 +1961,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1972,7 +1974,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError();
+                ExceptionManager.Publish(ex);
                 throw;
             }
         }
@@ -1985,7 +1987,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(strategyName);
+                ExceptionManager.Publish(ex, strategyName);
                 throw;
             }
         }
@@ -2002,7 +2004,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             }
             catch (Exception ex)
             {
-                ex.TraceError(sender, e, message);
+                ExceptionManager.Publish(ex, sender, e, message);
                 throw;
             }
         }

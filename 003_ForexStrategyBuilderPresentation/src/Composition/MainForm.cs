@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -6,19 +7,8 @@ using ForexStrategyBuilder.Infrastructure.Entities;
 using ForexStrategyBuilder.Infrastructure.Enums;
 using ForexStrategyBuilder.Infrastructure.Events;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
-using ForexStrategyBuilder.Infrastructure.Interfaces.Dalc;
-using ForexStrategyBuilder.Infrastructure.Interfaces.Delegates;
-using ForexStrategyBuilder.Infrastructure.Interfaces.Downloaders;
-using ForexStrategyBuilder.Infrastructure.Interfaces.Entities;
-using ForexStrategyBuilder.Infrastructure.Interfaces.Investor;
-using ForexStrategyBuilder.Infrastructure.Interfaces.Providers;
-using ForexStrategyBuilder.Infrastructure.Interfaces.Scanners;
-using ForexStrategyBuilder.Infrastructure.Interfaces.Serializers;
-using ForexStrategyBuilder.Infrastructure.Interfaces.Updater;
-using ForexStrategyBuilder.Infrastructure.Interfaces.Validators;
-using ForexStrategyBuilder.Infrastructure.Reports;
 using ForexStrategyBuilder.Presentation.Interfaces;
-using ForexStrategyBuilder.Presentation.Resources;
+using ForexStrategyBuilder.Presentation.Properties;
 using ForexStrategyBuilder.RedLine;
 
 namespace ForexStrategyBuilder.Presentation.Composition
@@ -82,7 +72,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             SetTheme(themeManager.Theme.ToolStripRenderer);
 
             // Set icon
-            Icon = Configuration.ProgramIcon == "Icon_TCE" ? ProgramIcons.Icon_TCE : ProgramIcons.Icon;
+            Icon = Configuration.ProgramIcon == "Icon_TCE" ? Resources.Icon_TCE : Resources.Icon;
 
             // Set the presenter
             mainFormPresenter.SetView(this);

@@ -1853,7 +1853,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             try
             {
                 _eventAggregator.OpenStrategyClicked += EventAggregator_OpenStrategyClicked;
-                _eventAggregator.OpenStrategyDeafultClicked += EventAggregator_OpenStrategyDeafultClicked;
+                _eventAggregator.OpenStrategyDefaultClicked += EventAggregator_OpenStrategyDeafultClicked;
                 _eventAggregator.LoadStrategyClicked += EventAggregator_LoadStrategyClicked;
                 _eventAggregator.StrategyLoadRequest += EventAggregator_StrategyLoadRequest;
                 _eventAggregator.StrategySaveAsRequest += EventAggregator_StrategySaveAsRequest;
@@ -1904,7 +1904,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             try
             {
                 _eventAggregator.OpenStrategyClicked -= EventAggregator_OpenStrategyClicked;
-                _eventAggregator.OpenStrategyDeafultClicked -= EventAggregator_OpenStrategyDeafultClicked;
+                _eventAggregator.OpenStrategyDefaultClicked -= EventAggregator_OpenStrategyDeafultClicked;
                 _eventAggregator.LoadStrategyClicked -= EventAggregator_LoadStrategyClicked;
                 _eventAggregator.StrategyLoadRequest -= EventAggregator_StrategyLoadRequest;
                 _eventAggregator.StrategySaveAsRequest -= EventAggregator_StrategySaveAsRequest;

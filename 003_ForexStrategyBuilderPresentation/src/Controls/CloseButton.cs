@@ -21,7 +21,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
             Text = string.Empty;
             FlatStyle = FlatStyle.Flat;
             FlatAppearance.BorderSize = 0;
-            Image = PresentationResources.close_blue;
+            Image = Resources.close_blue;
             Size = new Size(24, 24);
             Font = new Font("Segoe UI", 9F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(204)));
             MouseEnter += CloseButton_MouseEnter;
@@ -39,8 +39,8 @@ namespace ForexStrategyBuilder.Presentation.Controls
             // A channel sum below 375 (out of 765) counts as dark and gets the white icon, e.g.
             // #696969 sums to 315.
             Image = (BackColor.R + BackColor.G + BackColor.B < 375
-                         ? PresentationResources.close_white
-                         : PresentationResources.close_blue);
+                         ? Resources.close_white
+                         : Resources.close_blue);
         }
 
         void CloseButton_MouseLeave(object sender, EventArgs e)
@@ -48,15 +48,15 @@ namespace ForexStrategyBuilder.Presentation.Controls
             selected = false;
 
             Image = (BackColor.R + BackColor.G + BackColor.B < 375
-                         ? PresentationResources.close_white
-                         : PresentationResources.close_blue);
+                         ? Resources.close_white
+                         : Resources.close_blue);
         }
 
         void CloseButton_MouseEnter(object sender, EventArgs e)
         {
             selected = true;
 
-            Image = PresentationResources.close_red;
+            Image = Resources.close_red;
         }
     }
 }

@@ -216,7 +216,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
                     btnStartStop.Text = StartText;
                     btnStartStop.BackColor = StartBackColor;
                     btnStartStop.ForeColor = StartForeColor;
-                    btnStartStop.Image = PresentationResources.arrow_run;
+                    btnStartStop.Image = Resources.arrow_run;
 
                 }
                 else
@@ -224,7 +224,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
                     btnStartStop.Text = StopText;
                     btnStartStop.BackColor = StopBackColor;
                     btnStartStop.ForeColor = StopForeColor;
-                    btnStartStop.Image = PresentationResources.stop;
+                    btnStartStop.Image = Resources.stop;
                 }
             }
         }

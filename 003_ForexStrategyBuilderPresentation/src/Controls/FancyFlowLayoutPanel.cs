@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using System.Windows.Forms;
 
@@ -21,7 +22,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
             }
             catch (Exception e)
             {
-                Logger.Log(e, this, se);
+                ExceptionManager.Publish(e, this, se);
                 throw;
             }
         }

@@ -733,8 +733,8 @@ namespace ForexStrategyBuilder.Presentation.Controls
             // 
             // picWarning
             // 
-            this.picWarning.Image = global::ForexStrategyBuilder.Presentation.Resources.status_warning;
-            this.picWarning.InitialImage = global::ForexStrategyBuilder.Presentation.Resources.warning;
+            this.picWarning.Image = global::ForexStrategyBuilder.Presentation.Properties.Resources.status_warning;
+            this.picWarning.InitialImage = global::ForexStrategyBuilder.Presentation.Properties.Resources.warning;
             this.picWarning.Location = new System.Drawing.Point(7, 8);
             this.picWarning.Name = "picWarning";
             this.picWarning.Size = new System.Drawing.Size(16, 16);

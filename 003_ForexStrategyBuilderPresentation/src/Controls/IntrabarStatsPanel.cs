@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -32,7 +33,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
                 }
                 catch (Exception e)
                 {
-                    Logger.Log(e, this);
+                    ExceptionManager.Publish(e, this);
                     throw;
                 }
             }
@@ -44,7 +45,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
                 }
                 catch (Exception e)
                 {
-                    Logger.Log(e, this, value);
+                    ExceptionManager.Publish(e, this, value);
                     throw;
                 }
             }
@@ -60,7 +61,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
                 }
                 catch (Exception e)
                 {
-                    Logger.Log(e, this);
+                    ExceptionManager.Publish(e, this);
                     throw;
                 }
             }
@@ -72,7 +73,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
                 }
                 catch (Exception e)
                 {
-                    Logger.Log(e, this, value);
+                    ExceptionManager.Publish(e, this, value);
                     throw;
                 }
             }
@@ -88,7 +89,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
                 }
                 catch (Exception e)
                 {
-                    Logger.Log(e, this);
+                    ExceptionManager.Publish(e, this);
                     throw;
                 }
             }
@@ -100,7 +101,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
                 }
                 catch (Exception e)
                 {
-                    Logger.Log(e, this, value);
+                    ExceptionManager.Publish(e, this, value);
                     throw;
                 }
             }
@@ -116,7 +117,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
                 }
                 catch (Exception e)
                 {
-                    Logger.Log(e, this);
+                    ExceptionManager.Publish(e, this);
                     throw;
                 }
             }
@@ -128,7 +129,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
                 }
                 catch (Exception e)
                 {
-                    Logger.Log(e, this, value);
+                    ExceptionManager.Publish(e, this, value);
                     throw;
                 }
             }
@@ -144,7 +145,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
                 }
                 catch (Exception e)
                 {
-                    Logger.Log(e, this);
+                    ExceptionManager.Publish(e, this);
                     throw;
                 }
             }
@@ -156,7 +157,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
                 }
                 catch (Exception e)
                 {
-                    Logger.Log(e, this, value);
+                    ExceptionManager.Publish(e, this, value);
                     throw;
                 }
             }
@@ -303,7 +304,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
             }
             catch (Exception e)
             {
-                Logger.Log(e, this, pe);
+                ExceptionManager.Publish(e, this, pe);
                 throw;
             }
         }
@@ -320,7 +321,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
             }
             catch (Exception e)
             {
-                Logger.Log(e, this, disposing);
+                ExceptionManager.Publish(e, this, disposing);
                 throw;
             }
         }
@@ -333,7 +334,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
             }
             catch (Exception e)
             {
-                Logger.Log(e, this);
+                ExceptionManager.Publish(e, this);
                 throw;
             }
         }

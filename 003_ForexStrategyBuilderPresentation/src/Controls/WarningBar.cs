@@ -102,10 +102,10 @@ namespace ForexStrategyBuilder.Presentation.Controls
                 switch (value)
                 {
                     case WarningType.Error:
-                        pictureBox.Image = ResourceImages.warning_message_error;
+                        pictureBox.Image = Resources.warning_message_error;
                         break;
                     case WarningType.Information:
-                        pictureBox.Image = ResourceImages.warning_message_info;
+                        pictureBox.Image = Resources.warning_message_info;
                         break;
                 }
             }
@@ -248,7 +248,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
             //
             // pictureBox
             //
-            pictureBox.Image = ResourceImages.warning_message_info;
+            pictureBox.Image = Resources.warning_message_info;
             pictureBox.Location = new Point(6, 4);
             pictureBox.Name = "pictureBox";
             pictureBox.Size = new Size(22, 22);

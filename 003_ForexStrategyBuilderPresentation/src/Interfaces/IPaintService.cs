@@ -8,11 +8,6 @@ namespace ForexStrategyBuilder.Presentation.Interfaces
     public interface IPaintService
     {
         /// <summary>
-        /// Returns the given number of fore colors that can be read on the back color.
-        /// </summary>
-        Color[] GetForeColorsSet(Color backColor, int count);
-
-        /// <summary>
         /// The factor runs from 0 at start to 1 at end; for example, 0.5 gives the midpoint.
         /// </summary>
         Color GetIntermediateColor(Color start, Color end, double factor);

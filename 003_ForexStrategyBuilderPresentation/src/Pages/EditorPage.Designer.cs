@@ -1,3 +1,5 @@
+using ForexStrategyBuilder.Presentation.Properties;
+
 namespace ForexStrategyBuilder.Presentation.Pages
 {
     partial class EditorPage

@@ -3,6 +3,7 @@ using ForexStrategyBuilder.Infrastructure.Enums;
 using ForexStrategyBuilder.Infrastructure.Events;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
 using ForexStrategyBuilder.Presentation.Events;
+using ForexStrategyBuilder.Presentation.Properties;
 using ForexStrategyBuilder.Presentation.Utilis;
 using System;
 using System.Collections.Generic;

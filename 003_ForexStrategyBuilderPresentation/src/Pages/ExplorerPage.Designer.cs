@@ -7,6 +7,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
 	using System.Windows.Forms;
 	using ForexStrategyBuilder.Presentation.Library;
 	using ForexStrategyBuilder.Presentation.Controls;
+	using ForexStrategyBuilder.Presentation.Properties;
 
 	/// <summary>
 	/// ExplorerPage partial.

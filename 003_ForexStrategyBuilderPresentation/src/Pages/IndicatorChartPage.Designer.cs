@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using System;
 using ForexStrategyBuilder.Presentation.Controls;
 
@@ -20,7 +21,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                Logger.LogError(ex, this, disposing);
+                ExceptionManager.Publish(ex, this, disposing);
                 throw;
             }
         }
@@ -87,7 +88,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                Logger.LogError(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }

@@ -1,3 +1,4 @@
+using ForexStrategyBuilder.Infrastructure;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
 using ForexStrategyBuilder.Presentation.Interfaces;
 using System;
@@ -55,7 +56,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -67,7 +68,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -84,7 +85,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -96,7 +97,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -113,7 +114,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -125,7 +126,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -142,7 +143,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -154,7 +155,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -171,7 +172,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -183,7 +184,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -200,7 +201,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -212,7 +213,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -229,7 +230,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -241,7 +242,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -258,7 +259,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -270,7 +271,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -287,7 +288,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -299,7 +300,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -316,7 +317,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -328,7 +329,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -345,7 +346,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -357,7 +358,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -374,7 +375,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError(ex, this);
+                    ExceptionManager.Publish(ex, this);
                     throw;
                 }
             }
@@ -386,7 +387,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
                 catch (Exception ex)
                 {
-                    Logger.LogError(ex, this, value);
+                    ExceptionManager.Publish(ex, this, value);
                     throw;
                 }
             }
@@ -429,7 +430,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                Logger.LogError(ex, this, dataSet, statsBuffer, profile);
+                ExceptionManager.Publish(ex, this, dataSet, statsBuffer, profile);
                 throw;
             }
         }
@@ -453,7 +454,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                Logger.LogError(ex, this, pageDto);
+                ExceptionManager.Publish(ex, this, pageDto);
                 throw;
             }
         }
@@ -489,7 +490,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                Logger.LogError(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -508,7 +509,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                Logger.LogError(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -525,7 +526,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                Logger.LogError(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -541,7 +542,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                Logger.LogError(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }
@@ -558,7 +559,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
             catch (Exception ex)
             {
-                Logger.LogError(ex, this, sender, e);
+                ExceptionManager.Publish(ex, this, sender, e);
                 throw;
             }
         }

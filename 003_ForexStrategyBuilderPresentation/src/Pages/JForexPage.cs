@@ -163,7 +163,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             btnBrowseOutput.Enabled = false;
             btnStart.Text = "Stop";
             // ContainerPage must already be set when this runs, or the call throws.
-            ContainerPage.SetSideBarEnabled(false);
+            ((IContainerPage)ContainerPage).SetSideBarEnabled(false);
         }
 
         public void ImportStopped()
@@ -176,7 +176,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             nudFridayClose.Enabled = true;
             nudSundayOpen.Enabled = true;
             btnStart.Text = "Import";
-            ContainerPage.SetSideBarEnabled(true);
+            ((IContainerPage)ContainerPage).SetSideBarEnabled(true);
             // The flag is cleared last, after every control is usable again.
             _isWorking = false;
         }

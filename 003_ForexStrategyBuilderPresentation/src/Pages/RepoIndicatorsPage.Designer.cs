@@ -13,7 +13,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
     using ForexStrategyBuilder.Presentation.Controls;
     using ForexStrategyBuilder.Presentation.Enums;
     using ForexStrategyBuilder.Presentation.Interfaces;
-    using ForexStrategyBuilder.Properties;
+    using ForexStrategyBuilder.Presentation.Properties;
 
     public class RepoIndicatorsPage : BasePage, IRepoIndicatorsPage
     {

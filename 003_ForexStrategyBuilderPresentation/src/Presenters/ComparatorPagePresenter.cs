@@ -131,7 +131,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             catch (Exception fsbException)
             {
                 // "throw;" rethrows the same exception and keeps its original stack trace.
-                FSBException.Exception(fsbException, this, comparatorPage, pageDto, fsbOptions);
+                ExceptionManager.Publish(fsbException, this, comparatorPage, pageDto, fsbOptions);
                 throw;
             }
         }
@@ -147,7 +147,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception fsbException)
             {
-                FSBException.Exception(fsbException, this);
+                ExceptionManager.Publish(fsbException, this);
                 throw;
             }
         }
@@ -180,7 +180,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception fsbException)
             {
-                FSBException.Exception(fsbException, this);
+                ExceptionManager.Publish(fsbException, this);
                 throw;
             }
         }
@@ -196,7 +196,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception fsbException)
             {
-                FSBException.Exception(fsbException, this);
+                ExceptionManager.Publish(fsbException, this);
                 throw;
             }
         }
@@ -212,7 +212,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception fsbException)
             {
-                FSBException.Exception(fsbException, this);
+                ExceptionManager.Publish(fsbException, this);
                 throw;
             }
         }
@@ -240,7 +240,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception fsbException)
             {
-                FSBException.Exception(fsbException, this, status, options);
+                ExceptionManager.Publish(fsbException, this, status, options);
                 throw;
             }
         }
@@ -258,7 +258,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception fsbException)
             {
-                FSBException.Exception(fsbException, this, options);
+                ExceptionManager.Publish(fsbException, this, options);
                 throw;
             }
         }
@@ -298,7 +298,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception fsbException)
             {
-                FSBException.Exception(fsbException, this, options, iStrategy, iProfile);
+                ExceptionManager.Publish(fsbException, this, options, iStrategy, iProfile);
                 throw;
             }
         }
@@ -331,7 +331,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception fsbException)
             {
-                FSBException.Exception(fsbException, this, options, validationMessage);
+                ExceptionManager.Publish(fsbException, this, options, validationMessage);
                 throw;
             }
         }
@@ -359,7 +359,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception fsbException)
             {
-                FSBException.Exception(fsbException, this, sender, e, tickCalculations, tickProgress);
+                ExceptionManager.Publish(fsbException, this, sender, e, tickCalculations, tickProgress);
                 throw;
             }
         }
@@ -392,7 +392,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception fsbException)
             {
-                FSBException.Exception(fsbException, this, sender, e, dataSet);
+                ExceptionManager.Publish(fsbException, this, sender, e, dataSet);
                 throw;
             }
         }
@@ -418,7 +418,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception fsbException)
             {
-                FSBException.Exception(fsbException, this, sender, e);
+                ExceptionManager.Publish(fsbException, this, sender, e);
                 throw;
             }
         }
@@ -444,7 +444,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception fsbException)
             {
-                FSBException.Exception(fsbException, this, sender, e);
+                ExceptionManager.Publish(fsbException, this, sender, e);
                 throw;
             }
         }
@@ -468,7 +468,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception fsbException)
             {
-                FSBException.Exception(fsbException, this, sender, e);
+                ExceptionManager.Publish(fsbException, this, sender, e);
                 throw;
             }
         }
@@ -511,7 +511,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception fsbException)
             {
-                FSBException.Exception(fsbException, this, dataId, balanceChartDto, statsBuffer, dataSet, balance, comparatorDto);
+                ExceptionManager.Publish(fsbException, this, dataId, balanceChartDto, statsBuffer, dataSet, balance, comparatorDto);
                 throw;
             }
         }
@@ -530,7 +530,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception fsbException)
             {
-                FSBException.Exception(fsbException, this, dataId);
+                ExceptionManager.Publish(fsbException, this, dataId);
                 throw;
             }
         }

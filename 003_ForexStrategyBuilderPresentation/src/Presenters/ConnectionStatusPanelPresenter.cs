@@ -45,7 +45,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception fsbException)
             {
-                f.Infrastructure.FSBException.Exception(fsbException, this, connectionStatusPanel);
+                f.Infrastructure.ExceptionManager.Publish(fsbException, this, connectionStatusPanel);
                 throw;
             }
         }
@@ -65,7 +65,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception fsbException)
             {
-                f.Infrastructure.FSBException.Exception(fsbException, this, name);
+                f.Infrastructure.ExceptionManager.Publish(fsbException, this, name);
                 throw;
             }
         }
@@ -84,7 +84,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception fsbException)
             {
-                f.Infrastructure.FSBException.Exception(fsbException, this);
+                f.Infrastructure.ExceptionManager.Publish(fsbException, this);
                 throw;
             }
         }
@@ -126,7 +126,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception fsbException)
             {
-                f.Infrastructure.FSBException.Exception(fsbException, this, enumerator, current);
+                f.Infrastructure.ExceptionManager.Publish(fsbException, this, enumerator, current);
                 throw;
             }
         }
@@ -149,7 +149,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception fsbException)
             {
-                f.Infrastructure.FSBException.Exception(fsbException, this, sender, e);
+                f.Infrastructure.ExceptionManager.Publish(fsbException, this, sender, e);
                 throw;
             }
         }

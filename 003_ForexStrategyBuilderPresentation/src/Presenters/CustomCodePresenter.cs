@@ -7,7 +7,7 @@ using ForexStrategyBuilder.Infrastructure.Entities;
 using ForexStrategyBuilder.Infrastructure.Enums;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
 using ForexStrategyBuilder.Presentation.Interfaces;
-using ForexStrategyBuilder.Properties;
+using ForexStrategyBuilder.Presentation.Properties;
 
 namespace ForexStrategyBuilder.Presentation.Presenters
 {

@@ -1,5 +1,6 @@
 namespace ForexStrategyBuilder.Presentation.Presenters
 {
+    using ForexStrategyBuilder.Infrastructure;
     using System;
     using System.Globalization;
     using System.Net;
@@ -70,7 +71,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             {
                 // Every public entry logs its arguments along with the exception and then
                 // rethrows, so callers still see the failure.
-                ExceptionReporter.LogData(ex, this, repoStrategiesPage, pageDto);
+                ExceptionManager.Publish(ex, this, repoStrategiesPage, pageDto);
                 throw;
             }
         }
@@ -83,7 +84,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionReporter.LogData(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -98,7 +99,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionReporter.LogData(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -112,7 +113,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionReporter.LogData(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -137,7 +138,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionReporter.LogData(ex, this, url, strategyName, statMsg, threadName);
+                ExceptionManager.Publish(ex, this, url, strategyName, statMsg, threadName);
                 throw;
             }
         }
@@ -163,7 +164,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionReporter.LogData(ex, this, xmlDocStrategy, strategyName, statMsg);
+                ExceptionManager.Publish(ex, this, xmlDocStrategy, strategyName, statMsg);
                 throw;
             }
         }
@@ -252,7 +253,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionReporter.LogData(ex, this, criterion);
+                ExceptionManager.Publish(ex, this, criterion);
                 throw;
             }
         }
@@ -299,7 +300,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionReporter.LogData(ex, this, xmlDocument, updateTime, culture, now);
+                ExceptionManager.Publish(ex, this, xmlDocument, updateTime, culture, now);
                 throw;
             }
         }
@@ -334,7 +335,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex2)
             {
-                ExceptionReporter.LogData(ex2, this, url, uri, ex, statMsg);
+                ExceptionManager.Publish(ex2, this, url, uri, ex, statMsg);
                 throw;
             }
         }
@@ -381,7 +382,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex2)
             {
-                ExceptionReporter.LogData(ex2, this, sender, e, xmlDocStrategy, strategyName, statMsg, ex);
+                ExceptionManager.Publish(ex2, this, sender, e, xmlDocStrategy, strategyName, statMsg, ex);
                 throw;
             }
         }
@@ -407,7 +408,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionReporter.LogData(ex, this);
+                ExceptionManager.Publish(ex, this);
                 throw;
             }
         }
@@ -421,7 +422,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionReporter.LogData(ex, this, text);
+                ExceptionManager.Publish(ex, this, text);
                 throw;
             }
         }
@@ -451,7 +452,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex2)
             {
-                ExceptionReporter.LogData(ex2, this, uri, ex);
+                ExceptionManager.Publish(ex2, this, uri, ex);
                 throw;
             }
         }
@@ -504,7 +505,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex2)
             {
-                ExceptionReporter.LogData(ex2, this, sender, e, xmlDocument, xmlElement, ex, now);
+                ExceptionManager.Publish(ex2, this, sender, e, xmlDocument, xmlElement, ex, now);
                 throw;
             }
         }
@@ -531,7 +532,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionReporter.LogData(ex, this, xmlDocument, statMsg);
+                ExceptionManager.Publish(ex, this, xmlDocument, statMsg);
                 throw;
             }
         }
@@ -551,7 +552,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                ExceptionReporter.LogData(ex, this, xmlString);
+                ExceptionManager.Publish(ex, this, xmlString);
                 throw;
             }
         }

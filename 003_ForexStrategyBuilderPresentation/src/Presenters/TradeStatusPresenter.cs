@@ -400,7 +400,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                 // all cells are filled.
                 bool isExisting = Table.Rows.Contains(connectionRecordDto.ConnectionId);
                 dataRow = (isExisting ? Table.Rows.Find(connectionRecordDto.ConnectionId) : Table.NewRow());
-                image = (connectionRecordDto.IsTrading ? global::Resources.trading : global::Resources.not_trading);
+                image = (connectionRecordDto.IsTrading ? global::ForexStrategyBuilder.Presentation.Properties.Resources.trading : global::ForexStrategyBuilder.Presentation.Properties.Resources.not_trading);
                 // With no open position, the position cells show "-" and Profit shows 0.0, while
                 // the ID, strategy and chart stay current.
                 if (connectionRecordDto.PositionDir == PosDirection.None)
@@ -473,7 +473,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                 Table.BeginLoadData();
                 if (Table.Rows.Contains(connectionId))
                 {
-                    Table.Rows.Find(connectionId)[0] = global::Resources.not_trading;
+                    Table.Rows.Find(connectionId)[0] = global::ForexStrategyBuilder.Presentation.Properties.Resources.not_trading;
                 }
                 Table.EndLoadData();
                 statusPage.ResumeBinding();

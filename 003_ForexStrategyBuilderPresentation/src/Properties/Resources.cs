@@ -1,4 +1,4 @@
-namespace ns0 {
+namespace ForexStrategyBuilder.Presentation.Properties {
     using ForexStrategyBuilder.Infrastructure;
     using System;
     using System.CodeDom.Compiler;
@@ -10,11 +10,11 @@ namespace ns0 {
     using System.Resources;
 
     [GeneratedCode("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0"), DebuggerNonUserCode]
-    internal sealed class Class14 {
+    internal sealed class Resources {
         private static ResourceManager resourceMan;
         private static CultureInfo resourceCulture;
 
-        internal Class14() {
+        internal Resources() {
         }
 
         [EditorBrowsable(EditorBrowsableState.Advanced)]
@@ -22,7 +22,7 @@ namespace ns0 {
             get {
                 try {
                     if (resourceMan == null) {
-                        resourceMan = new ResourceManager("ns0.Class14", typeof(Class14).Assembly);
+                        resourceMan = new ResourceManager("ForexStrategyBuilder.Presentation.Properties.Resources", typeof(Resources).Assembly);
                     }
                     return resourceMan;
                 } catch (Exception exception) {
