@@ -11,8 +11,10 @@ namespace ForexStrategyBuilder.Core.Setup
     {
         private readonly IDataCacheHelper dataCacheHelper;
         private readonly IDataSourceManager dataSourceManager;
+        private readonly IGeneratorDbManager generatorDbManager;
         private readonly ILicensingManager licensingManager;
         private readonly ILogWriterHelper logWriterHelper;
+        private readonly IMultiMarketsHolder multiMarketsHolder;
         private readonly IProfileManager profileManager;
         private readonly IReporterService reporterService;
         private readonly ISettingsManager settingsManager;
@@ -20,13 +22,16 @@ namespace ForexStrategyBuilder.Core.Setup
         private readonly IUpdateHelper updateHelper;
 
         public OnClosing(ISettingsManager settingsManager, IProfileManager profileManager,
-            IDataSourceManager dataSourceManager, IDataCacheHelper dataCacheHelper, ITranslationManager translationManager, ILicensingManager licensingManager,
+            IDataSourceManager dataSourceManager, IDataCacheHelper dataCacheHelper, IGeneratorDbManager generatorDbManager,
+            IMultiMarketsHolder multiMarketsHolder, ITranslationManager translationManager, ILicensingManager licensingManager,
             IReporterService reporterService, IUpdateHelper updateHelper, ILogWriterHelper logWriterHelper)
         {
             if (settingsManager == null) throw new ArgumentNullException("settingsManager");
             if (profileManager == null) throw new ArgumentNullException("profileManager");
             if (dataSourceManager == null) throw new ArgumentNullException("dataSourceManager");
             if (dataCacheHelper == null) throw new ArgumentNullException("dataCacheHelper");
+            if (generatorDbManager == null) throw new ArgumentNullException("generatorDbManager");
+            if (multiMarketsHolder == null) throw new ArgumentNullException("multiMarketsHolder");
             if (translationManager == null) throw new ArgumentNullException("translationManager");
             if (licensingManager == null) throw new ArgumentNullException("licensingManager");
             if (reporterService == null) throw new ArgumentNullException("reporterService");
@@ -37,6 +42,8 @@ namespace ForexStrategyBuilder.Core.Setup
             this.profileManager = profileManager;
             this.dataSourceManager = dataSourceManager;
             this.dataCacheHelper = dataCacheHelper;
+            this.generatorDbManager = generatorDbManager;
+            this.multiMarketsHolder = multiMarketsHolder;
             this.translationManager = translationManager;
             this.licensingManager = licensingManager;
             this.reporterService = reporterService;
@@ -52,6 +59,9 @@ namespace ForexStrategyBuilder.Core.Setup
             profileManager.SaveProfiles();
             dataSourceManager.SaveDataSources();
             dataCacheHelper.SaveSettings();
+            generatorDbManager.NormalizeDataBase();
+            generatorDbManager.SaveDataBase();
+            multiMarketsHolder.SaveMarkets();
             settingsManager.SaveSettings();
             translationManager.SaveNotTranslatedPhrases();
 

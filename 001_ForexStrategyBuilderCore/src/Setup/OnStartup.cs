@@ -7,16 +7,18 @@ namespace ForexStrategyBuilder.Core.Setup
 {
     /// <summary>
     /// Prepares the services when the program starts: the user folders, the log, the settings and
-    /// what they name (profiles, data sources, custom indicators), the licence and the usage reporter.
+    /// what they name (profiles, data sources, custom indicators, the generator database, the markets), the licence and the usage reporter.
     /// </summary>
     public class OnStartup : IOnStartup
     {
         private readonly IDataCacheHelper dataCacheHelper;
         private readonly IDataSourceManager dataSourceManager;
         private readonly IDirStructure dirStructure;
+        private readonly IGeneratorDbManager generatorDbManager;
         private readonly IIndicatorManager indicatorManager;
         private readonly ILicensingManager licensingManager;
         private readonly ILogWriterHelper logWriterHelper;
+        private readonly IMultiMarketsHolder multiMarketsHolder;
         private readonly ILogger logger;
         private readonly IProfileManager profileManager;
         private readonly IReporterService reporterService;
@@ -29,7 +31,8 @@ namespace ForexStrategyBuilder.Core.Setup
         public OnStartup(IDirStructure dirStructure, ILogger logger, ILogWriterHelper logWriterHelper,
             ISettings settings, ISettingsManager settingsManager, ITranslationManager translationManager,
             IThemeManager themeManager, IProfileManager profileManager, IDataSourceManager dataSourceManager,
-            IDataCacheHelper dataCacheHelper, IIndicatorManager indicatorManager, ILicensingManager licensingManager,
+            IDataCacheHelper dataCacheHelper, IIndicatorManager indicatorManager, IGeneratorDbManager generatorDbManager,
+            IMultiMarketsHolder multiMarketsHolder, ILicensingManager licensingManager,
             IReporterService reporterService, IUpdateHelper updateHelper)
         {
             if (dirStructure == null) throw new ArgumentNullException("dirStructure");
@@ -43,6 +46,8 @@ namespace ForexStrategyBuilder.Core.Setup
             if (dataSourceManager == null) throw new ArgumentNullException("dataSourceManager");
             if (dataCacheHelper == null) throw new ArgumentNullException("dataCacheHelper");
             if (indicatorManager == null) throw new ArgumentNullException("indicatorManager");
+            if (generatorDbManager == null) throw new ArgumentNullException("generatorDbManager");
+            if (multiMarketsHolder == null) throw new ArgumentNullException("multiMarketsHolder");
             if (licensingManager == null) throw new ArgumentNullException("licensingManager");
             if (reporterService == null) throw new ArgumentNullException("reporterService");
             if (updateHelper == null) throw new ArgumentNullException("updateHelper");
@@ -58,6 +63,8 @@ namespace ForexStrategyBuilder.Core.Setup
             this.dataSourceManager = dataSourceManager;
             this.dataCacheHelper = dataCacheHelper;
             this.indicatorManager = indicatorManager;
+            this.generatorDbManager = generatorDbManager;
+            this.multiMarketsHolder = multiMarketsHolder;
             this.licensingManager = licensingManager;
             this.reporterService = reporterService;
             this.updateHelper = updateHelper;
@@ -78,6 +85,8 @@ namespace ForexStrategyBuilder.Core.Setup
             dataCacheHelper.LoadSettings();
             indicatorManager.LoadCustomIndicators();
             indicatorManager.CombineAllIndicators();
+            generatorDbManager.LoadDataBase();
+            multiMarketsHolder.LoadMarkets();
 
             // The reporter reads the licence that the licensing hands to it.
             licensingManager.ProceedLicensing();

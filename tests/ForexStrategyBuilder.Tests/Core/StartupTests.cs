@@ -2,12 +2,15 @@ using System;
 using System.IO;
 using ForexStrategyBuilder.Core;
 using ForexStrategyBuilder.Core.Helpers;
-using ForexStrategyBuilder.Core.HistData;
 using ForexStrategyBuilder.Core.Interfaces;
 using ForexStrategyBuilder.Core.Setup;
 using ForexStrategyBuilder.Infrastructure.Enums;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
+using ForexStrategyBuilder.Core.Trader;
+using ForexStrategyBuilder.Infrastructure.TraderInterfaces;
 using ProgReporter;
+using Unity;
+using Unity.Lifetime;
 using Xunit;
 
 namespace ForexStrategyBuilder.Tests.Core
@@ -53,35 +56,34 @@ namespace ForexStrategyBuilder.Tests.Core
                 reporter ?? new ReporterService(eventAggregator, settings, new ProgStats()));
         }
 
-        private OnStartup NewOnStartup()
+        /// <summary> The container as the program fills it: the Core module and what the start adds. </summary>
+        private static IUnityContainer NewContainer()
         {
-            var reporter = new ReporterService(eventAggregator, settings, new ProgStats());
-            var updateHelper = new UpdateHelper(settings, ioHelper, dirStructure, new WebService(settings), logger,
-                eventAggregator, translationManager, new AppInfo());
-            var dataSourceManager = new DataSourceManager(dirStructure, settings, logger, settingsFileIo,
-                new StrategyHolder(), ioHelper, Fake<ICurrencyHelper>.Create(), translationManager);
-            var indicatorManager = new IndicatorManager(
-                new CompilationManager(new CSharpCompiler(), new Libraries(ioHelper, logger)), dirStructure, settings, logger);
-            return new OnStartup(dirStructure, logger, new LogWriterWriterHelper(logger, eventAggregator), settings,
-                new SettingsManager(dirStructure, settings, logger, ioHelper, new PropertiesCopier()),
-                translationManager, new ThemeManager(settings, settingsFileIo, ioHelper, dirStructure),
-                new ProfileManager(settings, settingsFileIo, ioHelper, dirStructure), dataSourceManager,
-                new DataCacheHelper(ioHelper, logger, dirStructure), indicatorManager, NewLicensingManager(reporter),
-                reporter, updateHelper);
+            var container = new UnityContainer();
+            container.RegisterType<IEventAggregator, EventAggregator>(new ContainerControlledLifetimeManager())
+                     .RegisterType<IIndicatorManager, IndicatorManager>(new ContainerControlledLifetimeManager())
+                     .RegisterType<IAppInfo, AppInfo>()
+                     .RegisterType<IBridgeFactory, BridgeFactory>();
+            new CoreModule(container).Initialize();
+            return container;
         }
 
         [Fact]
-        public void OnStartupCreatesTheUserFoldersAndLoadsTheDefaultProfile()
+        public void OnStartupPreparesTheServicesAndOnClosingSavesTheSettings()
         {
-            var profileManager = new ProfileManager(settings, settingsFileIo, ioHelper, dirStructure);
-            NewOnStartup().Initialize();
+            IUnityContainer container = NewContainer();
+            container.Resolve<IOnStartup>().Initialize();
+            IDirStructure dirs = container.Resolve<IDirStructure>();
 
-            Assert.Equal(Path.Combine(root, "User Files"), dirStructure.PathUserFiles);
-            Assert.True(Directory.Exists(dirStructure.PathLangFiles));
-            Assert.True(Directory.Exists(dirStructure.PathDataCache));
-            Assert.True(Directory.Exists(dirStructure.PathLogFiles));
-            profileManager.LoadProfiles();
-            Assert.Contains("Default profile", profileManager.ProfilesNames);
+            Assert.Equal(Path.Combine(root, "User Files"), dirs.PathUserFiles);
+            Assert.True(Directory.Exists(dirs.PathLangFiles));
+            Assert.True(Directory.Exists(dirs.PathDataCache));
+            Assert.Contains("Default profile", container.Resolve<IProfileManager>().ProfilesNames);
+            Assert.NotEmpty(container.Resolve<IDataSourceManager>().DataSourceNames);
+            Assert.False(container.Resolve<ILicensingManager>().IsLicenseValid());
+
+            container.Resolve<IOnClosing>().OnAppClosing();
+            Assert.True(File.Exists(dirs.PathSettingsFile));
         }
 
         [Fact]
