@@ -9,7 +9,8 @@ using ForexStrategyBuilder.Presentation.Pages;
 using ForexStrategyBuilder.Presentation.Presenters;
 using ForexStrategyBuilder.Presentation.Utilis;
 using ForexStrategyBuilder.Presentation.Interfaces;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 
 namespace ForexStrategyBuilder.Presentation
 {
@@ -176,10 +177,9 @@ namespace ForexStrategyBuilder.Presentation
             }
             catch (Exception ex)
             {
-                // The error is shown to the user before it is rethrown. This keeps the message
-                // visible even if the module loader that called Initialize handles the exception
-                // without showing it.
-                Error.ShowErrorMessageBox(ex, this);
+                // The error is published before it is rethrown. This keeps it on record even if
+                // the module loader that called Initialize handles the exception without showing it.
+                ExceptionManager.Publish(ex, this);
                 // A bare throw keeps the original stack trace and still fails module
                 // initialization, so the application does not go on with an incomplete set of
                 // registrations.

@@ -461,6 +461,12 @@ namespace ForexStrategyBuilder.Core.Setup
         }
 
         /// <summary>
+        /// Address of the strategy and indicator repositories. Null, the default, leaves each
+        /// repository page at its own address.
+        /// </summary>
+        public string RepositoryUrl { get; set; }
+
+        /// <summary>
         /// Trade logic price.
         /// </summary>
         public LongTradeEntryPrice LongTradeLogicPrice

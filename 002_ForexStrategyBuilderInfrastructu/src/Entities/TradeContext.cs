@@ -17,6 +17,21 @@ namespace ForexStrategyBuilder.Infrastructure.Entities
         /// <summary> True in building mode, false in trading mode </summary>
         public bool IsBuilderMode { get; set; }
 
+        public string DataSourceName
+        {
+            get { return DataId.Source; }
+        }
+
+        public string Symbol
+        {
+            get { return DataId.Symbol; }
+        }
+
+        public DataPeriod Period
+        {
+            get { return DataId.Period; }
+        }
+
         /// <summary> A copy of this context. DataId is shared, since it is never changed. </summary>
         public TradeContext Clone()
         {

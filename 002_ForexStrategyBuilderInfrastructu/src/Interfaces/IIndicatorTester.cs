@@ -3,12 +3,7 @@ namespace ForexStrategyBuilder.Infrastructure.Interfaces
     public interface IIndicatorTester
     {
         /// <summary>
-        /// Both tests return pass or fail and hand back findings through errorsList.
-        /// </summary>
-        bool CustomIndicatorFastTest(IIndicator indicator, out string errorsList);
-
-        /// <summary>
-        /// The thorough test also needs an IDataSet.
+        /// The test returns pass or fail and hands back its findings through errorsList.
         /// </summary>
         bool CustomIndicatorThoroughTest(
             IIndicator indicator,

@@ -43,6 +43,7 @@ namespace ForexStrategyBuilder.Infrastructure.Interfaces
         string ProxyAddress { get; set; }
         string ProxyUsername { get; set; }
         string ProxyPassword { get; set; }
+        string RepositoryUrl { get; set; }
         LongTradeEntryPrice LongTradeLogicPrice { get; set; }
         int BarCloseAdvance { get; set; }
         bool IsAutoSlippage { get; set; }

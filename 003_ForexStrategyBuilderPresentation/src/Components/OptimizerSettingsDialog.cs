@@ -10,6 +10,7 @@ using System.Windows.Forms;
 using ForexStrategyBuilder.Infrastructure.Entities;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
 using ForexStrategyBuilder.Presentation.Controls;
+using ForexStrategyBuilder.Presentation.Interfaces;
 
 #endregion
 

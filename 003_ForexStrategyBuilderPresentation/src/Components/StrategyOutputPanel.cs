@@ -1,7 +1,7 @@
 using ForexStrategyBuilder.Infrastructure;
 using System;
 using System.Windows.Forms;
-using Microsoft.Practices.Unity;
+using Unity;
 using ForexStrategyBuilder.Infrastructure.Entities;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
 using ForexStrategyBuilder.Infrastructure.Events;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using ForexStrategyBuilder.Infrastructure.TraderEnums;
 using ForexStrategyBuilder.Infrastructure.TraderEntities;
 using ForexStrategyBuilder.Infrastructure.Enums;
-using ForexStrategyBuilder.Infrastructure.Periods;
 using ForexStrategyBuilder.Presentation.Properties;
 using ForexStrategyBuilder.Presentation.Utilis;
 using ForexStrategyBuilder.RedLine;

@@ -5,7 +5,6 @@ namespace ForexStrategyBuilder.Presentation.Pages
 	using System.ComponentModel;
 	using System.Drawing;
 	using System.Windows.Forms;
-	using ForexStrategyBuilder.Presentation.Library;
 	using ForexStrategyBuilder.Presentation.Controls;
 	using ForexStrategyBuilder.Presentation.Properties;
 

@@ -6,8 +6,8 @@ namespace ForexStrategyBuilder.Presentation.Pages
 	using System.Threading.Tasks;
 	using System.Windows.Forms;
 	using ForexStrategyBuilder.Infrastructure.Interfaces;
+	using ForexStrategyBuilder.Presentation.Controls;
 	using ForexStrategyBuilder.Presentation.Interfaces;
-	using ForexStrategyBuilder.Presentation.Library;
 
 	/// <summary>
 	/// Bar Explorer Page.

@@ -1,20 +1,17 @@
 namespace ForexStrategyBuilder.Presentation.Pages
 {
 	using ForexStrategyBuilder.Infrastructure;
-	using ForexStrategyBuilder.Infrastructure.Delegates;
 	using ForexStrategyBuilder.Infrastructure.Entities;
 	using ForexStrategyBuilder.Infrastructure.Enums;
 	using ForexStrategyBuilder.Presentation;
 	using ForexStrategyBuilder.Presentation.Controls;
 	using ForexStrategyBuilder.Presentation.Entities;
 	using ForexStrategyBuilder.Presentation.Events;
-	using ForexStrategyBuilder.Presentation.Forms;
 	using ForexStrategyBuilder.Presentation.Helpers;
 	using ForexStrategyBuilder.Presentation.Interfaces;
-	using ForexStrategyBuilder.Presentation.Pages.EventArgs;
 	using ForexStrategyBuilder.Presentation.Properties;
 	using ForexStrategyBuilder.Presentation.Utilis;
-	using Microsoft.Practices.Unity;
+	using Unity;
 	using System;
 	using System.ComponentModel;
 	using System.Drawing;

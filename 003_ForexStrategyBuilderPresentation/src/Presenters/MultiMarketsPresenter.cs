@@ -376,7 +376,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             string validationErrorMessage = string.Empty;
             try
             {
-                IList<DataId> userUsedDataSets = strategyHolder.StrategyUsedDataId(strategyName);
+                IEnumerable<DataId> userUsedDataSets = strategyHolder.StrategyUsedDataId(strategyName);
                 // Missing data files for any data set the strategy uses take priority over every
                 // other message, and the method returns early.
                 if (userUsedDataSets.Any(IsDataMissing))

@@ -10,7 +10,6 @@ using ForexStrategyBuilder.Infrastructure.Events;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
 using ForexStrategyBuilder.Presentation.Enums;
 using ForexStrategyBuilder.Presentation.Interfaces;
-using ForexStrategyBuilder.Services;
 
 namespace ForexStrategyBuilder.Presentation.Presenters
 {

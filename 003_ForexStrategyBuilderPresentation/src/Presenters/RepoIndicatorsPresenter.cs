@@ -26,6 +26,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
         private readonly ILogger logger;
         private readonly ITranslationManager translationManager;
         private readonly IIndicatorRepoManager repoManager;
+        private readonly ISettings settings;
         private readonly IWebService webService;
         private List<IndicatorRepoRecord> indexList;
         private Thread threadLoadIndex;
@@ -44,7 +45,8 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             IDirStructure dirStructure,
             IIoHelper ioHelper,
             ILogger logger,
-            ITranslationManager translationManager)
+            ITranslationManager translationManager,
+            ISettings settings)
         {
             if (webService == null)
             {
@@ -86,6 +88,11 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                 throw new ArgumentNullException("translationManager");
             }
 
+            if (settings == null)
+            {
+                throw new ArgumentNullException("settings");
+            }
+
             this.webService = webService;
             this.repoManager = repoManager;
             this.indicatorManager = indicatorManager;
@@ -94,6 +101,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             this.ioHelper = ioHelper;
             this.logger = logger;
             this.translationManager = translationManager;
+            this.settings = settings;
         }
 
         /// <summary>
@@ -468,7 +476,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
 
             try
             {
-                resourceUri = new Uri("http://melvifen.com/repository/indicatorXML/getList");
+                resourceUri = new Uri(new Uri(settings.RepositoryUrl ?? "http://melvifen.com"), "/repository/indicatorXML/getList");
                 WebClient client = webService.GetWebClient();
                 client.DownloadStringCompleted += Client_DownloadStringCompleted;
                 client.DownloadStringAsync(resourceUri);

@@ -10,7 +10,6 @@ namespace ForexStrategyBuilder.Presentation.Presenters
     using Infrastructure.Entities;
     using Infrastructure.Enums;
     using Infrastructure.Interfaces;
-    using Infrastructure.Reports;
     using Interfaces;
 
     /// <summary> Presenter for RepoStrategies Form. </summary>
@@ -20,6 +19,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
         private readonly IEventAggregator  eventAggregator;
         private readonly ILogger           logger;
         private readonly IStrategyRepoManager repoManager;
+        private readonly ISettings             settings;
         private readonly ITranslationManager   translationManager;
         private readonly IWebService           webService;
 
@@ -30,7 +30,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
 
         /// <summary> Initializes a new instance of the RepoStrategiesPresenter class. </summary>
         public RepoStrategiesPresenter(IWebService webService, IStrategyRepoManager repoManager,
-            IEventAggregator eventAggregator, ILogger logger, ITranslationManager translationManager)
+            IEventAggregator eventAggregator, ILogger logger, ITranslationManager translationManager, ISettings settings)
         {
             // Each dependency is checked at construction, so later calls can use these fields
             // without null checks.
@@ -44,12 +44,15 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                 throw new ArgumentNullException("logger");
             if (translationManager == null)
                 throw new ArgumentNullException("translationManager");
+            if (settings == null)
+                throw new ArgumentNullException("settings");
 
             this.webService = webService;
             this.repoManager = repoManager;
             this.eventAggregator = eventAggregator;
             this.logger = logger;
             this.translationManager = translationManager;
+            this.settings = settings;
         }
 
         /// <summary> Provides the View to the Presenter. </summary>
@@ -436,7 +439,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             {
                 try
                 {
-                    uri = new Uri("http://strategies.example/repository/strategyXML/getList");
+                    uri = new Uri(new Uri(settings.RepositoryUrl ?? "http://strategies.example"), "/repository/strategyXML/getList");
 
                     WebClient webClient = webService.GetWebClient();
                     webClient.DownloadStringCompleted += DownloadIndexCompleted;

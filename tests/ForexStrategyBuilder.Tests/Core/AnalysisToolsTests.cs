@@ -28,7 +28,7 @@ namespace ForexStrategyBuilder.Tests.Core
     /// </summary>
     public class AnalysisToolsTests : IDisposable
     {
-        private const string Momentum = @"
+        internal const string Momentum = @"
 using ForexStrategyBuilder.Infrastructure.Entities;
 using ForexStrategyBuilder.Infrastructure.Enums;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
@@ -116,7 +116,7 @@ public class MomentumSign : Indicator
         }
 
         /// <summary> 600 hourly bars of a cycle with noise, the same for the same seed. </summary>
-        private static IDataSet NewMarket(DataId dataId, int seed)
+        internal static IDataSet NewMarket(DataId dataId, int seed)
         {
             var random = new Random(seed);
             var dataSet = new DataSet(dataId.Symbol, dataId.Period, 600)

@@ -1,0 +1,189 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using ForexStrategyBuilder.Core;
+using ForexStrategyBuilder.Infrastructure.Entities;
+using ForexStrategyBuilder.Infrastructure.Enums;
+using ForexStrategyBuilder.Infrastructure.Interfaces;
+using ForexStrategyBuilder.Presentation.Components;
+using ForexStrategyBuilder.Presentation.Controls;
+using ForexStrategyBuilder.Presentation.Entities;
+using ForexStrategyBuilder.Presentation.Interfaces;
+using ForexStrategyBuilder.Presentation.Pages;
+using ForexStrategyBuilder.Presentation.Presenters;
+using ForexStrategyBuilder.Tests.Core;
+using Unity;
+using Xunit;
+
+namespace ForexStrategyBuilder.Tests.Presentation
+{
+    /// <summary>
+    /// The generator, optimizer and collections pages, registered as PresentationModule
+    /// registers them, run on a strategy of the demo data source filtered by the momentum
+    /// indicator that the Core tests compile at run time.
+    /// </summary>
+    public class AnalysisPagesTests : IDisposable
+    {
+        private const string StrategyName = "Momentum";
+        private readonly PageHost host = new PageHost();
+        private readonly DataId eurusd = new DataId("FSB Demo data", "EURUSD", DataPeriod.H1);
+        private readonly IProfileManager profileManager;
+        private readonly IStrategyHolder strategyHolder;
+        private readonly IBacktestManager backtestManager;
+
+        public AnalysisPagesTests()
+        {
+            host.Container.RegisterType<IEditorLeftPanel, EditorLeftPanel>()
+                .RegisterType<IStrategyLayout, StrategyLayout>()
+                .RegisterType<IStrategyOutputPanel, StrategyOutputPanel>()
+                .RegisterType<IGeneratorIndicatorsDialog, GeneratorIndicatorsDialog>()
+                .RegisterType<IGeneratorOptionsDialog, GeneratorOptionsDialog>()
+                .RegisterType<IGeneratorSettingsDialog, GeneratorSettingsDialog>()
+                .RegisterType<IOptimizerSettingsDialog, OptimizerSettingsDialog>()
+                .RegisterType<IPage, StrategyPage>("Strategy Page")
+                .RegisterType<IPage, GeneratorPage>("Generator")
+                .RegisterType<IPage, OptimizerPage>("Optimizer")
+                .RegisterType<IPage, CollectionsPage>("Collections")
+                .RegisterType<IStrategyPagePresenter, StrategyPagePresenter>()
+                .RegisterType<IGeneratorPagePresenter, GeneratorPagePresenter>()
+                .RegisterType<IOptimizerPagePresenter, OptimizerPagePresenter>()
+                .RegisterType<ICollectionsPresenter, CollectionsPresenter>();
+
+            var indicatorManager = host.Container.Resolve<IIndicatorManager>();
+            File.WriteAllText(Path.Combine(host.Container.Resolve<IDirStructure>().PathIndicators, "MomentumSign.cs"),
+                AnalysisToolsTests.Momentum);
+            indicatorManager.LoadCustomIndicators();
+            indicatorManager.CombineAllIndicators();
+
+            string dataDir = host.Container.Resolve<IDataSourceManager>().GetFullDataDirPath(eurusd.Source);
+            Directory.CreateDirectory(dataDir);
+            File.WriteAllText(Path.Combine(dataDir, "EURUSD60.csv"), AnalysisToolsTests.NewMarket(eurusd, 1).ToCsvString());
+
+            profileManager = host.Container.Resolve<IProfileManager>();
+            strategyHolder = host.Container.Resolve<IStrategyHolder>();
+            backtestManager = host.Container.Resolve<IBacktestManager>();
+            strategyHolder.SetStrategy(NewStrategy(indicatorManager, 5));
+        }
+
+        public void Dispose()
+        {
+            host.Dispose();
+        }
+
+        /// <summary>
+        /// Bar Opening, filtered by the momentum of the period, and Bar Closing; the generator
+        /// may change only the filter's parameters.
+        /// </summary>
+        private IStrategy NewStrategy(IIndicatorManager indicatorManager, int period)
+        {
+            var strategy = new Strategy(1, 0) { StrategyName = StrategyName, ProfileName = profileManager.LastUsedProfileName };
+            strategy.TradeContext.DataId = eurusd;
+            string[] names = { "Bar Opening", "Momentum Sign", "Bar Closing" };
+            SlotTypes[] types = { SlotTypes.Open, SlotTypes.OpenFilter, SlotTypes.Close };
+            for (int slot = 0; slot < 3; slot++)
+            {
+                IIndicator indicator = indicatorManager.CreateIndicator(names[slot]);
+                indicator.Initialize(types[slot]);
+                strategy.Slot[slot] = new IndicatorSlot
+                {
+                    IndicatorName = names[slot], IndParam = indicator.IndParam, SlotNumber = slot, SlotType = types[slot],
+                    LogicalGroup = slot == 1 ? "A" : "a", IsDefined = true,
+                    SlotLockStatus = slot == 1 ? SlotLockStatus.Linked : SlotLockStatus.Locked
+                };
+            }
+            strategy.Slot[1].IndParam.NumParam[0].Value = period;
+            return strategy;
+        }
+
+        /// <summary> Opens the strategy page and, in it, the tool page of its side bar. </summary>
+        private Control ShowToolPage(string pageName)
+        {
+            var strategyPage = host.Show<StrategyPage>("Strategy Page", StrategyName);
+            strategyPage.SetActivePage(pageName, StrategyName);
+            return (Control) strategyPage.Content;
+        }
+
+        private static IEnumerable<T> Find<T>(Control parent)
+        {
+            foreach (Control control in parent.Controls)
+            {
+                if (control is T)
+                    yield return (T) (object) control;
+                foreach (T child in Find<T>(control))
+                    yield return child;
+            }
+        }
+
+        private bool StartWhenCalculated(Control page)
+        {
+            Button start = Find<Button>(page).Single(button => button.Name == "btnStartStop");
+            if (!host.WaitFor(() => backtestManager.GetStatsBuffer(StrategyName) != null && start.Enabled))
+                return false;
+            start.PerformClick();
+            return true;
+        }
+
+        [Fact]
+        public void GeneratorStartedFromItsPageFillsTheCollectionWhoseTopStrategiesPassTheCriteria()
+        {
+            IProfile profile = profileManager.GetProfile(profileManager.LastUsedProfileName);
+            profile.AcceptanceCriteria.UseMinCountOfTrades = true;
+            profile.AcceptanceCriteria.MinCountOfTrades = 50;
+            profile.GeneratorSettings.ParallelThreads = 1;
+            profile.GeneratorSettings.OOSPercent = 0;
+            profile.GeneratorOptions.MaxOpenLogicSlots = 1;
+            profile.GeneratorOptions.MaxCloseLogicSlots = 0;
+            profileManager.ChangeProfile(profile);
+            var collections = host.Container.Resolve<ICollectionsManager>();
+
+            Control generator = ShowToolPage("Generator");
+            Assert.True(StartWhenCalculated(generator));
+            Assert.True(host.WaitFor(() => collections.Collections.Any(id => collections.RecordsList(id).Count >= 3), 60));
+            Find<Button>(generator).Single(button => button.Name == "btnStartStop").PerformClick();
+
+            var page = host.Show<CollectionsPage>("Collections");
+            TopStrategyRecord[] records = Find<TopStrategyRecord>(page).ToArray();
+            List<CollectionDto> collected = collections.RecordsList(collections.Collections[0]);
+            Assert.True(records.Length >= 3);
+            Assert.All(records, record => Assert.True(
+                collected.Single(dto => dto.Strategy.StrategyHash == record.Strategy.StrategyHash).IsCriteriaPassed));
+        }
+
+        [Fact]
+        public void OptimizerStartedFromItsPageAppliesTheBestValueOfTheCheckedParameter()
+        {
+            IProfile profile = profileManager.GetProfile(profileManager.LastUsedProfileName);
+            profile.OptimizerSettings.UseAcceptanceCriteria = false;
+            profile.OptimizerSettings.FullOptimization = false;
+            profile.OptimizerSettings.OOSPercent = 0;
+            profileManager.ChangeProfile(profile);
+
+            Control optimizer = ShowToolPage("Optimizer");
+            OptionStripOptimizerParameter[] strips = Find<OptionStripOptimizerParameter>(optimizer).ToArray();
+            foreach (OptionStripOptimizerParameter strip in strips)
+                strip.OptionChecked = false;
+            OptionStripOptimizerParameter period = strips.Single(strip => strip.SlotNumber == 1 && strip.NumParam == 0);
+            period.OptionChecked = true;
+            period.NudMinimum = new NudDto { Minimum = 1, Maximum = 40, Increment = 1, Value = 1 };
+            period.NudMaximum = new NudDto { Minimum = 1, Maximum = 40, Increment = 1, Value = 30 };
+            period.NudStep = new NudDto { Minimum = 1, Maximum = 10, Increment = 1, Value = 1 };
+            Assert.True(StartWhenCalculated(optimizer));
+            Button start = Find<Button>(optimizer).Single(button => button.Name == "btnStartStop");
+            Assert.True(host.WaitFor(() => start.Enabled && start.Text == "Start", 60));
+
+            IDataSet dataSet = host.Container.Resolve<IDataHolder>().GetData(eurusd);
+            var indicatorManager = host.Container.Resolve<IIndicatorManager>();
+            double[] balances = Enumerable.Range(1, 30).Select(value =>
+            {
+                BacktestObject backtest = backtestManager.CalculateStrategy(NewStrategy(indicatorManager, value), profile, dataSet, null, null);
+                backtestManager.CalculateStats(backtest);
+                return backtest.GetScore(SortingMethod.Balance);
+            }).ToArray();
+            double applied = strategyHolder.GetStrategy(StrategyName).Slot[1].IndParam.NumParam[0].Value;
+            Assert.True(balances.Distinct().Count() > 1);
+            Assert.Equal(balances.Max(), balances[(int) applied - 1]);
+        }
+    }
+}
