@@ -120,6 +120,8 @@ namespace ForexStrategyBuilder.Presentation.Pages
             gridStatus.AllowUserToDeleteRows = false;
             gridStatus.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
             gridStatus.BorderStyle = BorderStyle.None;
+            // The trading flag is an image; the other columns come from the table.
+            gridStatus.Columns.Add(new DataGridViewImageColumn {DataPropertyName = "Trading", HeaderText = "Trading", Name = "Trading"});
             gridStatus.DataSource = bindingSource;
             gridStatus.Dock = DockStyle.Fill;
             gridStatus.EnableHeadersVisualStyles = false;

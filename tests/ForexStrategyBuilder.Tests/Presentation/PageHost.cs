@@ -19,14 +19,13 @@ using Unity.Lifetime;
 namespace ForexStrategyBuilder.Tests.Presentation
 {
     /// <summary>
-    /// The program's container after start-up, over user folders in a temporary root (current
-    /// folder two levels under it), with the control panel, history center and repository pages
-    /// registered as PresentationModule registers them; pages are shown in a form.
+    /// The program's container, as Program.Main fills it, after start-up over user folders in a
+    /// temporary root (current folder two levels under it); pages are shown in a form.
     /// </summary>
     internal sealed class PageHost : IDisposable
     {
         public readonly string Root;
-        public readonly IUnityContainer Container = new UnityContainer();
+        public readonly IUnityContainer Container = Program.CreateContainer();
         private readonly string previousDirectory = Environment.CurrentDirectory;
         private readonly Form form = new Form { Width = 900, Height = 700 };
         private bool ownsRoot = true;
@@ -44,43 +43,6 @@ namespace ForexStrategyBuilder.Tests.Presentation
             if (!Directory.Exists(Path.Combine(root, "User Files")))
                 CopyUserFiles(root);
 
-            Container.RegisterType<IEventAggregator, EventAggregator>(new ContainerControlledLifetimeManager())
-                     .RegisterType<IIndicatorManager, IndicatorManager>(new ContainerControlledLifetimeManager())
-                     .RegisterType<IAppInfo, AppInfo>()
-                     .RegisterType<IBridgeFactory, BridgeFactory>()
-                     .RegisterType<IIndicatorRepoManager, IndicatorRepoManager>();
-            new CoreModule(Container).Initialize();
-            Container.RegisterType<IPaintService, PaintService>(new ContainerControlledLifetimeManager())
-                     .RegisterType<IPresentationUtils, PresentationUtils>(new ContainerControlledLifetimeManager())
-                     .RegisterType<IPageFactory, PageFactory>(new ContainerControlledLifetimeManager())
-                     .RegisterType<IDialogService, DialogService>(new ContainerControlledLifetimeManager())
-                     .RegisterType<IPage, DataSourcesPage>("Data Sources")
-                     .RegisterType<IPage, SymbolsPage>("Symbols")
-                     .RegisterType<IPage, GeneralSettings>("General")
-                     .RegisterType<IPage, ProfilesPage>("Profiles")
-                     .RegisterType<IPage, HistoryCenterPage>("History Center")
-                     .RegisterType<IPage, DataStatisticsPage>("Data Statistics")
-                     .RegisterType<IPage, DataFeedPage>("Data Download")
-                     .RegisterType<IPage, JForexPage>("JForex Import")
-                     .RegisterType<IPage, MT4HistoryPage>("MT4 HST Import")
-                     .RegisterType<IPage, RepoPage>("Repository")
-                     .RegisterType<IPage, RepoStrategiesPage>("Strategies")
-                     .RegisterType<IPage, RepoIndicatorsPage>("Indicators")
-                     .RegisterType<IPage, CustomCodePage>("Custom Code")
-                     .RegisterType<IPage, ExpertAdvisorPage>("Expert Advisor")
-                     .RegisterType<IContainerPagePresenter, ContainerPagePresenter>()
-                     .RegisterType<IDataSourcesPagePresenter, DataSourcesPagePresenter>()
-                     .RegisterType<ISymbolsPagePresenter, SymbolsPagePresenter>()
-                     .RegisterType<IGeneralSettingsPresenter, GeneralSettingsPresenter>()
-                     .RegisterType<IProfilesPagePresenter, ProfilesPagePresenter>()
-                     .RegisterType<IDataStatisticsPagePresenter, DataStatisticsPagePresenter>()
-                     .RegisterType<IDataFeedPresenter, DataFeedPresenter>()
-                     .RegisterType<IJForexPagePresenter, JForexPagePresenter>()
-                     .RegisterType<IMT4HistoryPagePresenter, MT4HistoryPagePresenter>()
-                     .RegisterType<IRepoStrategiesPresenter, RepoStrategiesPresenter>()
-                     .RegisterType<IRepoIndicatorsPresenter, RepoIndicatorsPresenter>()
-                     .RegisterType<ICustomCodePresenter, CustomCodePresenter>()
-                     .RegisterType<IExpertAdvisorPresenter, ExpertAdvisorPresenter>();
             Container.Resolve<IOnStartup>().Initialize();
             form.Show();
         }
