@@ -40,7 +40,9 @@ namespace ForexStrategyBuilder.Presentation.Controls
         public void SetUpJournal(IDataSet dataSet, IStatsBuffer statsBuffer)
         {
             stats = statsBuffer;
-            FillTable(Enumerable.Range(0, Math.Min(dataSet.Bars, statsBuffer.Session.Length)).Select(bar => Row(dataSet, bar)));
+            // Before the first back-test there is no data and no result: the table is empty.
+            int bars = dataSet == null || statsBuffer == null ? 0 : Math.Min(dataSet.Bars, statsBuffer.Session.Length);
+            FillTable(Enumerable.Range(0, bars).Select(bar => Row(dataSet, bar)));
         }
 
         private object[] Row(IDataSet dataSet, int bar)

@@ -21,7 +21,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
 
         public void SetUpJournal(IDataSet dataSet, IStatsBuffer statsBuffer)
         {
-            Order[] orders = SelectedBar >= 0 && SelectedBar < statsBuffer.Session.Length
+            Order[] orders = statsBuffer != null && SelectedBar >= 0 && SelectedBar < statsBuffer.Session.Length
                                  ? statsBuffer.Session[SelectedBar].Orders.ToArray()
                                  : new Order[0];
             FillTable(orders.Select(order => new object[]

@@ -22,7 +22,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
 
         public void SetUpJournal(IDataSet dataSet, IStatsBuffer statsBuffer)
         {
-            Position[] positions = SelectedBar >= 0 && SelectedBar < statsBuffer.Session.Length
+            Position[] positions = statsBuffer != null && SelectedBar >= 0 && SelectedBar < statsBuffer.Session.Length
                                        ? statsBuffer.Session[SelectedBar].Positions.ToArray()
                                        : new Position[0];
             FillTable(positions.Select(position => new object[]

@@ -31,7 +31,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             }
 
             journalPresenter = presenter;
-            PageName = "Journal";
+            PageName = "Trade Journal";
             RegionName = "LowerRegion";
         }
 
