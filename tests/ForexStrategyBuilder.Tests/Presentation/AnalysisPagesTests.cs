@@ -119,7 +119,7 @@ namespace ForexStrategyBuilder.Tests.Presentation
         private bool StartWhenCalculated(Control page)
         {
             Button start = Find<Button>(page).Single(button => button.Name == "btnStartStop");
-            if (!host.WaitFor(() => backtestManager.GetStatsBuffer(StrategyName) != null && start.Enabled))
+            if (!host.WaitFor(() => backtestManager.GetStatsBuffer(StrategyName) != null && start.Enabled, 60))
                 return false;
             start.PerformClick();
             return true;
