@@ -2,16 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Threading;
 using ForexStrategyBuilder.Core;
 using ForexStrategyBuilder.Core.Backtest;
 using ForexStrategyBuilder.Core.Comparator;
 using ForexStrategyBuilder.Core.Generator;
 using ForexStrategyBuilder.Core.Helpers;
-using ForexStrategyBuilder.Core.Interfaces;
 using ForexStrategyBuilder.Core.Optimizer;
 using ForexStrategyBuilder.Core.Setup;
 using ForexStrategyBuilder.Infrastructure.Entities;
@@ -68,7 +64,7 @@ public class MomentumSign : Indicator
     }
 }";
 
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "fsb-tools-" + Guid.NewGuid().ToString("N"));
+        private readonly UserFolders folders = new UserFolders();
         private readonly ListLogger logger = new ListLogger();
         private readonly Settings settings = new Settings();
         private readonly IoHelper ioHelper = new IoHelper();
@@ -86,11 +82,10 @@ public class MomentumSign : Indicator
 
         public AnalysisToolsTests()
         {
-            Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "MomentumSign.cs"), Momentum);
+            File.WriteAllText(Path.Combine(folders.Root, "MomentumSign.cs"), Momentum);
             dirStructure = Fake<IDirStructure>.Create(new Dictionary<string, object>
             {
-                {"PathIndicators", folder}, {"PathSystem", folder}, {"PathStrategies", folder}, {"PathUserFiles", folder}
+                {"PathIndicators", folders.Root}, {"PathSystem", folders.Root}, {"PathStrategies", folders.Root}, {"PathUserFiles", folders.Root}
             });
             indicatorManager = new IndicatorManager(
                 new CompilationManager(new CSharpCompiler(), new Libraries(ioHelper, logger)), dirStructure, settings, logger);
@@ -100,7 +95,11 @@ public class MomentumSign : Indicator
 
             markets[eurusd] = NewMarket(eurusd, 1);
             markets[gbpusd] = NewMarket(gbpusd, 2);
-            dataHolder = HeldData.Create(markets);
+            Func<object[], object> held = args => markets.ContainsKey((DataId) args[0]) ? markets[(DataId) args[0]] : null;
+            dataHolder = Fake<IDataHolder>.Create(new Dictionary<string, object>
+            {
+                {"IsData", (Func<object[], object>) (args => markets.ContainsKey((DataId) args[0]))}, {"GetData", held}, {"GetLoadedData", held}
+            });
             profileManager = Fake<IProfileManager>.Create(new Dictionary<string, object>
             {
                 {"GetProfile", profile}, {"ProfilesNames", new[] {profile.ProfileName}}
@@ -112,7 +111,7 @@ public class MomentumSign : Indicator
 
         public void Dispose()
         {
-            Directory.Delete(folder, true);
+            folders.Dispose();
         }
 
         /// <summary> 600 hourly bars of a cycle with noise, the same for the same seed. </summary>
@@ -138,7 +137,7 @@ public class MomentumSign : Indicator
             return dataSet;
         }
 
-        private IIndicatorSlot NewSlot(string indicatorName, SlotTypes slotType, int slotNumber)
+        internal static IIndicatorSlot NewSlot(IIndicatorManager indicatorManager, string indicatorName, SlotTypes slotType, int slotNumber)
         {
             IIndicator indicator = indicatorManager.CreateIndicator(indicatorName);
             indicator.Initialize(slotType);
@@ -150,16 +149,20 @@ public class MomentumSign : Indicator
         }
 
         /// <summary> Bar Opening, filtered by the momentum of the period, and Bar Closing. </summary>
+        internal static IStrategy NewStrategy(IIndicatorManager indicatorManager, DataId dataId, string profileName, int period = 5)
+        {
+            var strategy = new Strategy(1, 0) {StrategyName = "Momentum", ProfileName = profileName};
+            strategy.TradeContext.DataId = dataId;
+            strategy.Slot[0] = NewSlot(indicatorManager, "Bar Opening", SlotTypes.Open, 0);
+            strategy.Slot[1] = NewSlot(indicatorManager, "Momentum Sign", SlotTypes.OpenFilter, 1);
+            strategy.Slot[1].IndParam.NumParam[0].Value = period;
+            strategy.Slot[2] = NewSlot(indicatorManager, "Bar Closing", SlotTypes.Close, 2);
+            return strategy;
+        }
+
         private IStrategy NewStrategy(DataId dataId, int period = 5)
         {
-            var strategy = new Strategy(1, 0) {StrategyName = "Momentum"};
-            strategy.TradeContext.DataId = dataId;
-            strategy.ProfileName = profile.ProfileName;
-            strategy.Slot[0] = NewSlot("Bar Opening", SlotTypes.Open, 0);
-            strategy.Slot[1] = NewSlot("Momentum Sign", SlotTypes.OpenFilter, 1);
-            strategy.Slot[1].IndParam.NumParam[0].Value = period;
-            strategy.Slot[2] = NewSlot("Bar Closing", SlotTypes.Close, 2);
-            return strategy;
+            return NewStrategy(indicatorManager, dataId, profile.ProfileName, period);
         }
 
         private BacktestObject Backtest(IStrategy strategy)
@@ -196,8 +199,8 @@ public class MomentumSign : Indicator
             var dbManager = new GeneratorDbManager(dirStructure, ioHelper, logger);
             dbManager.LoadDataBase();
             var template = new Strategy();
-            template.Slot[0] = NewSlot("Bar Opening", SlotTypes.Open, 0);
-            template.Slot[1] = NewSlot("Bar Closing", SlotTypes.Close, 1);
+            template.Slot[0] = NewSlot(indicatorManager, "Bar Opening", SlotTypes.Open, 0);
+            template.Slot[1] = NewSlot(indicatorManager, "Bar Closing", SlotTypes.Close, 1);
             var collections = NewCollectionsManager();
             var generator = new GeneratorService(backtestManager, collections, dbManager, indicatorManager,
                 Fake<IStrategyManager>.Create(new Dictionary<string, object> {{"GetNewStrategy", template}}))
@@ -377,7 +380,7 @@ public class MomentumSign : Indicator
                 Assert.True(collections.SetRecord("Saved", Backtest(NewStrategy(eurusd, period))));
             collections.SaveCollection("Saved");
 
-            var loaded = NewCollectionsManager(Path.Combine(folder, "Saved.coll"));
+            var loaded = NewCollectionsManager(Path.Combine(folders.Root, "Saved.coll"));
             loaded.LoadCollection();
 
             List<CollectionDto> before = collections.RecordsList("Saved"), after = loaded.RecordsList("Saved");
@@ -403,37 +406,6 @@ public class MomentumSign : Indicator
 
             service.CalculatePortfolio(new IStatsBuffer[0]);
             Assert.Null(service.BalanceChart);
-        }
-
-        /// <summary> A data holder with the given data sets already loaded. </summary>
-        private class HeldData : RealProxy
-        {
-            private readonly Dictionary<DataId, IDataSet> data;
-
-            private HeldData(Dictionary<DataId, IDataSet> data) : base(typeof(IDataHolder))
-            {
-                this.data = data;
-            }
-
-            public static IDataHolder Create(Dictionary<DataId, IDataSet> data)
-            {
-                return (IDataHolder) new HeldData(data).GetTransparentProxy();
-            }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage) msg;
-                var method = (MethodInfo) call.MethodBase;
-                var dataId = call.ArgCount > 0 ? call.Args[0] as DataId : null;
-                object result = null;
-                if (method.Name == "IsData")
-                    result = data.ContainsKey(dataId);
-                else if ((method.Name == "GetData" || method.Name == "GetLoadedData") && data.ContainsKey(dataId))
-                    result = data[dataId];
-                else if (method.ReturnType.IsValueType && method.ReturnType != typeof(void))
-                    result = Activator.CreateInstance(method.ReturnType);
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-            }
         }
     }
 }

@@ -13,7 +13,8 @@ namespace ForexStrategyBuilder.Tests.Core
 {
     /// <summary>
     /// An interface for the services a test does not exercise: members named in the answers
-    /// return them, others return empty strings, empty collections or default values.
+    /// return them (an answer that is a function is given the call's arguments), others return
+    /// empty strings, empty collections or default values.
     /// </summary>
     internal class Fake<T> : RealProxy
     {
@@ -37,6 +38,8 @@ namespace ForexStrategyBuilder.Tests.Core
             object result;
             if (!answers.TryGetValue(name, out result))
                 result = Empty(method.ReturnType);
+            else if (result is Func<object[], object>)
+                result = ((Func<object[], object>) result)(call.Args);
             return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
         }
 

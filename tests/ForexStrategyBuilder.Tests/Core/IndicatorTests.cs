@@ -14,14 +14,42 @@ namespace ForexStrategyBuilder.Tests.Core
 {
     public class IndicatorTests : IDisposable
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "fsb-indicators-" + Guid.NewGuid().ToString("N"));
+        /// <summary> A user's indicator: its entry price is the middle of the bar's range. </summary>
+        internal const string RangeMiddle = @"// The middle of the bar's range.
+using ForexStrategyBuilder.Infrastructure.Entities;
+using ForexStrategyBuilder.Infrastructure.Enums;
+using ForexStrategyBuilder.Infrastructure.Interfaces;
+
+public class RangeMiddle : Indicator
+{
+    public RangeMiddle()
+    {
+        IndicatorName = ""Range Middle"";
+        PossibleSlots = new[] {SlotTypes.Open};
+    }
+
+    public override void Initialize(SlotTypes slotType)
+    {
+        IndParam = new IndicatorParam {IndicatorName = IndicatorName, SlotType = slotType, ExecutionTime = ExecutionTime.DuringTheBar};
+    }
+
+    public override void Calculate(IDataSet dataSet)
+    {
+        DataSet = dataSet;
+        var value = new double[dataSet.Bars];
+        for (int bar = 0; bar < dataSet.Bars; bar++)
+            value[bar] = (dataSet.High[bar] + dataSet.Low[bar]) / 2;
+        Component = new[] {new IndicatorComp {CompName = ""Middle"", DataType = IndComponentType.OpenPrice, Value = value}};
+    }
+}";
+
+        private readonly UserFolders folders = new UserFolders();
         private readonly ListLogger logger = new ListLogger();
         private readonly IndicatorManager manager;
 
         public IndicatorTests()
         {
-            Directory.CreateDirectory(folder);
-            IDirStructure dirStructure = Fake<IDirStructure>.Create(new Dictionary<string, object> {{"PathIndicators", folder}});
+            IDirStructure dirStructure = Fake<IDirStructure>.Create(new Dictionary<string, object> {{"PathIndicators", folders.Root}});
             manager = new IndicatorManager(
                 new CompilationManager(new CSharpCompiler(), new Libraries(new IoHelper(), logger)),
                 dirStructure, new Settings(), logger);
@@ -29,7 +57,7 @@ namespace ForexStrategyBuilder.Tests.Core
 
         public void Dispose()
         {
-            Directory.Delete(folder, true);
+            folders.Dispose();
         }
 
         /// <summary> Bars: high, low, close (open = previous close). </summary>
@@ -174,34 +202,8 @@ namespace ForexStrategyBuilder.Tests.Core
         [Fact]
         public void CustomIndicatorSourceIsCompiledListedAndCreatedByName()
         {
-            File.WriteAllText(Path.Combine(folder, "RangeMiddle.cs"), @"
-using ForexStrategyBuilder.Infrastructure.Entities;
-using ForexStrategyBuilder.Infrastructure.Enums;
-using ForexStrategyBuilder.Infrastructure.Interfaces;
-
-public class RangeMiddle : Indicator
-{
-    public RangeMiddle()
-    {
-        IndicatorName = ""Range Middle"";
-        PossibleSlots = new[] {SlotTypes.Open};
-    }
-
-    public override void Initialize(SlotTypes slotType)
-    {
-        IndParam = new IndicatorParam {IndicatorName = IndicatorName, SlotType = slotType, ExecutionTime = ExecutionTime.DuringTheBar};
-    }
-
-    public override void Calculate(IDataSet dataSet)
-    {
-        DataSet = dataSet;
-        var value = new double[dataSet.Bars];
-        for (int bar = 0; bar < dataSet.Bars; bar++)
-            value[bar] = (dataSet.High[bar] + dataSet.Low[bar]) / 2;
-        Component = new[] {new IndicatorComp {CompName = ""Middle"", DataType = IndComponentType.OpenPrice, Value = value}};
-    }
-}");
-            File.WriteAllText(Path.Combine(folder, "Broken.cs"), "public class Broken : Indicator { int x = ; }");
+            File.WriteAllText(Path.Combine(folders.Root, "RangeMiddle.cs"), RangeMiddle);
+            File.WriteAllText(Path.Combine(folders.Root, "Broken.cs"), "public class Broken : Indicator { int x = ; }");
 
             manager.LoadCustomIndicators();
             manager.CombineAllIndicators();

@@ -3,90 +3,43 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Text;
-using System.Threading;
-using ForexStrategyBuilder.Core;
-using ForexStrategyBuilder.Core.DataImport;
-using ForexStrategyBuilder.Core.Helpers;
 using ForexStrategyBuilder.Core.HistData;
 using ForexStrategyBuilder.Core.Setup;
 using ForexStrategyBuilder.Infrastructure.Entities;
 using ForexStrategyBuilder.Infrastructure.Enums;
+using ForexStrategyBuilder.Core.Interfaces;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
+using ForexStrategyBuilder.Tests.Presentation;
+using Unity;
 using Xunit;
 
 namespace ForexStrategyBuilder.Tests.Core
 {
     /// <summary>
     /// Market data: importing, loading and filtering bar files, data sources and symbols, and the
-    /// data download against the local stand-in server. User folders sit in a temporary root.
+    /// data download against the local stand-in server, through the program's container.
     /// </summary>
     public class MarketDataTests : IDisposable
     {
-        private readonly string root;
-        private readonly string previousDirectory;
-        private readonly Logger logger = new Logger();
-        private readonly IoHelper ioHelper = new IoHelper();
-        private readonly Settings settings = new Settings();
-        private readonly DirectoryStructure dirStructure;
-        private readonly SettingsFileIo settingsFileIo;
-        private readonly TranslationManager translationManager;
-        private readonly DataCacheHelper cacheHelper;
-
-        public MarketDataTests()
-        {
-            root = Path.Combine(Path.GetTempPath(), "fsb-tests-" + Guid.NewGuid().ToString("N"));
-            string current = Path.Combine(root, "Program", "bin");
-            Directory.CreateDirectory(current);
-            previousDirectory = Environment.CurrentDirectory;
-            Environment.CurrentDirectory = current;
-
-            dirStructure = new DirectoryStructure();
-            dirStructure.DeployDirectories();
-            settingsFileIo = new SettingsFileIo(dirStructure, logger, ioHelper);
-            translationManager = new TranslationManager(dirStructure, ioHelper, logger);
-            cacheHelper = new DataCacheHelper(ioHelper, logger, dirStructure);
-            cacheHelper.LoadSettings();
-        }
+        private readonly PageHost host = new PageHost();
 
         public void Dispose()
         {
-            Environment.CurrentDirectory = previousDirectory;
-            Directory.Delete(root, true);
+            host.Dispose();
         }
 
         [Fact]
         public void Mt4HistoryFileImportedThenLoadedGivesTheSameBars()
         {
             List<Bar> bars = MakeBars(40, DataPeriod.H1, 1.1);
-            string input = Folder("MT4 input");
-            using (var writer = new BinaryWriter(File.Create(Path.Combine(input, "EURUSD60.hst"))))
-            {
-                writer.Write(401);
-                writer.Write(new byte[64]);
-                writer.Write(Encoding.ASCII.GetBytes("EURUSD".PadRight(12, '\0')));
-                writer.Write(60);
-                writer.Write(5);
-                writer.Write(new byte[60]);
-                foreach (Bar bar in bars)
-                {
-                    writer.Write((long) (bar.Time - new DateTime(1970, 1, 1)).TotalSeconds);
-                    writer.Write(bar.Open);
-                    writer.Write(bar.High);
-                    writer.Write(bar.Low);
-                    writer.Write(bar.Close);
-                    writer.Write((long) bar.Volume);
-                    writer.Write(0);
-                    writer.Write(0L);
-                }
-            }
+            string input = host.Folders.Folder("MT4 input");
+            WriteHst(Path.Combine(input, "EURUSD60.hst"), 60, bars);
 
-            var service = new MT4HistService(dirStructure, ioHelper, settingsFileIo, translationManager);
+            var service = host.Resolve<IMT4HistService>();
             service.InitializeImporter();
             service.Settings.InputDir = input;
-            service.Settings.OutputDir = Folder("MT4 output");
+            service.Settings.OutputDir = host.Folders.Folder("MT4 output");
             service.Settings.FromDate = new DateTime(2019, 1, 1);
             service.Settings.ToDate = new DateTime(2021, 1, 1);
             RunToEnd(h => service.ImportFinished += h, service.StartImport);
@@ -98,17 +51,17 @@ namespace ForexStrategyBuilder.Tests.Core
         public void JForexCsvImportedThenLoadedGivesTheSameBars()
         {
             List<Bar> bars = MakeBars(40, DataPeriod.M15, 1.3);
-            string input = Folder("JForex input");
+            string input = host.Folders.Folder("JForex input");
             var csv = new StringBuilder("Time (UTC),Open,High,Low,Close,Volume\r\n");
             foreach (Bar bar in bars)
                 csv.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0:dd.MM.yyyy HH:mm:ss.fff},{1},{2},{3},{4},{5}.25\r\n",
                     bar.Time, bar.Open, bar.High, bar.Low, bar.Close, bar.Volume);
             File.WriteAllText(Path.Combine(input, "EURUSD_Candlestick_15_M_BID_06.01.2020-07.01.2020.csv"), csv.ToString());
 
-            var service = new JForexService(dirStructure, ioHelper, settingsFileIo, translationManager);
+            var service = host.Resolve<IJForexService>();
             service.InitializeImporter();
             service.Settings.InputDir = input;
-            service.Settings.OutputDir = Folder("JForex output");
+            service.Settings.OutputDir = host.Folders.Folder("JForex output");
             RunToEnd(h => service.ImportFinished += h, service.StartImport);
 
             AssertSameBars(bars, Load(Path.Combine(service.Settings.OutputDir, "EURUSD15.csv"), DataPeriod.M15));
@@ -118,7 +71,7 @@ namespace ForexStrategyBuilder.Tests.Core
         public void LoadingDropsTheBarsOutsideTheDataHorizon()
         {
             List<Bar> bars = MakeBars(100, DataPeriod.H1, 1.2);
-            string path = Path.Combine(Folder("Data"), "EURUSD60.csv");
+            string path = Path.Combine(host.Folders.Folder("Data"), "EURUSD60.csv");
             File.WriteAllText(path, ToDataSet(bars).ToCsvString());
             DataParams dataParams = Params(path, DataPeriod.H1);
             dataParams.IsUseStartDate = true;
@@ -149,13 +102,14 @@ namespace ForexStrategyBuilder.Tests.Core
         [Fact]
         public void AddedSymbolIsSavedAndReadBackAndBadNamesAreRefused()
         {
-            DataSourceManager manager = NewDataSourceManager();
-            manager.LoadDataSources();
+            var manager = host.Resolve<IDataSourceManager>();
+            // No rate can be had from this machine's closed port.
+            host.Resolve<IDataDownloadManager>().Settings.DataServerUrl = "http://127.0.0.1:1";
             manager.AddDataSource("Broker", "Broker");
             manager.AddSymbol("Broker", "GBPJPY", InstrumentType.Forex);
             manager.SaveDataSources();
 
-            DataSourceManager reloaded = NewDataSourceManager();
+            var reloaded = Program.CreateContainer().Resolve<IDataSourceManager>();
             reloaded.LoadDataSources();
 
             Assert.Equal(new[] {"EURUSD", "GBPJPY"}, reloaded.GetSymbols("Broker"));
@@ -174,22 +128,18 @@ namespace ForexStrategyBuilder.Tests.Core
         public void DownloadWritesTheDataSetThatTheServerFolderHolds()
         {
             List<Bar> bars = MakeBars(48, DataPeriod.H1, 1.1);
-            string serverFolder = Folder("Server");
+            string serverFolder = host.Folders.Folder("Server");
             File.WriteAllText(Path.Combine(serverFolder, "EURUSD60.csv"), ToDataSet(bars).ToCsvString());
-            string script = FindUp(Path.Combine("stubs", "DataDownloadServer", "server.py"));
-            var startInfo = new ProcessStartInfo("python3", string.Format("\"{0}\" \"{1}\"", script, serverFolder))
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true
-            };
-            using (Process server = Process.Start(startInfo))
+            string address;
+            using (Process server = UserFolders.StartServer("DataDownloadServer", serverFolder, out address))
             {
                 try
                 {
-                    DataDownloadManager manager = NewDataDownloadManager(server.StandardOutput.ReadLine());
+                    var manager = host.Resolve<IDataDownloadManager>();
+                    manager.Settings.DataServerUrl = address;
                     var dataSource = new DataSource {DataSourceName = "Broker"};
                     dataSource.InstrumentProperties.Add("EURUSD", new InstrumentProperties("EURUSD", InstrumentType.Forex));
-                    string target = Folder("Downloaded");
+                    string target = host.Folders.Folder("Downloaded");
 
                     RunToEnd(h => manager.ImportFinished += h, () => manager.DownloadDataSets(new[] {"EURUSD"}, dataSource, target));
 
@@ -200,8 +150,7 @@ namespace ForexStrategyBuilder.Tests.Core
                     Assert.Equal(12, h4.Bars);
                     Assert.Equal(bars.Skip(4).Take(4).Max(b => b.High), h4.High[1], 5);
 
-                    var currencyHelper = new CurrencyHelper(new WebService(settings), new DataFeedHelper(), manager);
-                    OperationResult<double> rate = currencyHelper.DownloadForexRate("EURUSD");
+                    OperationResult<double> rate = host.Resolve<ICurrencyHelper>().DownloadForexRate("EURUSD");
                     Assert.True(rate.Success, rate.ErrorMessage);
                     Assert.Equal(bars.Last().Close, rate.Result, 5);
                 }
@@ -212,23 +161,6 @@ namespace ForexStrategyBuilder.Tests.Core
             }
         }
 
-        private DataSourceManager NewDataSourceManager()
-        {
-            // Nothing is refused here on account of a strategy, so the holder is never asked.
-            var strategyHolder = (IStrategyHolder) new NotCalled(typeof (IStrategyHolder)).GetTransparentProxy();
-            var currencyHelper = new CurrencyHelper(new WebService(settings), new DataFeedHelper(), NewDataDownloadManager("http://127.0.0.1:1"));
-            return new DataSourceManager(dirStructure, settings, logger, settingsFileIo, strategyHolder, ioHelper,
-                currencyHelper, translationManager);
-        }
-
-        private DataDownloadManager NewDataDownloadManager(string serverUrl)
-        {
-            var manager = new DataDownloadManager(new DataFeedHelper(), settingsFileIo, new WebService(settings), ioHelper,
-                cacheHelper, translationManager);
-            manager.Settings.DataServerUrl = serverUrl;
-            return manager;
-        }
-
         private IDataSet Load(string path, DataPeriod period)
         {
             return Load(Params(path, period));
@@ -236,7 +168,7 @@ namespace ForexStrategyBuilder.Tests.Core
 
         private IDataSet Load(DataParams dataParams)
         {
-            var loader = new DataFilesLoader(logger, ioHelper, cacheHelper, new DataFiltering(translationManager), translationManager);
+            var loader = host.Resolve<IDataFilesLoader>();
             IDataSet dataSet = null;
             RunToEnd(h =>
             {
@@ -257,12 +189,13 @@ namespace ForexStrategyBuilder.Tests.Core
             };
         }
 
-        private static void RunToEnd(Action<EventHandler<EventArgs>> subscribe, Action start)
+        /// <summary> Starts the work and pumps the messages, as the program's window does, until it ends. </summary>
+        private void RunToEnd(Action<EventHandler<EventArgs>> subscribe, Action start)
         {
-            var done = new ManualResetEventSlim();
-            subscribe((sender, e) => done.Set());
+            bool done = false;
+            subscribe((sender, e) => done = true);
             start();
-            Assert.True(done.Wait(TimeSpan.FromSeconds(30)), "Timed out");
+            Assert.True(host.WaitFor(() => done, 30));
         }
 
         private static List<Bar> MakeBars(int count, DataPeriod period, double price)
@@ -281,6 +214,31 @@ namespace ForexStrategyBuilder.Tests.Core
                 });
             }
             return bars;
+        }
+
+        /// <summary> An MT4 history file (version 401): a 148-byte header, then 60-byte bars. </summary>
+        internal static void WriteHst(string path, int period, IEnumerable<Bar> bars)
+        {
+            using (var writer = new BinaryWriter(File.Create(path)))
+            {
+                writer.Write(401);
+                writer.Write(new byte[64]);
+                writer.Write(Encoding.ASCII.GetBytes("EURUSD".PadRight(12, '\0')));
+                writer.Write(period);
+                writer.Write(5);
+                writer.Write(new byte[60]);
+                foreach (Bar bar in bars)
+                {
+                    writer.Write((long) (bar.Time - new DateTime(1970, 1, 1)).TotalSeconds);
+                    writer.Write(bar.Open);
+                    writer.Write(bar.High);
+                    writer.Write(bar.Low);
+                    writer.Write(bar.Close);
+                    writer.Write((long) bar.Volume);
+                    writer.Write(0);
+                    writer.Write(0L);
+                }
+            }
         }
 
         private static IDataSet ToDataSet(List<Bar> bars)
@@ -302,34 +260,6 @@ namespace ForexStrategyBuilder.Tests.Core
                 Assert.Equal(expected[i].Low, actual.Low[i], 5);
                 Assert.Equal(expected[i].Close, actual.Close[i], 5);
                 Assert.Equal(expected[i].Volume, actual.Volume[i]);
-            }
-        }
-
-        private string Folder(string name)
-        {
-            string path = Path.Combine(root, name);
-            Directory.CreateDirectory(path);
-            return path;
-        }
-
-        private static string FindUp(string relativePath)
-        {
-            for (var dir = new DirectoryInfo(Path.GetDirectoryName(typeof(MarketDataTests).Assembly.Location)); dir != null; dir = dir.Parent)
-                if (File.Exists(Path.Combine(dir.FullName, relativePath)))
-                    return Path.Combine(dir.FullName, relativePath);
-            throw new FileNotFoundException(relativePath);
-        }
-
-        /// <summary> An interface whose members no test path calls </summary>
-        private sealed class NotCalled : RealProxy
-        {
-            public NotCalled(Type type) : base(type)
-            {
-            }
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                throw new NotSupportedException();
             }
         }
     }

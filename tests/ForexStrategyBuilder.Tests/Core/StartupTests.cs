@@ -1,81 +1,33 @@
 using System;
 using System.IO;
-using ForexStrategyBuilder.Core;
-using ForexStrategyBuilder.Core.Helpers;
-using ForexStrategyBuilder.Core.Interfaces;
-using ForexStrategyBuilder.Core.Setup;
 using ForexStrategyBuilder.Infrastructure.Enums;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
-using ForexStrategyBuilder.Core.Trader;
-using ForexStrategyBuilder.Infrastructure.TraderInterfaces;
-using ProgReporter;
 using Unity;
-using Unity.Lifetime;
 using Xunit;
 
 namespace ForexStrategyBuilder.Tests.Core
 {
     /// <summary>
-    /// The foundation services, joined as the program joins them, over user folders in a
-    /// temporary root ("User Files" two levels above the current folder).
+    /// The foundation services, joined as the program joins them, over empty user folders in a
+    /// temporary root (see UserFolders).
     /// </summary>
     public class StartupTests : IDisposable
     {
-        private readonly string root;
-        private readonly string previousDirectory;
-        private readonly Logger logger = new Logger();
-        private readonly EventAggregator eventAggregator = new EventAggregator();
-        private readonly IoHelper ioHelper = new IoHelper();
-        private readonly Settings settings = new Settings();
-        private readonly DirectoryStructure dirStructure;
-        private readonly SettingsFileIo settingsFileIo;
-        private readonly TranslationManager translationManager;
-
-        public StartupTests()
-        {
-            root = Path.Combine(Path.GetTempPath(), "fsb-tests-" + Guid.NewGuid().ToString("N"));
-            string current = Path.Combine(root, "Program", "bin");
-            Directory.CreateDirectory(current);
-            previousDirectory = Environment.CurrentDirectory;
-            Environment.CurrentDirectory = current;
-
-            dirStructure = new DirectoryStructure();
-            settingsFileIo = new SettingsFileIo(dirStructure, logger, ioHelper);
-            translationManager = new TranslationManager(dirStructure, ioHelper, logger);
-        }
+        private readonly UserFolders folders = new UserFolders();
+        private readonly IUnityContainer container = Program.CreateContainer();
 
         public void Dispose()
         {
-            Environment.CurrentDirectory = previousDirectory;
-            Directory.Delete(root, true);
-        }
-
-        private LicensingManager NewLicensingManager(ReporterService reporter = null)
-        {
-            return new LicensingManager(new WebService(settings),
-                reporter ?? new ReporterService(eventAggregator, settings, new ProgStats()));
-        }
-
-        /// <summary> The container as the program fills it: the Core module and what the start adds. </summary>
-        private static IUnityContainer NewContainer()
-        {
-            var container = new UnityContainer();
-            container.RegisterType<IEventAggregator, EventAggregator>(new ContainerControlledLifetimeManager())
-                     .RegisterType<IIndicatorManager, IndicatorManager>(new ContainerControlledLifetimeManager())
-                     .RegisterType<IAppInfo, AppInfo>()
-                     .RegisterType<IBridgeFactory, BridgeFactory>();
-            new CoreModule(container).Initialize();
-            return container;
+            folders.Dispose();
         }
 
         [Fact]
         public void OnStartupPreparesTheServicesAndOnClosingSavesTheSettings()
         {
-            IUnityContainer container = NewContainer();
             container.Resolve<IOnStartup>().Initialize();
             IDirStructure dirs = container.Resolve<IDirStructure>();
 
-            Assert.Equal(Path.Combine(root, "User Files"), dirs.PathUserFiles);
+            Assert.Equal(Path.Combine(folders.Root, "User Files"), dirs.PathUserFiles);
             Assert.True(Directory.Exists(dirs.PathLangFiles));
             Assert.True(Directory.Exists(dirs.PathDataCache));
             Assert.Contains("Default profile", container.Resolve<IProfileManager>().ProfilesNames);
@@ -89,15 +41,16 @@ namespace ForexStrategyBuilder.Tests.Core
         [Fact]
         public void SettingsSavedThenLoadedGiveTheSameValues()
         {
-            dirStructure.DeployDirectories();
-            var manager = new SettingsManager(dirStructure, settings, logger, ioHelper, new PropertiesCopier());
+            container.Resolve<IDirStructure>().DeployDirectories();
+            ISettings settings = container.Resolve<ISettings>();
             settings.Language = "Deutsch";
             settings.ProxyType = ProxyType.Custom;
             settings.Profiles.Add("Scalping");
-            manager.SaveSettings();
+            container.Resolve<ISettingsManager>().SaveSettings();
 
-            var loaded = new Settings();
-            new SettingsManager(dirStructure, loaded, logger, ioHelper, new PropertiesCopier()).LoadSettings();
+            IUnityContainer next = Program.CreateContainer();
+            next.Resolve<ISettingsManager>().LoadSettings();
+            ISettings loaded = next.Resolve<ISettings>();
 
             Assert.Equal("Deutsch", loaded.Language);
             Assert.Equal(ProxyType.Custom, loaded.ProxyType);
@@ -108,8 +61,8 @@ namespace ForexStrategyBuilder.Tests.Core
         [Fact]
         public void ProfileRoundTripsAndTheDefaultOneStays()
         {
-            dirStructure.DeployDirectories();
-            var manager = new ProfileManager(settings, settingsFileIo, ioHelper, dirStructure);
+            container.Resolve<IDirStructure>().DeployDirectories();
+            var manager = container.Resolve<IProfileManager>();
             manager.LoadProfiles();
             manager.AddProfile("Scalping");
             IProfile profile = manager.GetProfile("Scalping");
@@ -118,7 +71,7 @@ namespace ForexStrategyBuilder.Tests.Core
             manager.ChangeProfile(profile);
             manager.SaveProfiles();
 
-            var reloaded = new ProfileManager(settings, settingsFileIo, ioHelper, dirStructure);
+            var reloaded = Program.CreateContainer().Resolve<IProfileManager>();
             reloaded.LoadProfiles();
 
             Assert.Equal(2500, reloaded.GetProfile("Scalping").InitialAccount);
@@ -132,9 +85,11 @@ namespace ForexStrategyBuilder.Tests.Core
         [Fact]
         public void TranslationGivesTheLoadedPhraseAndTheOriginalOtherwise()
         {
-            dirStructure.DeployDirectories();
-            File.WriteAllText(Path.Combine(dirStructure.PathLangFiles, "Deutsch.xml"),
+            IDirStructure dirs = container.Resolve<IDirStructure>();
+            dirs.DeployDirectories();
+            File.WriteAllText(Path.Combine(dirs.PathLangFiles, "Deutsch.xml"),
                 "<groups><Interface><phrase><eng>Open</eng><alt>Öffnen</alt></phrase></Interface></groups>");
+            var translationManager = container.Resolve<ITranslationManager>();
 
             translationManager.LoadTranslation("Deutsch");
 
@@ -148,7 +103,7 @@ namespace ForexStrategyBuilder.Tests.Core
         [Fact]
         public void LicenceIsNotValidAndAnyCodeIsRefused()
         {
-            LicensingManager licensingManager = NewLicensingManager();
+            var licensingManager = container.Resolve<ILicensingManager>();
             licensingManager.ProceedLicensing();
 
             Assert.False(licensingManager.IsLicenseValid());

@@ -13,7 +13,7 @@ namespace ForexStrategyBuilder.Tests.Core
 {
     public class StrategyTests : IDisposable
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "fsb-strategy-" + Guid.NewGuid().ToString("N"));
+        private readonly UserFolders folders = new UserFolders();
         private readonly ListLogger logger = new ListLogger();
         private readonly Settings settings = new Settings();
         private readonly IndicatorManager indicatorManager;
@@ -22,11 +22,10 @@ namespace ForexStrategyBuilder.Tests.Core
 
         public StrategyTests()
         {
-            Directory.CreateDirectory(folder);
             var ioHelper = new IoHelper();
             IDirStructure dirStructure = Fake<IDirStructure>.Create(new Dictionary<string, object>
             {
-                {"PathIndicators", folder}, {"PathStrategies", folder}
+                {"PathIndicators", folders.Root}, {"PathStrategies", folders.Root}
             });
             indicatorManager = new IndicatorManager(
                 new CompilationManager(new CSharpCompiler(), new Libraries(ioHelper, logger)), dirStructure, settings, logger);
@@ -40,14 +39,14 @@ namespace ForexStrategyBuilder.Tests.Core
 
         public void Dispose()
         {
-            Directory.Delete(folder, true);
+            folders.Dispose();
         }
 
         [Fact]
         public void NewStrategySavesAndReopensUnchanged()
         {
             IStrategy strategy = strategyManager.GetNewStrategy();
-            string path = Path.Combine(folder, "Default.xml");
+            string path = Path.Combine(folders.Root, "Default.xml");
 
             Assert.True(strategyManager.SaveStrategy(path, ref strategy, null));
             IStrategy loaded = strategyManager.LoadStrategy(path);
@@ -70,13 +69,13 @@ namespace ForexStrategyBuilder.Tests.Core
             strategy.PermanentSL = 150;
             strategy.EntryLots = 0.25;
             int slot = strategy.AddOpeningLogicSlot();
-            strategy.Slot[slot] = NewSlot("Average True Range", SlotTypes.OpenFilter, slot);
+            strategy.Slot[slot] = AnalysisToolsTests.NewSlot(indicatorManager, "Average True Range", SlotTypes.OpenFilter, slot);
             strategy.Slot[slot].IndParam.ListParam[0].Index = 2;
             strategy.Slot[slot].IndParam.ListParam[0].Text = strategy.Slot[slot].IndParam.ListParam[0].ItemList[2];
             strategy.Slot[slot].IndParam.NumParam[0].Value = 21;
             strategy.Slot[slot].LogicalGroup = "B";
             strategy.Slot[slot].IndicatorPeriod = DataPeriod.D1;
-            strategy.CloseSlot = NewSlot("Trailing Stop Limit", SlotTypes.Close, strategy.CloseSlotNumber);
+            strategy.CloseSlot = AnalysisToolsTests.NewSlot(indicatorManager, "Trailing Stop Limit", SlotTypes.Close, strategy.CloseSlotNumber);
             strategy.CloseSlot.IndParam.ListParam[1].Index = 1;
             strategy.CloseSlot.IndParam.ListParam[1].Text = "New tick";
 
@@ -95,7 +94,7 @@ namespace ForexStrategyBuilder.Tests.Core
         public void FileWithUnknownIndicatorIsNotLoadedAndLeavesTheRecentList()
         {
             IStrategy strategy = strategyManager.GetNewStrategy();
-            string path = Path.Combine(folder, "Broken.xml");
+            string path = Path.Combine(folders.Root, "Broken.xml");
             strategyManager.SaveStrategy(path, ref strategy, null);
             lastStrategies.UpdateStrategy(strategy.StrategyMeta);
             File.WriteAllText(path, File.ReadAllText(path).Replace(">Bar Closing<", ">No Such Indicator<"));
@@ -113,7 +112,7 @@ namespace ForexStrategyBuilder.Tests.Core
             string before = strategy.StrategyHash;
 
             int slot = strategy.AddClosingLogicSlot();
-            strategy.Slot[slot] = NewSlot("N Bars Exit", SlotTypes.CloseFilter, slot);
+            strategy.Slot[slot] = AnalysisToolsTests.NewSlot(indicatorManager, "N Bars Exit", SlotTypes.CloseFilter, slot);
             undoManager.Push(strategy);
             string after = strategy.StrategyHash;
 
@@ -144,8 +143,8 @@ namespace ForexStrategyBuilder.Tests.Core
             IStrategy strategy = strategyManager.GetNewStrategy();
             int closeFilter = strategy.AddClosingLogicSlot();
             int openFilter = strategy.AddOpeningLogicSlot();
-            strategy.Slot[openFilter] = NewSlot("Average True Range", SlotTypes.OpenFilter, openFilter);
-            strategy.Slot[closeFilter + 1] = NewSlot("Average True Range", SlotTypes.CloseFilter, closeFilter + 1);
+            strategy.Slot[openFilter] = AnalysisToolsTests.NewSlot(indicatorManager, "Average True Range", SlotTypes.OpenFilter, openFilter);
+            strategy.Slot[closeFilter + 1] = AnalysisToolsTests.NewSlot(indicatorManager, "Average True Range", SlotTypes.CloseFilter, closeFilter + 1);
 
             Assert.Equal(new[] {SlotTypes.Open, SlotTypes.OpenFilter, SlotTypes.Close, SlotTypes.CloseFilter},
                 Array.ConvertAll(strategy.Slot, s => s.SlotType));
@@ -163,17 +162,6 @@ namespace ForexStrategyBuilder.Tests.Core
             strategy.RemoveLogicSlot(0);
             Assert.Equal("Bar Closing", strategy.CloseSlot.IndicatorName);
             Assert.Equal(3, strategy.Slots);
-        }
-
-        private IIndicatorSlot NewSlot(string indicatorName, SlotTypes slotType, int slotNumber)
-        {
-            IIndicator indicator = indicatorManager.CreateIndicator(indicatorName);
-            indicator.Initialize(slotType);
-            return new IndicatorSlot
-            {
-                IndicatorName = indicatorName, IndParam = indicator.IndParam, SlotNumber = slotNumber,
-                SlotType = slotType, LogicalGroup = slotType == SlotTypes.OpenFilter ? "A" : "a", IsDefined = true
-            };
         }
     }
 }

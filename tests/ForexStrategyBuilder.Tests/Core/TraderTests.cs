@@ -3,11 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Threading;
 using ForexStrategyBuilder.Core;
-using ForexStrategyBuilder.Core.Helpers;
-using ForexStrategyBuilder.Core.Setup;
-using ForexStrategyBuilder.Core.Trader;
 using ForexStrategyBuilder.Infrastructure.Entities;
 using ForexStrategyBuilder.Infrastructure.Enums;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
@@ -15,56 +11,55 @@ using ForexStrategyBuilder.Infrastructure.TraderEntities;
 using ForexStrategyBuilder.Infrastructure.TraderEnums;
 using ForexStrategyBuilder.Infrastructure.TraderEvents;
 using ForexStrategyBuilder.Infrastructure.TraderInterfaces;
+using ForexStrategyBuilder.Tests.Presentation;
 using Xunit;
 
 namespace ForexStrategyBuilder.Tests.Core
 {
     /// <summary>
-    /// Trading through the bridge that BridgeFactory hands out, with the terminal stand-in playing
-    /// a bar file of a rising market (see stubs/MetaTraderTerminal).
+    /// Trading through the program's trader manager and the bridge that BridgeFactory hands out,
+    /// with the terminal stand-in playing a bar file of a rising market (see stubs/MetaTraderTerminal).
     /// </summary>
     public class TraderTests : IDisposable
     {
-        private readonly string root;
-        private readonly string previousDirectory;
-        private readonly Settings settings = new Settings();
-        private readonly EventAggregator eventAggregator = new EventAggregator();
-        private readonly IndicatorManager indicatorManager;
-        private readonly TraderManager traderManager;
+        private readonly PageHost host = new PageHost();
+        private readonly IEventAggregator eventAggregator;
+        private readonly ITraderManager traderManager;
 
         public TraderTests()
         {
-            root = Path.Combine(Path.GetTempPath(), "fsb-tests-" + Guid.NewGuid().ToString("N"));
-            string current = Path.Combine(root, "Program", "bin");
-            Directory.CreateDirectory(current);
-            previousDirectory = Environment.CurrentDirectory;
-            Environment.CurrentDirectory = current;
-
-            var barFile = new StringBuilder();
-            DateTime time = new DateTime(2020, 1, 6);
-            for (int bar = 0; bar < 300; bar++)
-            {
-                double open = 1.1 + bar * 0.0001;
-                barFile.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0:yyyy-MM-dd HH:mm},{1:F5},{2:F5},{3:F5},{4:F5},100",
-                    time.AddHours(bar), open, open + 0.0002, open - 0.0001, open + 0.0001));
-            }
-            string path = Path.Combine(root, "EURUSD60.csv");
-            File.WriteAllText(path, barFile.ToString());
-            Environment.SetEnvironmentVariable("TERMINAL_BAR_FILE", path);
-
-            var logger = new Logger();
-            indicatorManager = new IndicatorManager(new CompilationManager(new CSharpCompiler(), new Libraries(new IoHelper(), logger)),
-                new DirectoryStructure(), settings, logger);
-            traderManager = new TraderManager(new BridgeFactory(), eventAggregator, indicatorManager, settings);
+            PlayRisingMarket(host.Folders.Root);
+            eventAggregator = host.Resolve<IEventAggregator>();
+            traderManager = host.Resolve<ITraderManager>();
         }
 
         public void Dispose()
         {
+            CloseConnections(traderManager);
+            host.Dispose();
+        }
+
+        /// <summary> Has the terminal stand-in play a bar file of a rising market, 300 hourly bars. </summary>
+        internal static void PlayRisingMarket(string folder)
+        {
+            var barFile = new StringBuilder();
+            for (int bar = 0; bar < 300; bar++)
+            {
+                double open = 1.1 + bar * 0.0001;
+                barFile.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0:yyyy-MM-dd HH:mm},{1:F5},{2:F5},{3:F5},{4:F5},100",
+                    new DateTime(2020, 1, 6).AddHours(bar), open, open + 0.0002, open - 0.0001, open + 0.0001));
+            }
+            string path = Path.Combine(folder, "EURUSD60.csv");
+            File.WriteAllText(path, barFile.ToString());
+            Environment.SetEnvironmentVariable("TERMINAL_BAR_FILE", path);
+        }
+
+        /// <summary> Closes the connections and lets the terminal stand-in go. </summary>
+        internal static void CloseConnections(ITraderManager traderManager)
+        {
             foreach (int connectionId in traderManager.Connections)
                 traderManager.RemoveConnection(connectionId);
             Environment.SetEnvironmentVariable("TERMINAL_BAR_FILE", null);
-            Environment.CurrentDirectory = previousDirectory;
-            Directory.Delete(root, true);
         }
 
         /// <summary> A user's custom indicator: it allows long entries only. </summary>
@@ -95,9 +90,10 @@ namespace ForexStrategyBuilder.Tests.Core
             }
         }
 
-        private IStrategy NewStrategy(params string[] indicators)
+        /// <summary> A strategy of the named indicators, one a slot, with their default parameters. </summary>
+        internal static IStrategy NewStrategy(IIndicatorManager indicatorManager, string strategyName, params string[] indicators)
         {
-            var strategy = new Strategy(indicators.Length - 2, 0) {StrategyName = "Trader"};
+            var strategy = new Strategy(indicators.Length - 2, 0) {StrategyName = strategyName};
             for (int slot = 0; slot < indicators.Length; slot++)
             {
                 IIndicator indicator = indicatorManager.CreateIndicator(indicators[slot]);
@@ -117,16 +113,8 @@ namespace ForexStrategyBuilder.Tests.Core
             trader.StrategyName = strategy.StrategyName;
             trader.Strategy = strategy;
             eventAggregator.OnTraderConnectionOpened(new TraderConnectionEventArgs(strategy.StrategyName, 7));
-            WaitFor(() => connected);
+            Assert.True(host.WaitFor(() => connected));
             return trader;
-        }
-
-        private static void WaitFor(Func<bool> condition)
-        {
-            DateTime end = DateTime.Now.AddSeconds(20);
-            while (!condition() && DateTime.Now < end)
-                Thread.Sleep(100);
-            Assert.True(condition());
         }
 
         private static JournalRecord Find(IJournalService journal, JournalIcons icon)
@@ -137,8 +125,9 @@ namespace ForexStrategyBuilder.Tests.Core
         [Fact]
         public void TheTraderConnectsAndAStrategySignalOpensAPositionThatTheJournalHolds()
         {
-            var journal = new JournalService(eventAggregator, settings);
-            var connectionStatus = new ConnectionStatusService(new TimeService(), eventAggregator, traderManager);
+            var journal = host.Resolve<IJournalService>();
+            var connectionStatus = host.Resolve<IConnectionStatusService>();
+            var indicatorManager = host.Resolve<IIndicatorManager>();
             indicatorManager.AddUpdateCustomIndicator(new LongEntriesOnly());
             TraderAccountInfo account = null;
             TraderMarketInfo market = null;
@@ -148,7 +137,7 @@ namespace ForexStrategyBuilder.Tests.Core
                 traderManager.GetTraderActions(e.ConnectionId).MarketInfoUpdated += (s, m) => market = m.MarketInfo;
             };
 
-            ITraderActions trader = Connect(NewStrategy("Bar Opening", "Long Entries Only", "Bar Closing"));
+            ITraderActions trader = Connect(NewStrategy(indicatorManager, "Trader", "Bar Opening", "Long Entries Only", "Bar Closing"));
 
             Assert.Equal("EURUSD", trader.Data.Symbol);
             Assert.Equal(DataPeriod.H1, trader.Data.Period);
@@ -158,7 +147,7 @@ namespace ForexStrategyBuilder.Tests.Core
 
             trader.RequestStartTrade();
             Assert.True(trader.IsTrading);
-            WaitFor(() => Find(journal, JournalIcons.PosBuy) != null);
+            Assert.True(host.WaitFor(() => Find(journal, JournalIcons.PosBuy) != null));
 
             JournalRecord position = Find(journal, JournalIcons.PosBuy);
             Assert.Equal(7, position.ConnectionId);
@@ -170,20 +159,20 @@ namespace ForexStrategyBuilder.Tests.Core
         [Fact]
         public void ManualOrdersOpenModifyAndCloseThePositionAndAnOrderPastTheMarginIsRefused()
         {
-            var journal = new JournalService(eventAggregator, settings);
-            ITraderActions trader = Connect(NewStrategy("Bar Opening", "Bar Closing"));
+            var journal = host.Resolve<IJournalService>();
+            ITraderActions trader = Connect(NewStrategy(host.Resolve<IIndicatorManager>(), "Trader", "Bar Opening", "Bar Closing"));
 
             trader.PlaceOrder("EURUSD", OrderDirection.Buy, 50, 0, 0, 0, 0);
             Assert.EndsWith("failed to execute order! Returned: Not enough money", Find(journal, JournalIcons.Error).Message);
 
             trader.PlaceOrder("EURUSD", OrderDirection.Sell, 0.5, 0, 0, 0, 0);
-            WaitFor(() => trader.Data.PositionDirection == PosDirection.Short && trader.Data.PositionLots == 0.5);
+            Assert.True(host.WaitFor(() => trader.Data.PositionDirection == PosDirection.Short && trader.Data.PositionLots == 0.5));
             trader.ModifyPosition("EURUSD", 50, 100, 0, 0);
-            WaitFor(() => trader.Data.PositionStopLoss > 0);
+            Assert.True(host.WaitFor(() => trader.Data.PositionStopLoss > 0));
             Assert.Equal(0.0015, trader.Data.PositionStopLoss - trader.Data.PositionTakeProfit, 5);
 
             trader.ClosePosition("EURUSD");
-            WaitFor(() => trader.Data.PositionTicket == 0 && Find(journal, JournalIcons.PosSquare) != null);
+            Assert.True(host.WaitFor(() => trader.Data.PositionTicket == 0 && Find(journal, JournalIcons.PosSquare) != null));
         }
 
         [Fact]
@@ -200,7 +189,8 @@ namespace ForexStrategyBuilder.Tests.Core
         [Fact]
         public void TheJournalKeepsNoMoreRecordsThanItsLengthAfterTheLengthIsLowered()
         {
-            var journal = new JournalService(eventAggregator, settings);
+            var journal = host.Resolve<IJournalService>();
+            var settings = host.Resolve<ISettings>();
             settings.TradeJournalLength = 5;
             for (int record = 0; record < 6; record++)
                 eventAggregator.OnJournalRecordPosted(new JournalRecordEventArgs(

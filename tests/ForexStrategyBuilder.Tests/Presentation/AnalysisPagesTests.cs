@@ -3,26 +3,21 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using ForexStrategyBuilder.Core;
 using ForexStrategyBuilder.Infrastructure.Entities;
 using ForexStrategyBuilder.Infrastructure.Enums;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
-using ForexStrategyBuilder.Presentation.Components;
 using ForexStrategyBuilder.Presentation.Controls;
 using ForexStrategyBuilder.Presentation.Entities;
-using ForexStrategyBuilder.Presentation.Interfaces;
 using ForexStrategyBuilder.Presentation.Pages;
-using ForexStrategyBuilder.Presentation.Presenters;
 using ForexStrategyBuilder.Tests.Core;
-using Unity;
 using Xunit;
 
 namespace ForexStrategyBuilder.Tests.Presentation
 {
     /// <summary>
-    /// The generator, optimizer and collections pages, registered as PresentationModule
-    /// registers them, run on a strategy of the demo data source filtered by the momentum
-    /// indicator that the Core tests compile at run time.
+    /// The generator, optimizer and collections pages, joined as the program joins them, run on a
+    /// strategy of the demo data source filtered by the momentum indicator that the Core tests
+    /// compile at run time.
     /// </summary>
     public class AnalysisPagesTests : IDisposable
     {
@@ -35,36 +30,15 @@ namespace ForexStrategyBuilder.Tests.Presentation
 
         public AnalysisPagesTests()
         {
-            host.Container.RegisterType<IEditorLeftPanel, EditorLeftPanel>()
-                .RegisterType<IStrategyLayout, StrategyLayout>()
-                .RegisterType<IStrategyOutputPanel, StrategyOutputPanel>()
-                .RegisterType<IGeneratorIndicatorsDialog, GeneratorIndicatorsDialog>()
-                .RegisterType<IGeneratorOptionsDialog, GeneratorOptionsDialog>()
-                .RegisterType<IGeneratorSettingsDialog, GeneratorSettingsDialog>()
-                .RegisterType<IOptimizerSettingsDialog, OptimizerSettingsDialog>()
-                .RegisterType<IPage, StrategyPage>("Strategy Page")
-                .RegisterType<IPage, GeneratorPage>("Generator")
-                .RegisterType<IPage, OptimizerPage>("Optimizer")
-                .RegisterType<IPage, CollectionsPage>("Collections")
-                .RegisterType<IStrategyPagePresenter, StrategyPagePresenter>()
-                .RegisterType<IGeneratorPagePresenter, GeneratorPagePresenter>()
-                .RegisterType<IOptimizerPagePresenter, OptimizerPagePresenter>()
-                .RegisterType<ICollectionsPresenter, CollectionsPresenter>();
-
-            var indicatorManager = host.Container.Resolve<IIndicatorManager>();
-            File.WriteAllText(Path.Combine(host.Container.Resolve<IDirStructure>().PathIndicators, "MomentumSign.cs"),
-                AnalysisToolsTests.Momentum);
-            indicatorManager.LoadCustomIndicators();
-            indicatorManager.CombineAllIndicators();
-
-            string dataDir = host.Container.Resolve<IDataSourceManager>().GetFullDataDirPath(eurusd.Source);
+            LoadMomentum(host);
+            string dataDir = host.Resolve<IDataSourceManager>().GetFullDataDirPath(eurusd.Source);
             Directory.CreateDirectory(dataDir);
             File.WriteAllText(Path.Combine(dataDir, "EURUSD60.csv"), AnalysisToolsTests.NewMarket(eurusd, 1).ToCsvString());
 
-            profileManager = host.Container.Resolve<IProfileManager>();
-            strategyHolder = host.Container.Resolve<IStrategyHolder>();
-            backtestManager = host.Container.Resolve<IBacktestManager>();
-            strategyHolder.SetStrategy(NewStrategy(indicatorManager, 5));
+            profileManager = host.Resolve<IProfileManager>();
+            strategyHolder = host.Resolve<IStrategyHolder>();
+            backtestManager = host.Resolve<IBacktestManager>();
+            strategyHolder.SetStrategy(NewStrategy(host.Resolve<IIndicatorManager>(), 5));
         }
 
         public void Dispose()
@@ -72,28 +46,21 @@ namespace ForexStrategyBuilder.Tests.Presentation
             host.Dispose();
         }
 
-        /// <summary>
-        /// Bar Opening, filtered by the momentum of the period, and Bar Closing; the generator
-        /// may change only the filter's parameters.
-        /// </summary>
+        /// <summary> Adds the momentum indicator to the user's indicators, as a user does, and loads them again. </summary>
+        internal static void LoadMomentum(PageHost host)
+        {
+            var indicatorManager = host.Resolve<IIndicatorManager>();
+            File.WriteAllText(Path.Combine(host.Resolve<IDirStructure>().PathIndicators, "MomentumSign.cs"), AnalysisToolsTests.Momentum);
+            indicatorManager.LoadCustomIndicators();
+            indicatorManager.CombineAllIndicators();
+        }
+
+        /// <summary> The momentum strategy; the generator may change only the filter's parameters. </summary>
         private IStrategy NewStrategy(IIndicatorManager indicatorManager, int period)
         {
-            var strategy = new Strategy(1, 0) { StrategyName = StrategyName, ProfileName = profileManager.LastUsedProfileName };
-            strategy.TradeContext.DataId = eurusd;
-            string[] names = { "Bar Opening", "Momentum Sign", "Bar Closing" };
-            SlotTypes[] types = { SlotTypes.Open, SlotTypes.OpenFilter, SlotTypes.Close };
-            for (int slot = 0; slot < 3; slot++)
-            {
-                IIndicator indicator = indicatorManager.CreateIndicator(names[slot]);
-                indicator.Initialize(types[slot]);
-                strategy.Slot[slot] = new IndicatorSlot
-                {
-                    IndicatorName = names[slot], IndParam = indicator.IndParam, SlotNumber = slot, SlotType = types[slot],
-                    LogicalGroup = slot == 1 ? "A" : "a", IsDefined = true,
-                    SlotLockStatus = slot == 1 ? SlotLockStatus.Linked : SlotLockStatus.Locked
-                };
-            }
-            strategy.Slot[1].IndParam.NumParam[0].Value = period;
+            IStrategy strategy = AnalysisToolsTests.NewStrategy(indicatorManager, eurusd, profileManager.LastUsedProfileName, period);
+            foreach (IIndicatorSlot slot in strategy.Slot)
+                slot.SlotLockStatus = slot.SlotNumber == 1 ? SlotLockStatus.Linked : SlotLockStatus.Locked;
             return strategy;
         }
 
@@ -116,13 +83,11 @@ namespace ForexStrategyBuilder.Tests.Presentation
             }
         }
 
-        private bool StartWhenCalculated(Control page)
+        private void StartWhenCalculated(Control page)
         {
             Button start = Find<Button>(page).Single(button => button.Name == "btnStartStop");
-            if (!host.WaitFor(() => backtestManager.GetStatsBuffer(StrategyName) != null && start.Enabled, 60))
-                return false;
+            Assert.True(host.WaitFor(() => backtestManager.GetStatsBuffer(StrategyName) != null && start.Enabled, 60));
             start.PerformClick();
-            return true;
         }
 
         [Fact]
@@ -136,10 +101,10 @@ namespace ForexStrategyBuilder.Tests.Presentation
             profile.GeneratorOptions.MaxOpenLogicSlots = 1;
             profile.GeneratorOptions.MaxCloseLogicSlots = 0;
             profileManager.ChangeProfile(profile);
-            var collections = host.Container.Resolve<ICollectionsManager>();
+            var collections = host.Resolve<ICollectionsManager>();
 
             Control generator = ShowToolPage("Generator");
-            Assert.True(StartWhenCalculated(generator));
+            StartWhenCalculated(generator);
             Assert.True(host.WaitFor(() => collections.Collections.Any(id => collections.RecordsList(id).Count >= 3), 60));
             Find<Button>(generator).Single(button => button.Name == "btnStartStop").PerformClick();
 
@@ -169,12 +134,12 @@ namespace ForexStrategyBuilder.Tests.Presentation
             period.NudMinimum = new NudDto { Minimum = 1, Maximum = 40, Increment = 1, Value = 1 };
             period.NudMaximum = new NudDto { Minimum = 1, Maximum = 40, Increment = 1, Value = 30 };
             period.NudStep = new NudDto { Minimum = 1, Maximum = 10, Increment = 1, Value = 1 };
-            Assert.True(StartWhenCalculated(optimizer));
+            StartWhenCalculated(optimizer);
             Button start = Find<Button>(optimizer).Single(button => button.Name == "btnStartStop");
             Assert.True(host.WaitFor(() => start.Enabled && start.Text == "Start", 60));
 
-            IDataSet dataSet = host.Container.Resolve<IDataHolder>().GetData(eurusd);
-            var indicatorManager = host.Container.Resolve<IIndicatorManager>();
+            IDataSet dataSet = host.Resolve<IDataHolder>().GetData(eurusd);
+            var indicatorManager = host.Resolve<IIndicatorManager>();
             double[] balances = Enumerable.Range(1, 30).Select(value =>
             {
                 BacktestObject backtest = backtestManager.CalculateStrategy(NewStrategy(indicatorManager, value), profile, dataSet, null, null);

@@ -23,15 +23,10 @@ namespace ForexStrategyBuilder.Tests.Presentation
 
         public RepositoryTests()
         {
-            folder = Path.Combine(host.Root, "Repository");
-            Directory.CreateDirectory(folder);
-            string repository = Path.GetDirectoryName(typeof(RepositoryTests).Assembly.Location);
-            while (!Directory.Exists(Path.Combine(repository, "stubs")))
-                repository = Path.GetDirectoryName(repository);
-            server = Process.Start(new ProcessStartInfo("python3",
-                string.Format("\"{0}\" \"{1}\"", Path.Combine(repository, "stubs", "RepositoryServer", "server.py"), folder))
-                {UseShellExecute = false, RedirectStandardOutput = true});
-            Resolve<ISettings>().RepositoryUrl = server.StandardOutput.ReadLine();
+            folder = host.Folders.Folder("Repository");
+            string address;
+            server = UserFolders.StartServer("RepositoryServer", folder, out address);
+            host.Resolve<ISettings>().RepositoryUrl = address;
         }
 
         public void Dispose()
@@ -39,11 +34,6 @@ namespace ForexStrategyBuilder.Tests.Presentation
             server.Kill();
             server.WaitForExit();
             host.Dispose();
-        }
-
-        private T Resolve<T>()
-        {
-            return (T) host.Container.Resolve(typeof(T), null);
         }
 
         private Control OpenRepositoryTab(string tab)
@@ -56,13 +46,13 @@ namespace ForexStrategyBuilder.Tests.Presentation
         [Fact]
         public void StrategyListedByTheRepositoryIsLoadedIntoTheProgram()
         {
-            IStrategyManager strategyManager = Resolve<IStrategyManager>();
+            IStrategyManager strategyManager = host.Resolve<IStrategyManager>();
             IStrategy strategy = strategyManager.GetNewStrategy();
             strategy.StrategyName = "Trend Rider";
             strategy.Description = "Rides the trend.";
             Assert.True(strategyManager.SaveStrategy(Path.Combine(folder, "Trend Rider.xml"), ref strategy, null));
             StrategyImportingEventArgs imported = null;
-            Resolve<IEventAggregator>().StrategyImporting += (sender, e) => imported = e;
+            host.Resolve<IEventAggregator>().StrategyImporting += (sender, e) => imported = e;
 
             Control page = OpenRepositoryTab("Strategies");
             Func<StrategyRepoRecordPanel> record = () => page.Controls.Find("pnlIndex", true).Single()
@@ -74,34 +64,13 @@ namespace ForexStrategyBuilder.Tests.Presentation
             Assert.True(host.WaitFor(() => imported != null));
             Assert.Equal("Trend Rider", imported.StrategyName);
             Assert.Equal("Rides the trend.", imported.XmlDocStrategy.GetElementsByTagName("description")[0].InnerText);
-            Assert.True(File.Exists(Path.Combine(Resolve<IDirStructure>().PathSystem, "RepositoryStrategyIndex.xml")));
+            Assert.True(File.Exists(Path.Combine(host.Resolve<IDirStructure>().PathSystem, "RepositoryStrategyIndex.xml")));
         }
 
         [Fact]
         public void IndicatorListedByTheRepositoryIsCompiledSavedAndAdded()
         {
-            File.WriteAllText(Path.Combine(folder, "RangeMiddle.cs"), @"// The middle of the bar's range.
-using ForexStrategyBuilder.Infrastructure.Entities;
-using ForexStrategyBuilder.Infrastructure.Enums;
-using ForexStrategyBuilder.Infrastructure.Interfaces;
-
-public class RangeMiddle : Indicator
-{
-    public RangeMiddle()
-    {
-        IndicatorName = ""Range Middle"";
-        PossibleSlots = new[] {SlotTypes.Open};
-    }
-
-    public override void Initialize(SlotTypes slotType)
-    {
-        IndParam = new IndicatorParam {IndicatorName = IndicatorName, SlotType = slotType, ExecutionTime = ExecutionTime.DuringTheBar};
-    }
-
-    public override void Calculate(IDataSet dataSet)
-    {
-    }
-}");
+            File.WriteAllText(Path.Combine(folder, "RangeMiddle.cs"), Core.IndicatorTests.RangeMiddle);
             File.WriteAllText(Path.Combine(folder, "RangeMiddle.mqh"), "// Range Middle for the expert advisor");
 
             Control page = OpenRepositoryTab("Indicators");
@@ -111,9 +80,9 @@ public class RangeMiddle : Indicator
             Assert.Equal("The middle of the bar's range.", record().Controls.Find("lblDescription", true).Single().Text);
 
             ((Button) record().Controls.Find("btnLoad", true).Single()).PerformClick();
-            IIndicatorManager indicatorManager = Resolve<IIndicatorManager>();
+            IIndicatorManager indicatorManager = host.Resolve<IIndicatorManager>();
             Assert.True(host.WaitFor(() => indicatorManager.CustomIndicatorNames.Contains("Range Middle"), 60));
-            IDirStructure dirs = Resolve<IDirStructure>();
+            IDirStructure dirs = host.Resolve<IDirStructure>();
             Assert.True(File.Exists(Path.Combine(dirs.PathIndicators, "RangeMiddle.cs")));
             string mqh = Path.Combine(dirs.PathUserFiles, "MT4 Files", "MQL", "Melvifen.com", "Custom", "RangeMiddle.mqh");
             Assert.True(host.WaitFor(() => File.Exists(mqh)));

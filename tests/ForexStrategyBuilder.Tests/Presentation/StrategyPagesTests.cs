@@ -1,97 +1,43 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
-using ForexStrategyBuilder.Core;
-using ForexStrategyBuilder.Core.Setup;
-using ForexStrategyBuilder.Core.Trader;
 using ForexStrategyBuilder.Infrastructure.Entities;
 using ForexStrategyBuilder.Infrastructure.Enums;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
-using ForexStrategyBuilder.Infrastructure.TraderInterfaces;
-using ForexStrategyBuilder.Presentation;
 using ForexStrategyBuilder.Presentation.Components;
 using ForexStrategyBuilder.Presentation.Controls;
 using ForexStrategyBuilder.Presentation.Entities;
 using ForexStrategyBuilder.Presentation.Interfaces;
 using ForexStrategyBuilder.Presentation.Pages;
-using ForexStrategyBuilder.Presentation.Presenters;
-using ForexStrategyBuilder.Presentation.Utilis;
-using Unity;
-using Unity.Lifetime;
 using Xunit;
 
 namespace ForexStrategyBuilder.Tests.Presentation
 {
     /// <summary>
-    /// The strategy pages joined as the program joins them, over user folders in a temporary root
-    /// ("User Files" two levels above the current folder) and a bar file of the strategy's data.
+    /// The strategy pages joined as the program joins them, over a bar file of the strategy's data.
     /// </summary>
     public class StrategyPagesTests : IDisposable
     {
-        private readonly string root;
-        private readonly string previousDirectory;
+        private readonly PageHost host = new PageHost();
 
         public StrategyPagesTests()
         {
-            root = Path.Combine(Path.GetTempPath(), "fsb-tests-" + Guid.NewGuid().ToString("N"));
-            string current = Path.Combine(root, "Program", "bin");
-            Directory.CreateDirectory(current);
-            previousDirectory = Environment.CurrentDirectory;
-            Environment.CurrentDirectory = current;
+            // The built-in filters allow both directions alike; this custom one leads the trades.
+            AnalysisPagesTests.LoadMomentum(host);
         }
 
         public void Dispose()
         {
-            Environment.CurrentDirectory = previousDirectory;
-            Directory.Delete(root, true);
-        }
-
-        private static IUnityContainer NewContainer()
-        {
-            var container = new UnityContainer();
-            container.RegisterType<IEventAggregator, EventAggregator>(new ContainerControlledLifetimeManager())
-                     .RegisterType<IIndicatorManager, IndicatorManager>(new ContainerControlledLifetimeManager())
-                     .RegisterType<IAppInfo, AppInfo>()
-                     .RegisterType<IBridgeFactory, BridgeFactory>();
-            new CoreModule(container).Initialize();
-
-            // The built-in filters allow both directions alike; this custom one leads the trades.
-            string indicators = container.Resolve<IDirStructure>().PathIndicators;
-            Directory.CreateDirectory(indicators);
-            File.WriteAllText(Path.Combine(indicators, "MomentumSign.cs"), Core.AnalysisToolsTests.Momentum);
-            container.Resolve<IOnStartup>().Initialize();
-
-            // As PresentationModule registers them; the editor's presenter is shared so that the
-            // test drives the one the page holds.
-            container.RegisterType<IPaintService, PaintService>(new ContainerControlledLifetimeManager())
-                     .RegisterType<IPresentationUtils, PresentationUtils>(new ContainerControlledLifetimeManager())
-                     .RegisterType<IPageFactory, PageFactory>(new ContainerControlledLifetimeManager())
-                     .RegisterType<IDialogService, DialogService>(new ContainerControlledLifetimeManager())
-                     .RegisterType<IPage, EditorPage>("Editor")
-                     .RegisterType<IPage, JournalPage>("Journal")
-                     .RegisterType<IEditorPagePresenter, EditorPagePresenter>(new ContainerControlledLifetimeManager())
-                     .RegisterType<IJournalPagePresenter, JournalPagePresenter>()
-                     .RegisterType<IHelperPresenter, HelperPresenter>()
-                     .RegisterType<IStrategyDescriptionDialogPresenter, StrategyDescriptionDialogPresenter>()
-                     .RegisterType<IStrategyOutputPanel, StrategyOutputPanel>()
-                     .RegisterType<IStrategyLayout, StrategyLayout>()
-                     .RegisterType<IJournalByPositions, JournalByPositions>()
-                     .RegisterType<IStrategyPropertiesDialog, StrategyPropertiesDialog>()
-                     .RegisterType<IStrategyDescriptionDialog, StrategyDescriptionDialog>()
-                     .RegisterType<IStrategySlotDialog, StrategySlotDialog>()
-                     .RegisterType<IEditorLeftPanel, EditorLeftPanel>();
-            return container;
+            host.Dispose();
         }
 
         /// <summary> A new strategy on H1 bars of a new data source, made active. </summary>
-        private static string NewStrategy(IUnityContainer container)
+        private string NewStrategy()
         {
-            var dataSources = container.Resolve<IDataSourceManager>();
-            IStrategy strategy = container.Resolve<IStrategyManager>().GetNewStrategy();
-            strategy.ProfileName = container.Resolve<IProfileManager>().LastUsedProfileName;
+            var dataSources = host.Resolve<IDataSourceManager>();
+            IStrategy strategy = host.Resolve<IStrategyManager>().GetNewStrategy();
+            strategy.ProfileName = host.Resolve<IProfileManager>().LastUsedProfileName;
             dataSources.AddDataSource("Broker", "Broker");
             strategy.DataSourceName = "Broker";
             strategy.Symbol = "EURUSD";
@@ -111,7 +57,7 @@ namespace ForexStrategyBuilder.Tests.Presentation
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllText(path, dataSet.ToCsvString());
 
-            var holder = container.Resolve<IStrategyHolder>();
+            var holder = host.Resolve<IStrategyHolder>();
             holder.SetStrategy(strategy);
             holder.ActiveStrategyName = strategy.StrategyName;
             return strategy.StrategyName;
@@ -131,32 +77,24 @@ namespace ForexStrategyBuilder.Tests.Presentation
         /// <summary> The count of trades that the statistics panel shows, or null. </summary>
         private static string ShownTrades(InfoPanel panel)
         {
-            var names = (string[]) typeof(InfoPanel).GetField("paramNames", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
-            var values = (string[]) typeof(InfoPanel).GetField("paramValues", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+            var names = PageHost.Field<string[]>(panel, "paramNames");
             int index = names == null ? -1 : Array.IndexOf(names, "Count of trades");
-            return index < 0 ? null : values[index];
+            return index < 0 ? null : PageHost.Field<string[]>(panel, "paramValues")[index];
         }
 
-        private static void RunUntil(Func<bool> condition)
+        private void RunUntil(Func<bool> condition)
         {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (!condition())
-            {
-                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(60), "Timed out");
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(20);
-            }
+            Assert.True(host.WaitFor(condition, 60));
         }
 
         [Fact]
         public void AnOpenFilterAndItsParameterRecalculateTheBacktestThatTheStatisticsAndJournalShow()
         {
-            IUnityContainer container = NewContainer();
-            string strategyName = NewStrategy(container);
+            string strategyName = NewStrategy();
 
             using (var form = new Form {Width = 1200, Height = 800})
             {
-                var pageFactory = container.Resolve<IPageFactory>();
+                var pageFactory = host.Resolve<IPageFactory>();
                 var editor = (EditorPage) pageFactory.GetPage("Editor", strategyName);
                 var journalPage = (JournalPage) pageFactory.GetPage("Journal", strategyName);
                 var split = new SplitContainer {Dock = DockStyle.Fill};
@@ -173,7 +111,7 @@ namespace ForexStrategyBuilder.Tests.Presentation
                 RunUntil(() => ShownTrades(statistics) == "0");
                 Assert.Equal(0, journal.RowCount);
 
-                var presenter = container.Resolve<IEditorPagePresenter>();
+                var presenter = PageHost.Field<IEditorPagePresenter>(editor, "presenter");
                 presenter.StrategyLayout_AddOpeningLogicSlot();
                 presenter.SlotDialog_SelectedIndicatorChanged("Momentum Sign", 1);
                 RunUntil(() => ShownTrades(statistics) != "0");
@@ -181,7 +119,7 @@ namespace ForexStrategyBuilder.Tests.Presentation
                 // A trade opens and closes in its bar: two rows a trade, without the transfers.
                 RunUntil(() => journal.RowCount == 2 * followingFive);
 
-                IIndicatorSlot slot = container.Resolve<IStrategyHolder>().GetStrategy(strategyName).Slot[1];
+                IIndicatorSlot slot = host.Resolve<IStrategyHolder>().GetStrategy(strategyName).Slot[1];
                 Assert.Equal("Momentum Sign", slot.IndicatorName);
                 IIndicatorParam param = slot.IndParam.Clone();
                 param.NumParam[0].Value = 30;
@@ -189,7 +127,7 @@ namespace ForexStrategyBuilder.Tests.Presentation
                 RunUntil(() => ShownTrades(statistics) != followingFive.ToString());
                 int followingThirty = int.Parse(ShownTrades(statistics));
                 RunUntil(() => journal.RowCount == 2 * followingThirty);
-                Assert.Equal(followingThirty.ToString(), container.Resolve<IBacktestManager>().GetAccountStatsInfoRecords(strategyName)
+                Assert.Equal(followingThirty.ToString(), host.Resolve<IBacktestManager>().GetAccountStatsInfoRecords(strategyName)
                                                                  .First(record => record.Name == "Count of trades").Value);
 
                 editor.OnClosing();
