@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
@@ -39,7 +40,9 @@ namespace ForexStrategyBuilder.Tests.Presentation
             IPage page = Resolve<IPageFactory>().GetPage(pageName, pageDto);
             var control = (Control) page;
             control.Dock = DockStyle.Fill;
-            form.Controls.Clear();
+            // The page shown before is disposed, as a container page disposes a replaced sub-page.
+            foreach (Control shown in form.Controls.Cast<Control>().ToArray())
+                shown.Dispose();
             form.Controls.Add(control);
             Application.DoEvents();
             return (T) page;
