@@ -45,13 +45,5 @@ namespace ForexStrategyBuilder.Infrastructure
                 // Publishing must not replace the exception that the caller rethrows.
             }
         }
-
-        /// <summary>
-        /// Publishes the exception with a message first among the values in scope.
-        /// </summary>
-        public static void Publish(string message, Exception exception, params object[] values)
-        {
-            Publish(exception, new object[] {message}.Concat(values ?? new object[0]).ToArray());
-        }
     }
 }

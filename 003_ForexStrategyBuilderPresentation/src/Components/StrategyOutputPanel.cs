@@ -102,7 +102,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             catch (Exception exception)
             {
                 // Log
-                ExceptionManager.Publish("Error updating account statistics.", exception, infoRecords);
+                ExceptionManager.Publish(exception, "Error updating account statistics.", infoRecords);
                 throw;
             }
         }
@@ -147,7 +147,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             catch (Exception exception)
             {
                 // Log
-                ExceptionManager.Publish("Error updating balance chart. ", exception, 
+                ExceptionManager.Publish(exception, "Error updating balance chart. ", 
                           "Params", dto, dataSet, profile, currencyText);
 
                 throw;
@@ -169,8 +169,8 @@ namespace ForexStrategyBuilder.Presentation.Components
                 catch (Exception exception)
                 {
                     // Log
-                    ExceptionManager.Publish("Error setting balance chart show dynamic info. ",
-                              exception, value.ToString());
+                    ExceptionManager.Publish(exception,
+                              "Error setting balance chart show dynamic info. ", value.ToString());
 
                     throw;
                 }
@@ -195,7 +195,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                 catch (Exception exception)
                 {
                     // Log
-                    ExceptionManager.Publish("Error getting show account stats header. ", exception);
+                    ExceptionManager.Publish(exception, "Error getting show account stats header. ");
                     throw;
                 }
             }
@@ -210,7 +210,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                 catch (Exception exception)
                 {
                     // Log
-                    ExceptionManager.Publish("Error setting show account stats header. ", exception,
+                    ExceptionManager.Publish(exception, "Error setting show account stats header. ",
                               value.ToString());
                     throw;
                 }
@@ -276,7 +276,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             catch (Exception exception)
             {
                 // Log
-                ExceptionManager.Publish("Error applying theme. ", exception, theme);
+                ExceptionManager.Publish(exception, "Error applying theme. ", theme);
                 throw;
             }
         }
@@ -302,7 +302,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             catch (Exception exception)
             {
                 // Log
-                ExceptionManager.Publish("Error on Panel Resize.", exception, sender, e);
+                ExceptionManager.Publish(exception, "Error on Panel Resize.", sender, e);
                 throw;
             }
         }
@@ -320,7 +320,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             catch (Exception exception)
             {
                 // Log
-                ExceptionManager.Publish("", exception, sender, e);
+                ExceptionManager.Publish(exception, "", sender, e);
                 throw;
             }
         }
@@ -339,7 +339,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             catch (Exception exception)
             {
                 // Log
-                ExceptionManager.Publish("", exception, sender, e);
+                ExceptionManager.Publish(exception, "", sender, e);
                 throw;
             }
         }
@@ -355,7 +355,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             catch (Exception exception)
             {
                 // Log
-                ExceptionManager.Publish("", exception, sender, e);
+                ExceptionManager.Publish(exception, "", sender, e);
                 throw;
             }
         }
@@ -374,7 +374,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             catch (Exception exception)
             {
                 // Log
-                ExceptionManager.Publish("", exception, sender, e);
+                ExceptionManager.Publish(exception, "", sender, e);
                 throw;
             }
         }
@@ -398,8 +398,8 @@ namespace ForexStrategyBuilder.Presentation.Components
             catch (Exception exception)
             {
                 // Log
-                ExceptionManager.Publish("Error on DynamicInfo.",
-                          exception, dynamicInfoEventArgs, handler);
+                ExceptionManager.Publish(exception,
+                          "Error on DynamicInfo.", dynamicInfoEventArgs, handler);
 
                 throw;
             }
@@ -424,8 +424,8 @@ namespace ForexStrategyBuilder.Presentation.Components
             {
                 // Log
                 ExceptionManager.Publish(
-                    "Error on balance chart click.",
-                    exception, handler);
+                    exception,
+                    "Error on balance chart click.", handler);
 
                 throw;
             }
@@ -451,7 +451,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             catch (Exception exception)
             {
                 // Log
-                ExceptionManager.Publish("Error on Dispose.", exception, disposing);
+                ExceptionManager.Publish(exception, "Error on Dispose.", disposing);
                 throw;
             }
         }
@@ -599,7 +599,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             catch (Exception exception)
             {
                 // Log
-                ExceptionManager.Publish("Error on InitializeComponent.", exception);
+                ExceptionManager.Publish(exception, "Error on InitializeComponent.");
                 throw;
             }
         }
