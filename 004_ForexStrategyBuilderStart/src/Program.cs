@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using ForexStrategyBuilder.Core;
 using ForexStrategyBuilder.Core.Setup;
 using ForexStrategyBuilder.Core.Trader;
+using ForexStrategyBuilder.Infrastructure;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
 using ForexStrategyBuilder.Infrastructure.TraderInterfaces;
 using ForexStrategyBuilder.Presentation;
@@ -13,13 +14,15 @@ using Unity.Lifetime;
 namespace ForexStrategyBuilder
 {
     /// <summary>
-    /// Starts the program: fills the container, prepares the services and shows the main window.
+    /// Starts the program: hands unhandled exceptions of the window's thread to the exception hook,
+    /// fills the container, prepares the services and shows the main window.
     /// </summary>
     public static class Program
     {
         [STAThread]
         private static void Main()
         {
+            Application.ThreadException += (sender, e) => ExceptionManager.Publish(e.Exception);
             IUnityContainer container = CreateContainer();
             container.Resolve<IOnStartup>().Initialize();
             Application.Run((Form) container.Resolve<IMainForm>());

@@ -8,21 +8,24 @@ namespace ForexStrategyBuilder.Core.Setup
 {
     /// <summary>
     /// Checks the user's licence through the licence library, with the program's proxy settings,
-    /// and hands the licence to the usage reporter.
+    /// keeps the settings' professional mode to its validity and hands the licence to the usage reporter.
     /// </summary>
     public class LicensingManager : ILicensingManager
     {
         private readonly IReporterService reporterService;
+        private readonly ISettings settings;
         private readonly IWebService webService;
         private CryptoLicense license;
 
-        public LicensingManager(IWebService webService, IReporterService reporterService)
+        public LicensingManager(IWebService webService, IReporterService reporterService, ISettings settings)
         {
             if (webService == null) throw new ArgumentNullException("webService");
             if (reporterService == null) throw new ArgumentNullException("reporterService");
+            if (settings == null) throw new ArgumentNullException("settings");
 
             this.webService = webService;
             this.reporterService = reporterService;
+            this.settings = settings;
         }
 
         public string LicenseInfo
@@ -44,6 +47,7 @@ namespace ForexStrategyBuilder.Core.Setup
         {
             license = new ProxyCryptoLicense(webService.GetWebProxy());
             license.Load();
+            settings.IsProfessionalMode = IsLicenseValid();
             reporterService.License = license;
         }
 
@@ -73,12 +77,14 @@ namespace ForexStrategyBuilder.Core.Setup
         public bool SetLicenseCode(string code)
         {
             license.LicenseCode = code;
-            return IsLicenseValid();
+            settings.IsProfessionalMode = IsLicenseValid();
+            return settings.IsProfessionalMode;
         }
 
         public void DeactivateLicense()
         {
             license.Remove();
+            settings.IsProfessionalMode = IsLicenseValid();
         }
 
         public void FinishWork()

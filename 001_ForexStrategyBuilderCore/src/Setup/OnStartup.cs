@@ -7,10 +7,12 @@ namespace ForexStrategyBuilder.Core.Setup
 {
     /// <summary>
     /// Prepares the services when the program starts: the user folders, the log, the settings and
-    /// what they name (profiles, data sources, custom indicators, the generator database, the markets), the licence and the usage reporter.
+    /// what they name (profiles, data sources, custom indicators and account statistics, the generator database, the markets),
+    /// the licence, the usage reporter and the updates.
     /// </summary>
     public class OnStartup : IOnStartup
     {
+        private readonly IBacktestManager backtestManager;
         private readonly IDataCacheHelper dataCacheHelper;
         private readonly IDataSourceManager dataSourceManager;
         private readonly IDirStructure dirStructure;
@@ -33,7 +35,7 @@ namespace ForexStrategyBuilder.Core.Setup
             IThemeManager themeManager, IProfileManager profileManager, IDataSourceManager dataSourceManager,
             IDataCacheHelper dataCacheHelper, IIndicatorManager indicatorManager, IGeneratorDbManager generatorDbManager,
             IMultiMarketsHolder multiMarketsHolder, ILicensingManager licensingManager,
-            IReporterService reporterService, IUpdateHelper updateHelper)
+            IReporterService reporterService, IUpdateHelper updateHelper, IBacktestManager backtestManager)
         {
             if (dirStructure == null) throw new ArgumentNullException("dirStructure");
             if (logger == null) throw new ArgumentNullException("logger");
@@ -51,6 +53,7 @@ namespace ForexStrategyBuilder.Core.Setup
             if (licensingManager == null) throw new ArgumentNullException("licensingManager");
             if (reporterService == null) throw new ArgumentNullException("reporterService");
             if (updateHelper == null) throw new ArgumentNullException("updateHelper");
+            if (backtestManager == null) throw new ArgumentNullException("backtestManager");
 
             this.dirStructure = dirStructure;
             this.logger = logger;
@@ -68,6 +71,7 @@ namespace ForexStrategyBuilder.Core.Setup
             this.licensingManager = licensingManager;
             this.reporterService = reporterService;
             this.updateHelper = updateHelper;
+            this.backtestManager = backtestManager;
         }
 
         public void Initialize()
@@ -85,6 +89,7 @@ namespace ForexStrategyBuilder.Core.Setup
             dataCacheHelper.LoadSettings();
             indicatorManager.LoadCustomIndicators();
             indicatorManager.CombineAllIndicators();
+            backtestManager.LoadCustomCode();
             generatorDbManager.LoadDataBase();
             multiMarketsHolder.LoadMarkets();
 
@@ -93,6 +98,8 @@ namespace ForexStrategyBuilder.Core.Setup
             reporterService.ManageStarted();
 
             updateHelper.DeleteOlderVersions();
+            updateHelper.StartMTFilesUpdater();
+            updateHelper.StartLanguageUpdater();
         }
     }
 }

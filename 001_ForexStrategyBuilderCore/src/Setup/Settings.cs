@@ -467,6 +467,11 @@ namespace ForexStrategyBuilder.Core.Setup
         public string RepositoryUrl { get; set; }
 
         /// <summary>
+        /// Address of the update server. Null, the default, leaves the updaters at their own address.
+        /// </summary>
+        public string UpdateUrl { get; set; }
+
+        /// <summary>
         /// Trade logic price.
         /// </summary>
         public LongTradeEntryPrice LongTradeLogicPrice

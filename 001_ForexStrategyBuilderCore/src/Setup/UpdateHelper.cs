@@ -58,6 +58,14 @@ namespace ForexStrategyBuilder.Core.Setup
         }
 
         /// <summary>
+        ///     The update server: the UpdateUrl setting, or the program's own address when it is unset.
+        /// </summary>
+        private string UpdateServer
+        {
+            get { return _settings.UpdateUrl ?? "http://updates.example"; }
+        }
+
+        /// <summary>
         ///     Deletes the older versions of the program.
         /// </summary>
         public void DeleteOlderVersions()
@@ -134,11 +142,11 @@ namespace ForexStrategyBuilder.Core.Setup
                     return;
 
                 expertVersionPath = Path.Combine(_dirStructure.PathUserFiles, "MT4 Files", "MQL", "Expert_version.txt");
-                if (IsNewVersionAvailable(expertVersionPath, "http://updates.example/updates/Expert_version.txt"))
+                if (IsNewVersionAvailable(expertVersionPath, UpdateServer + "/updates/Expert_version.txt"))
                     DownloadExpertAdvisorFiles();
 
                 bridgeVersionPath = Path.Combine(_dirStructure.PathUserFiles, "MT4 Files", "Bridge_version.txt");
-                if (IsNewVersionAvailable(bridgeVersionPath, "http://updates.example/updates/Bridge_version.txt"))
+                if (IsNewVersionAvailable(bridgeVersionPath, UpdateServer + "/updates/Bridge_version.txt"))
                     DownloadBridgeFiles();
             }
             catch (Exception ex)
@@ -162,7 +170,7 @@ namespace ForexStrategyBuilder.Core.Setup
 
                 languagesVersionPath = Path.Combine(_dirStructure.PathSystem, "Languages", "Languages_version.txt");
 
-                if (IsNewVersionAvailable(languagesVersionPath, "http://updates.example/updates/Languages_version.txt"))
+                if (IsNewVersionAvailable(languagesVersionPath, UpdateServer + "/updates/Languages_version.txt"))
                     DownloadLanguageFiles();
             }
             catch (Exception ex)
@@ -185,7 +193,7 @@ namespace ForexStrategyBuilder.Core.Setup
                 zipFilePath = Path.Combine(_dirStructure.PathSystem, "Languages.zip");
                 extractDirPath = _dirStructure.PathSystem;
 
-                if (!DownloadAndExtract("http://updates.example/updates/Languages.zip", zipFilePath, extractDirPath))
+                if (!DownloadAndExtract(UpdateServer + "/updates/Languages.zip", zipFilePath, extractDirPath))
                     return;
 
                 _logger.LogInfo(_translationManager.T("General", "New languages are downloaded. You can change the language from VIEW menu."));
@@ -212,7 +220,7 @@ namespace ForexStrategyBuilder.Core.Setup
                 zipFilePath = Path.Combine(_dirStructure.PathUserFiles, "MT4 Files", "MQL.zip");
                 extractDirPath = Path.Combine(_dirStructure.PathUserFiles, "MT4 Files");
 
-                if (!DownloadAndExtract("http://updates.example/updates/MQL.zip", zipFilePath, extractDirPath))
+                if (!DownloadAndExtract(UpdateServer + "/updates/MQL.zip", zipFilePath, extractDirPath))
                     return;
 
                 e = new WarningMessageEventArgs(
@@ -247,7 +255,7 @@ namespace ForexStrategyBuilder.Core.Setup
                 zipFilePath = Path.Combine(_dirStructure.PathUserFiles, "MT4 Files", "Bridge.zip");
                 extractDirPath = Path.Combine(_dirStructure.PathUserFiles, "MT4 Files");
 
-                if (!DownloadAndExtract("http://updates.example/updates/Bridge.zip", zipFilePath, extractDirPath))
+                if (!DownloadAndExtract(UpdateServer + "/updates/Bridge.zip", zipFilePath, extractDirPath))
                     return;
 
                 e = new WarningMessageEventArgs(

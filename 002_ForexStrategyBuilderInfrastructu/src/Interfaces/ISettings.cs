@@ -44,6 +44,7 @@ namespace ForexStrategyBuilder.Infrastructure.Interfaces
         string ProxyUsername { get; set; }
         string ProxyPassword { get; set; }
         string RepositoryUrl { get; set; }
+        string UpdateUrl { get; set; }
         LongTradeEntryPrice LongTradeLogicPrice { get; set; }
         int BarCloseAdvance { get; set; }
         bool IsAutoSlippage { get; set; }

@@ -1,5 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.IO.Compression;
+using System.Text.RegularExpressions;
 using ForexStrategyBuilder.Infrastructure.Enums;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
 using Unity;
@@ -24,6 +27,7 @@ namespace ForexStrategyBuilder.Tests.Core
         [Fact]
         public void OnStartupPreparesTheServicesAndOnClosingSavesTheSettings()
         {
+            container.Resolve<ISettings>().UpdateUrl = "http://127.0.0.1:1";
             container.Resolve<IOnStartup>().Initialize();
             IDirStructure dirs = container.Resolve<IDirStructure>();
 
@@ -107,10 +111,56 @@ namespace ForexStrategyBuilder.Tests.Core
             licensingManager.ProceedLicensing();
 
             Assert.False(licensingManager.IsLicenseValid());
+            Assert.False(container.Resolve<ISettings>().IsProfessionalMode);
             Assert.False(licensingManager.SetLicenseCode("AAAA-BBBB-CCCC-DDDD"));
             Assert.False(licensingManager.IsLicenseValid());
             Assert.Equal("The program is not licensed.", licensingManager.LicenseInfo);
             Assert.NotEmpty(licensingManager.GetMachineCode());
+        }
+
+        /// <summary>
+        /// The update server is only files over HTTP: a folder served by python's http.server,
+        /// the program pointed at it by the UpdateUrl setting.
+        /// </summary>
+        [Fact]
+        public void StartupDownloadsTheExpertAdvisorFilesWhenTheServedVersionIsNewer()
+        {
+            string updates = folders.Folder("Server", "updates");
+            File.WriteAllText(Path.Combine(updates, "Expert_version.txt"), "5");
+            using (ZipArchive zip = new ZipArchive(File.Create(Path.Combine(updates, "MQL.zip")), ZipArchiveMode.Create))
+            using (var writer = new StreamWriter(zip.CreateEntry("MQL/FSB_Expert_MT4.mq4").Open()))
+                writer.Write("// updated");
+            string mql = folders.Folder("User Files", "MT4 Files", "MQL");
+            string expert = Path.Combine(mql, "FSB_Expert_MT4.mq4");
+
+            using (Process server = Process.Start(new ProcessStartInfo("python3",
+                string.Format("-u -m http.server 0 --bind 127.0.0.1 --directory \"{0}\"", folders.Folder("Server")))
+                {UseShellExecute = false, RedirectStandardOutput = true}))
+            {
+                string address = Regex.Match(server.StandardOutput.ReadLine(), @"http://[\d.:]+").Value;
+                try
+                {
+                    File.WriteAllText(Path.Combine(mql, "Expert_version.txt"), "4");
+                    Start(address);
+                    Assert.Equal("// updated", File.ReadAllText(expert));
+
+                    File.Delete(expert);
+                    File.WriteAllText(Path.Combine(mql, "Expert_version.txt"), "6");
+                    Start(address);
+                    Assert.False(File.Exists(expert));
+                }
+                finally
+                {
+                    server.Kill();
+                }
+            }
+        }
+
+        private static void Start(string updateUrl)
+        {
+            IUnityContainer started = Program.CreateContainer();
+            started.Resolve<ISettings>().UpdateUrl = updateUrl;
+            started.Resolve<IOnStartup>().Initialize();
         }
     }
 }

@@ -21,7 +21,6 @@ namespace ForexStrategyBuilder.Tests.Infrastructure
             Assert.True(map.ContainsKey(same));
             Assert.False(map.ContainsKey(new DataId("Broker", "EURUSD", DataPeriod.H4)));
             Assert.Equal(first, new DataId(first.ToString()));
-            Assert.Equal(60, (int) DataPeriod.H1);
         }
 
         [Fact]

@@ -25,6 +25,8 @@ namespace ForexStrategyBuilder.Tests.Presentation
         private PageHost(UserFolders folders)
         {
             Folders = folders;
+            // The update check asks this machine, where nothing answers, not the internet.
+            Container.Resolve<ISettings>().UpdateUrl = "http://127.0.0.1:1";
             Container.Resolve<IOnStartup>().Initialize();
             form.Show();
         }
