@@ -12,6 +12,7 @@ namespace ForexStrategyBuilder.Infrastructure.Entities
             LogicalGroup = string.Empty;
             IndicatorName = string.Empty;
             IndicatorSymbol = string.Empty;
+            IndicatorPeriod = DataPeriod.M1;
             WarningMessage = string.Empty;
             IndicatorNote = string.Empty;
             Component = new IndicatorComp[0];
@@ -38,7 +39,7 @@ namespace ForexStrategyBuilder.Infrastructure.Entities
         /// <summary> Empty for the strategy's own symbol </summary>
         public string IndicatorSymbol { get; set; }
 
-        /// <summary> Zero (Default) or a period not longer than the strategy's means the strategy's period </summary>
+        /// <summary> M1 (Default) or a period not longer than the strategy's means the strategy's period </summary>
         public DataPeriod IndicatorPeriod { get; set; }
 
         public bool UsePreviousBarValue { get; set; }
@@ -68,7 +69,7 @@ namespace ForexStrategyBuilder.Infrastructure.Entities
             sb.AppendLine(string.Format("{0} - {1}", T(tm, "Symbol"),
                 string.IsNullOrEmpty(IndicatorSymbol) ? T(tm, "Default") : IndicatorSymbol));
             sb.Append(string.Format("{0} - {1}", T(tm, "Period"),
-                IndicatorPeriod == 0 ? T(tm, "Default") : IndicatorPeriod.ToString()));
+                IndicatorPeriod == DataPeriod.M1 ? T(tm, "Default") : IndicatorPeriod.ToString()));
             return sb.ToString();
         }
 

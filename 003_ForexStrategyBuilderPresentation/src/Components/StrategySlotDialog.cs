@@ -7,6 +7,7 @@ using ForexStrategyBuilder.Presentation.Controls;
 using ForexStrategyBuilder.Presentation.Entities;
 using ForexStrategyBuilder.Presentation.Events;
 using ForexStrategyBuilder.Presentation.Interfaces;
+using ForexStrategyBuilder.Presentation.Utilis;
 
 namespace ForexStrategyBuilder.Presentation.Components
 {
@@ -82,6 +83,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             indicatorPropertiesEditor.MaxOpeningLogicSlots = settings.MaxOpeningLogicSlots;
             indicatorPropertiesEditor.MaxClosingLogicSlots = settings.MaxClosingLogicSlots;
             indicatorPropertiesEditor.Tm = translationManager;
+            indicatorPropertiesEditor.VerticalDpiScale = DpiHelper.VDpiScale;
             indicatorPropertiesEditor.InitParams();
         }
 
