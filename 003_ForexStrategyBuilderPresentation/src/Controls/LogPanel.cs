@@ -18,6 +18,15 @@ namespace ForexStrategyBuilder.Presentation.Controls
             BorderStyle = BorderStyle.None;
         }
 
+        /// <summary>
+        /// The log shows only its records: a text given from outside, such as the designer's, is not shown.
+        /// </summary>
+        public new string Text
+        {
+            get { return base.Text; }
+            set { }
+        }
+
         public void AppendReccord(LoggerRecord record)
         {
             AppendText(string.Format(CultureInfo.InvariantCulture, "{0:HH:mm:ss}  {1}  {2}\r\n",

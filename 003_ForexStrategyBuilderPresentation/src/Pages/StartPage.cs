@@ -242,7 +242,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
         private void InitializeComponent()
         {
             toolTip = new ToolTip();
-            pnlLeft = new Panel {Dock = DockStyle.Left, Width = 230, Name = "pnlLeft"};
+            pnlLeft = new Panel {Dock = DockStyle.Left, Size = new Size(230, 520), Name = "pnlLeft"};
             lnkNewStrategy = NewLink("New Strategy", 20, LnkNewStrategy_LinkClicked);
             lnkOpenStrategy = NewLink("Open Strategy", 44, LnkOpenStrategy_LinkClicked);
             lnkStrategyRepo = NewLink("Strategy Repository", 68, LnkStrategyRepo_LinkClicked);
@@ -275,7 +275,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                     cbxSaveAndRestoreLastSession, cbxOpenStartPageAtStartup, cbxCloseStartPageAtStrategyOpen, lblVersion
                 });
 
-            pnlHeader = new Panel {Dock = DockStyle.Top, Height = 26, Name = "pnlHeader"};
+            pnlHeader = new Panel {Dock = DockStyle.Top, Size = new Size(570, 26), Name = "pnlHeader"};
             lblStrategies = new Label {AutoSize = true, Location = new Point(8, 5), Text = "Strategies"};
             lnkBrowseFolder = NewLink("Browse...", 5, LnkBrowseFolder_LinkClicked);
             lnkBrowseFolder.Anchor = AnchorStyles.Top | AnchorStyles.Right;
