@@ -103,8 +103,9 @@ namespace ForexStrategyBuilder.Core.Backtest
             IProfile profile, IStrategy strategy)
         {
             DataSet = dataSet;
-            IntrabarDataSet = intrabarDataSet;
-            TickDataSet = tickDataSet;
+            // Shorter periods and ticks improve the back-test only when the profile says so.
+            IntrabarDataSet = profile.Autoscan ? intrabarDataSet : null;
+            TickDataSet = profile.Autoscan ? tickDataSet : null;
             Profile = profile;
             Strategy = strategy;
             props = dataSet.Properties;
@@ -136,8 +137,8 @@ namespace ForexStrategyBuilder.Core.Backtest
             MarginCallBar = 0;
             GrossMoneyProfit = GrossMoneyLoss = 0;
             isTrading = true;
-            IsScanPerformed = (intrabarDataSet != null && intrabarDataSet.IsIntraBarData) ||
-                              (tickDataSet != null && tickDataSet.IsTickData);
+            IsScanPerformed = (IntrabarDataSet != null && IntrabarDataSet.IsIntraBarData) ||
+                              (TickDataSet != null && TickDataSet.IsTickData);
             PrepareLogic();
 
             int firstBar = Math.Max(strategy.FirstBar, 1);
@@ -510,12 +511,16 @@ namespace ForexStrategyBuilder.Core.Backtest
             {
                 double freeMargin = curMoneyBalance + MoneyProfit(close) - RequiredMargin(posLots, close);
                 if (freeMargin < 0)
-                {
-                    ClosePosition(bar, close, "Margin Call");
-                    MarginCallBar = bar;
-                    isTrading = false;
-                }
+                    MarginCall(bar, close);
             }
+        }
+
+        /// <summary> Closes the position at the price and stops trading. </summary>
+        private void MarginCall(int bar, double price)
+        {
+            ClosePosition(bar, price, "Margin Call");
+            MarginCallBar = bar;
+            isTrading = false;
         }
 
         /// <summary>
@@ -756,6 +761,12 @@ namespace ForexStrategyBuilder.Core.Backtest
 
         private void OpenOrAdd(int bar, PosDirection direction, double lots, double price, Transaction transaction)
         {
+            // A position whose required margin exceeds the free money is the margin call.
+            if (Profile.TradeUntilMarginCall && RequiredMargin(posLots + lots, price) > curMoneyBalance + MoneyProfit(price))
+            {
+                MarginCall(bar, price);
+                return;
+            }
             int sign = direction == PosDirection.Long ? 1 : -1;
             double fill = price + (sign > 0 ? Spread() : 0) + sign * Slippage();
             if (!IsPosition())
