@@ -100,9 +100,12 @@ namespace ForexStrategyBuilder.Infrastructure.Entities
             return slot;
         }
 
+        /// <summary> A copy with its own parameters that shares the calculated components </summary>
         public IIndicatorSlot ShallowCopy()
         {
-            return (IIndicatorSlot) MemberwiseClone();
+            var slot = (IndicatorSlot) MemberwiseClone();
+            slot.IndParam = IndParam == null ? null : IndParam.Clone();
+            return slot;
         }
 
         private static string T(ITranslationManager tm, string phrase)
