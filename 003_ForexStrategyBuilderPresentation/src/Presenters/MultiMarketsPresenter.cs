@@ -192,9 +192,9 @@ namespace ForexStrategyBuilder.Presentation.Presenters
         {
             try
             {
-                // The status passed in is the button's current state. Stop means nothing is
-                // running, so a click starts a run.
-                if (status == StartStopStatus.Stop)
+                // The status passed in is the one the click has just switched the button to.
+                // Start means nothing was running, so a click starts a run.
+                if (status == StartStopStatus.Start)
                 {
                     // Start & Busy
                     StartCalculation();

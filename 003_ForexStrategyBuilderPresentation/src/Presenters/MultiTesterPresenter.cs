@@ -243,9 +243,9 @@ namespace ForexStrategyBuilder.Presentation.Presenters
         {
             try
             {
-                // Stop is the idle state of the button, so a click in that state starts a run. Any
+                // The click has switched the idle button to Start, so this click starts a run. Any
                 // other state means a run is active and this click stops it.
-                if (status == StartStopStatus.Stop)
+                if (status == StartStopStatus.Start)
                 {
                     StartMultiTester();
                 }
