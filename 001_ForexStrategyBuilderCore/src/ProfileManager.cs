@@ -60,12 +60,12 @@ namespace ForexStrategyBuilder.Core
         }
 
         /// <summary>
-        /// Returns the kept instance, so that a caller's changes stay in it.
+        /// Returns a copy: a caller's changes are taken in by ChangeProfile.
         /// </summary>
         public IProfile GetProfile(string profileName)
         {
             IProfile profile;
-            return profiles.TryGetValue(profileName, out profile) ? profile : profiles[DefaultProfileName];
+            return (profiles.TryGetValue(profileName, out profile) ? profile : profiles[DefaultProfileName]).GetClone();
         }
 
         public bool IsValidProfileName(string profileName)

@@ -64,7 +64,7 @@ namespace ForexStrategyBuilder.Core.Comparator
 
             _comparatorOptions = optionsParam;
             _profile = profileParam;
-            // This changes the caller's profile, and the change stays after the comparison.
+            // The comparison runs without margin calls, on the copy of the profile it is handed.
             _profile.TradeUntilMarginCall = false;
             PrepareData(strategy);
             _calculationProcess.RunWorkerAsync(strategy);            
