@@ -250,8 +250,11 @@ public class MomentumSign : Indicator
             var ready = new ManualResetEventSlim();
             optimizer.OptimizerReady += (sender, e) => ready.Set();
 
-            optimizer.Start(new[] {param}, NewStrategy(eurusd));
+            IStrategy strategy = NewStrategy(eurusd);
+            optimizer.Start(new[] {param}, strategy);
             Wait(ready);
+            // The optimizer works on its own copy: the strategy handed in keeps its parameter.
+            Assert.Equal(5, strategy.Slot[1].IndParam.NumParam[0].Value);
 
             double[] balances = Enumerable.Range(1, 30)
                 .Select(period => Backtest(NewStrategy(eurusd, period)).GetScore(SortingMethod.Balance)).ToArray();

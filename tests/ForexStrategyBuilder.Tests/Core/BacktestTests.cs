@@ -83,7 +83,21 @@ namespace ForexStrategyBuilder.Tests.Core
         }
 
         [Fact]
-        public void StopAndLimitInOneBarAreSettledByIntrabarDataElseMarkedAmbiguous()
+        public void AnEntryWhoseMarginExceedsTheFreeMoneyIsTheMarginCall()
+        {
+            IStrategy strategy = NewStrategy();
+            strategy.EntryLots = 10;
+            strategy.Slot[1].Component = Filter(Bars.Select(b => 0.0), Bars.Select(b => 1.0));
+            IBacktester backtester = Run(strategy, NewData(Bars), null, new Profile {InitialAccount = 11600}).Backtester;
+
+            // Shorts of 10 lots lose 500, gain 300 and lose 600: 10800 USD cannot hold the 11009 USD margin at bar 4.
+            Assert.Equal(3, backtester.TotalTrades);
+            Assert.Equal(4, backtester.MarginCallBar);
+            Assert.Equal(10800, backtester.NetMoneyBalance, 6);
+        }
+
+        [Fact]
+        public void StopAndLimitInOneBarAreSettledByIntrabarDataWithAutoscanElseMarkedAmbiguous()
         {
             IStrategy strategy = NewStrategy();
             strategy.UsePermanentSL = true;
@@ -104,10 +118,15 @@ namespace ForexStrategyBuilder.Tests.Core
                 new Bar {Open = 1.1008, High = 1.1008, Low = 1.1002, Close = 1.1009}
             };
             intrabar.IntraBarBars[3] = 2;
-            IBacktester scanned = Run(strategy, data, intrabar).Backtester;
+            IBacktester scanned = Run(strategy, data, intrabar, new Profile {Autoscan = true}).Backtester;
             Assert.Equal(BacktestEval.NONE, scanned.Session[3].BacktestEval);
             Assert.Equal("Take Profit", scanned.Session[3].Orders.Last().OrdNote);
             Assert.True(scanned.IsScanPerformed);
+
+            // With the profile's Autoscan off, the loaded intrabar data is left out.
+            IBacktester unscanned = Run(strategy, data, intrabar).Backtester;
+            Assert.Equal(BacktestEval.AMBIGUOUS_TRADE, unscanned.Session[3].BacktestEval);
+            Assert.False(unscanned.IsScanPerformed);
         }
 
         [Fact]
@@ -206,7 +225,7 @@ namespace ForexStrategyBuilder.Tests.Core
 
         #region Scenario
 
-        private static BacktestObject Run(IStrategy strategy, IDataSet data, IIntrabarDataSet intrabar = null)
+        private static BacktestObject Run(IStrategy strategy, IDataSet data, IIntrabarDataSet intrabar = null, IProfile profile = null)
         {
             var logger = new ListLogger();
             var translationManager = new TranslationManager(Fake<IDirStructure>.Create(), new IoHelper(), logger);
@@ -214,7 +233,7 @@ namespace ForexStrategyBuilder.Tests.Core
                 Fake<IDialogService>.Create(), new Settings(), logger, translationManager);
             var manager = new BacktestManager(factory, Fake<IIndicatorManager>.Create(), Fake<IDataHolder>.Create(),
                 Fake<IProfileManager>.Create());
-            BacktestObject result = manager.CalculateStrategy(strategy, new Profile(), data, intrabar, null);
+            BacktestObject result = manager.CalculateStrategy(strategy, profile ?? new Profile(), data, intrabar, null);
             manager.CalculateStats(result);
             return result;
         }

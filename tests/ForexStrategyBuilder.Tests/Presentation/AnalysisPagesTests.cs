@@ -117,6 +117,20 @@ namespace ForexStrategyBuilder.Tests.Presentation
         }
 
         [Fact]
+        public void MultiMarketsStartedFromItsPageDrawsTheBalanceOfThePlainBacktest()
+        {
+            Control page = ShowToolPage("Multi Markets");
+            Find<Button>(page).Single(button => button.Name == "btnAddMarket").PerformClick();
+            StartWhenCalculated(page);
+            Button start = Find<Button>(page).Single(button => button.Name == "btnStartStop");
+            var chart = Find<System.Windows.Forms.DataVisualization.Charting.Chart>(page).Single();
+            Assert.True(host.WaitFor(() => start.Enabled && start.Text == "Start" && chart.Series.Count == 1, 60));
+
+            IStatsBuffer plain = backtestManager.GetStatsBuffer(StrategyName);
+            Assert.Equal(plain.NetMoneyBalance, chart.Series[0].Points.Last().YValue, 6);
+        }
+
+        [Fact]
         public void OptimizerStartedFromItsPageAppliesTheBestValueOfTheCheckedParameter()
         {
             IProfile profile = profileManager.GetProfile(profileManager.LastUsedProfileName);
