@@ -23,8 +23,8 @@ namespace ForexStrategyBuilder.Core
             Add(root, "description", strategy.Description);
             Add(root, "profileName", strategy.ProfileName);
             Add(root, "dataSourceName", strategy.DataSourceName);
-            Add(root, "symbol", strategy.Symbol);
-            Add(root, "period", strategy.Period.ToString());
+            Add(root, "instrumentSymbol", strategy.Symbol);
+            Add(root, "instrumentPeriod", Num((int) strategy.Period));
             Add(root, "interpolationMethod", strategy.InterpolationMethod.ToString());
             Add(root, "sameDirSignalAction", strategy.SameSignalAction.ToString());
             Add(root, "oppDirSignalAction", strategy.OppSignalAction.ToString());
@@ -111,17 +111,16 @@ namespace ForexStrategyBuilder.Core
         private static void AddFileStats(XmlElement root, StrategyFileStats stats)
         {
             XmlElement node = Add(root, "fileStats", null);
-            Add(node, "accountCurrency", stats.AccountCurrency);
-            Add(node, "netMoneyBalance", Num(stats.NetMoneyBalance));
-            Add(node, "moneyProfitPerDay", Num(stats.MoneyProfitPerDay));
-            Add(node, "winLossRatio", Num(stats.WinLossRatio));
+            Add(node, "AccountBalance", Num(stats.NetMoneyBalance) + " " + stats.AccountCurrency);
+            Add(node, "ProfitPerDay", Num(stats.MoneyProfitPerDay));
+            Add(node, "WinLossRatio", Num(stats.WinLossRatio));
             AddStats(node, "marketStats", stats.MarketStatsParam, stats.MarketStatsValue);
             AddStats(node, "accountStats", stats.AccountStatsParam, stats.AccountStatsValue);
             AddStats(node, "inputParams", stats.InputParamsParam, stats.InputParamsValue);
             if (stats.BalanceList != null)
-                Add(node, "balanceLine", string.Join(";", stats.BalanceList));
+                Add(node, "BalanceLine", string.Join(";", stats.BalanceList));
             if (stats.EquityList != null)
-                Add(node, "equityLine", string.Join(";", stats.EquityList));
+                Add(node, "EquityLine", string.Join(";", stats.EquityList));
         }
 
         private static void AddStats(XmlElement parent, string name, string[] names, string[] values)

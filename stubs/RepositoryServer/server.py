@@ -29,9 +29,6 @@ import xml.etree.ElementTree as ET
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from urllib.parse import quote, unquote, urlparse
 
-PERIODS = {"M1": 1, "M5": 5, "M15": 15, "M30": 30, "H1": 60, "H4": 240, "D1": 1440, "W1": 10080, "MN1": 43200}
-
-
 def file_facts(path):
     info = os.stat(path)
     with open(path, "rb") as f:
@@ -51,13 +48,12 @@ def strategy_records(folder, host, downloads):
         root = ET.parse(path).getroot()
         if root.tag != "strategy":
             continue
-        period = root.findtext("period", "60")
         facts = file_facts(path)
         records.append([("id", len(records) + 1),
                         ("title", root.findtext("strategyName", os.path.splitext(name)[0])),
                         ("description", root.findtext("description", "")),
-                        ("symbol", root.findtext("symbol", "")),
-                        ("period", PERIODS.get(period, period)),
+                        ("symbol", root.findtext("instrumentSymbol", "")),
+                        ("period", root.findtext("instrumentPeriod", "60")),
                         ("authorId", facts["authorId"]), ("authorName", facts["authorName"]),
                         ("sha1", facts["sha1"]),
                         ("slug", re.sub(r"[^a-z0-9]+", "-", os.path.splitext(name)[0].lower()).strip("-")),

@@ -79,6 +79,13 @@ namespace ForexStrategyBuilder.Presentation.Pages
 
         public void AddStrategyIcon(StrategyIconDto[] icons)
         {
+            // The strategies folder's watcher calls in on a pool thread.
+            if (InvokeRequired)
+            {
+                Invoke(new Action<StrategyIconDto[]>(AddStrategyIcon), (object) icons);
+                return;
+            }
+
             pnlIcons.SuspendLayout();
             foreach (StrategyIconDto icon in icons)
             {
@@ -99,6 +106,12 @@ namespace ForexStrategyBuilder.Presentation.Pages
 
         public void ResetStrategyIcons()
         {
+            if (InvokeRequired)
+            {
+                Invoke(new Action(ResetStrategyIcons));
+                return;
+            }
+
             while (pnlIcons.Controls.Count > 0)
                 pnlIcons.Controls[0].Dispose();
         }
