@@ -28,10 +28,10 @@ namespace ForexStrategyBuilder.Core
 
         public Strategy(int openFilters, int closeFilters)
         {
+            StrategyMeta = new StrategyMeta();
             StrategyName = string.Empty;
             Description = string.Empty;
             TradeContext = new TradeContext();
-            StrategyMeta = new StrategyMeta();
             DocStatus = new DocStatus();
             SameSignalAction = SameDirSignalAction.DoNothing;
             OppSignalAction = OppositeDirSignalAction.DoNothing;
@@ -48,7 +48,12 @@ namespace ForexStrategyBuilder.Core
             SetSlots(openFilters, closeFilters);
         }
 
-        public string StrategyName { get; set; }
+        public string StrategyName
+        {
+            get { return StrategyMeta.StrategyName; }
+            set { StrategyMeta.StrategyName = value; }
+        }
+
         public string Description { get; set; }
 
         public string ProfileName
@@ -390,12 +395,13 @@ namespace ForexStrategyBuilder.Core
             return strategy;
         }
 
-        /// <summary> A copy with its own slot objects and trade context; parameters, components, meta and status are shared. </summary>
+        /// <summary> A copy with its own slot objects, trade context and meta (so its own name); parameters, components and status are shared. </summary>
         public IStrategy ShallowCopy()
         {
             var strategy = (Strategy) MemberwiseClone();
             strategy.slots = slots.Select(slot => slot.ShallowCopy()).ToArray();
             strategy.TradeContext = TradeContext.Clone();
+            strategy.StrategyMeta = StrategyMeta.Clone();
             return strategy;
         }
 
