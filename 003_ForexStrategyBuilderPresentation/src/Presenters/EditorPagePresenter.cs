@@ -1172,6 +1172,11 @@ namespace ForexStrategyBuilder.Presentation.Presenters
         {
             try
             {
+                // The description dialog and saving store the description and the meta (name,
+                // path) in the holder, so this page's copy takes them before it replaces the held one.
+                IStrategy heldStrategy = this.istrategyHolder.GetStrategyShallowCopy(this.strategy.StrategyName);
+                this.strategy.Description = heldStrategy.Description;
+                this.strategy.StrategyMeta = heldStrategy.StrategyMeta;
                 this.istrategyHolder.SetStrategy(this.strategy);
             }
             catch (Exception ex)
@@ -1932,8 +1937,10 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                 this.view.CloseDialogPanels();
 
                 this.strategy = strategyParam;
-                // The restored state goes to the holder before the view is refilled from it.
-                this.SetStrategy();
+                // The restored state, its description included, goes to the holder before the view
+                // is refilled from it; the meta (name, path) stays the held one.
+                this.strategy.StrategyMeta = this.istrategyHolder.GetStrategyShallowCopy(this.strategy.StrategyName).StrategyMeta;
+                this.istrategyHolder.SetStrategy(this.strategy);
                 this.PrepareStrategyForEditor();
                 this.view.IsReportChanges = true;
 
