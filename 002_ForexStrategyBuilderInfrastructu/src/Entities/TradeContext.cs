@@ -5,6 +5,12 @@ namespace ForexStrategyBuilder.Infrastructure.Entities
     /// <summary> The data, profile and mode a strategy works with </summary>
     public class TradeContext
     {
+        /// <summary> A new context is in building mode; the trader pages switch it off and back on </summary>
+        public TradeContext()
+        {
+            IsBuilderMode = true;
+        }
+
         /// <summary> The strategy's main data </summary>
         public DataId DataId { get; set; }
 
