@@ -18,6 +18,7 @@ namespace ForexStrategyBuilder.Tests.Core
         private readonly Settings settings = new Settings();
         private readonly IndicatorManager indicatorManager;
         private readonly LastStrategiesManager lastStrategies;
+        private readonly StrategyHolder strategyHolder = new StrategyHolder();
         private readonly StrategyManager strategyManager;
 
         public StrategyTests()
@@ -30,8 +31,13 @@ namespace ForexStrategyBuilder.Tests.Core
             indicatorManager = new IndicatorManager(
                 new CompilationManager(new CSharpCompiler(), new Libraries(ioHelper, logger)), dirStructure, settings, logger);
             lastStrategies = new LastStrategiesManager(settings);
-            strategyManager = new StrategyManager(new StrategyHolder(), Fake<IBacktestManager>.Create(),
-                Fake<IStatsBuilder>.Create(), indicatorManager, Fake<IDialogService>.Create(), lastStrategies,
+            // The Save As dialog answers with a file in the strategies folder.
+            var dialogService = Fake<IDialogService>.Create(new Dictionary<string, object>
+            {
+                {"SaveAsDialog", Path.Combine(folders.Root, "Renamed.xml")}
+            });
+            strategyManager = new StrategyManager(strategyHolder, Fake<IBacktestManager>.Create(),
+                Fake<IStatsBuilder>.Create(), indicatorManager, dialogService, lastStrategies,
                 new StrategyParser(indicatorManager), new StrategySerializer(), Fake<IEventAggregator>.Create(),
                 Fake<IDataSourceManager>.Create(), Fake<IProfileManager>.Create(), settings, dirStructure, logger,
                 new UndoManager(), ioHelper, Fake<IFunctions>.Create(), new TranslationManager(dirStructure, ioHelper, logger));
@@ -88,6 +94,22 @@ namespace ForexStrategyBuilder.Tests.Core
             Assert.Equal("B", parsed.Slot[1].LogicalGroup);
             Assert.Equal("New tick", parsed.CloseSlot.IndParam.ListParam[1].Text);
             Assert.Equal(new DataId("", "GBPUSD", DataPeriod.D1), parsed.UsedDataId[1]);
+        }
+
+        [Fact]
+        public void SaveAsRenamesTheHeldStrategyAndTheNameInTheFile()
+        {
+            IStrategy strategy = strategyManager.GetNewStrategy();
+            strategyHolder.SetStrategy(strategy);
+
+            Assert.True(strategyManager.SaveAsStrategy(strategy.StrategyName));
+
+            Assert.Equal(new[] {"Renamed"}, strategyHolder.StrategyNames);
+            Assert.Equal("Renamed", strategyHolder.ActiveStrategyName);
+            Assert.Equal(Path.Combine(folders.Root, "Renamed.xml"), strategyHolder.GetStrategy("Renamed").StrategyMeta.StrategyPath);
+            var file = new System.Xml.XmlDocument();
+            file.Load(Path.Combine(folders.Root, "Renamed.xml"));
+            Assert.Equal("Renamed", file.GetElementsByTagName("strategyName")[0].InnerText);
         }
 
         [Fact]

@@ -134,5 +134,45 @@ namespace ForexStrategyBuilder.Tests.Presentation
                 journalPage.OnClosing();
             }
         }
+
+        [Fact]
+        public void ASavedStrategyIsShownOnTheStartPageWithItsCurvesAndFigures()
+        {
+            var strategyManager = host.Resolve<IStrategyManager>();
+            IStrategy strategy = strategyManager.GetNewStrategy();
+            strategy.Symbol = "GBPUSD";
+            strategy.Period = DataPeriod.H4;
+            var stats = new StrategyFileStats {AccountCurrency = "USD", NetMoneyBalance = 10250, MoneyProfitPerDay = 12.5,
+                                               WinLossRatio = 0.6, BalanceList = new[] {"10000", "10250"},
+                                               EquityList = new[] {"10000", "10300"}};
+            string path = Path.Combine(host.Resolve<IDirStructure>().PathStrategies, "Trend Rider.xml");
+            Assert.True(strategyManager.SaveStrategy(path, ref strategy, stats));
+
+            var startPage = host.Show<StartPage>("Start Page");
+            var icon = (StrategyIconDto) startPage.Controls.Find("pnlIcons", true).Single().Controls.Cast<Control>().Single().Tag;
+            Assert.Equal("Trend Rider", icon.StrategyName);
+            Assert.Equal(10250, icon.NetBalance);
+            Assert.Equal(new[] {10000, 10250}, icon.BalanceData);
+            Assert.Equal(new[] {10000, 10300}, icon.EquityData);
+            Assert.Contains("GBPUSD H4", icon.ToolTip);
+            Assert.Contains("12.5", icon.ToolTip);
+        }
+
+        [Fact]
+        public void ABuilderStrategyReloadsItsBarsAfterTheDataHorizonChanges()
+        {
+            string strategyName = NewStrategy();
+            var dataHolder = host.Resolve<IDataHolder>();
+            DataId dataId = host.Resolve<IStrategyHolder>().StrategyDataId(strategyName);
+            dataHolder.GetData(dataId);
+            RunUntil(() => dataHolder.GetLoadedData(dataId) != null);
+
+            var page = host.Show<DataHorizonPage>("Data Horizon");
+            page.SelectedDataSourceName = "Broker";
+            ((NumericUpDown) page.Controls.Find("nudMaxBars", true).Single()).Value = 400;
+            PageHost.Field<IDataHorizonPresenter>(page, "presenter").View_Leave();
+
+            RunUntil(() => dataHolder.GetLoadedData(dataId) != null && dataHolder.GetLoadedData(dataId).Bars == 400);
+        }
     }
 }
