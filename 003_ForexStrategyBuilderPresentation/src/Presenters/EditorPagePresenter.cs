@@ -833,6 +833,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
         {
             try
             {
+                this.TakeHeldDescriptionAndMeta();
                 this.iundoManager.Push(this.strategy);
             }
             catch (Exception ex)
@@ -1168,15 +1169,22 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
         }
 
+        /// <summary>
+        /// The description dialog and saving store the description and the meta (name, path) in
+        /// the holder, so this page's copy takes them before it is stored or recorded for undo.
+        /// </summary>
+        private void TakeHeldDescriptionAndMeta()
+        {
+            IStrategy heldStrategy = this.istrategyHolder.GetStrategyShallowCopy(this.strategy.StrategyName);
+            this.strategy.Description = heldStrategy.Description;
+            this.strategy.StrategyMeta = heldStrategy.StrategyMeta;
+        }
+
         private void SetStrategy()
         {
             try
             {
-                // The description dialog and saving store the description and the meta (name,
-                // path) in the holder, so this page's copy takes them before it replaces the held one.
-                IStrategy heldStrategy = this.istrategyHolder.GetStrategyShallowCopy(this.strategy.StrategyName);
-                this.strategy.Description = heldStrategy.Description;
-                this.strategy.StrategyMeta = heldStrategy.StrategyMeta;
+                this.TakeHeldDescriptionAndMeta();
                 this.istrategyHolder.SetStrategy(this.strategy);
             }
             catch (Exception ex)
