@@ -833,6 +833,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
         {
             try
             {
+                this.TakeHeldDescriptionAndMeta();
                 this.iundoManager.Push(this.strategy);
             }
             catch (Exception ex)
@@ -1168,10 +1169,22 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
         }
 
+        /// <summary>
+        /// The description dialog and saving store the description and the meta (name, path) in
+        /// the holder, so this page's copy takes them before it is stored or recorded for undo.
+        /// </summary>
+        private void TakeHeldDescriptionAndMeta()
+        {
+            IStrategy heldStrategy = this.istrategyHolder.GetStrategyShallowCopy(this.strategy.StrategyName);
+            this.strategy.Description = heldStrategy.Description;
+            this.strategy.StrategyMeta = heldStrategy.StrategyMeta;
+        }
+
         private void SetStrategy()
         {
             try
             {
+                this.TakeHeldDescriptionAndMeta();
                 this.istrategyHolder.SetStrategy(this.strategy);
             }
             catch (Exception ex)
@@ -1932,8 +1945,10 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                 this.view.CloseDialogPanels();
 
                 this.strategy = strategyParam;
-                // The restored state goes to the holder before the view is refilled from it.
-                this.SetStrategy();
+                // The restored state, its description included, goes to the holder before the view
+                // is refilled from it; the meta (name, path) stays the held one.
+                this.strategy.StrategyMeta = this.istrategyHolder.GetStrategyShallowCopy(this.strategy.StrategyName).StrategyMeta;
+                this.istrategyHolder.SetStrategy(this.strategy);
                 this.PrepareStrategyForEditor();
                 this.view.IsReportChanges = true;
 
