@@ -5,7 +5,9 @@
 // and holds lines "yyyy-MM-dd HH:mm,open,high,low,close,volume". The first half of the file is the
 // chart's history; from Start on, the rest is played as four ticks a bar (open, low or high, the
 // other one, close), two ticks a second. Orders fill at once at the terminal's bid or ask and change
-// the position and the balance. With no bar file the terminal answers nothing, as one not running.
+// the position and the balance; a tick with the new position follows each fill at once. A played
+// tick that reaches the position's stop loss or take profit closes it at that level, and the tick
+// reports it. With no bar file the terminal answers nothing, as one not running.
 namespace MetaTraderTerminal
 {
     using System;
@@ -65,6 +67,10 @@ namespace MetaTraderTerminal
         private DateTime openTime;
         private double stopLoss;
         private double takeProfit;
+        private bool isFilled;
+        private double activatedStopLoss;
+        private double activatedTakeProfit;
+        private double activatedLots;
 
         public Terminal()
         {
@@ -122,6 +128,12 @@ namespace MetaTraderTerminal
         private double Ask
         {
             get { return Math.Round(bid + SpreadPoints * point, digits); }
+        }
+
+        /// <summary> The price that the position closes at: the bid for a long one, the ask for a short one. </summary>
+        private double ClosePrice
+        {
+            get { return direction == PosDirection.Short ? Ask : bid; }
         }
 
         private double TickValue
@@ -273,7 +285,7 @@ namespace MetaTraderTerminal
                 {
                     // An opposite order closes the position first; what is left opens the other way.
                     double rest = orderLots - lots;
-                    Close(Math.Min(orderLots, lots));
+                    Close(Math.Min(orderLots, lots), fillPrice);
                     if (rest > Epsilon)
                     {
                         Open(orderTicket, orderDirection, rest, fillPrice);
@@ -281,6 +293,7 @@ namespace MetaTraderTerminal
                     }
                 }
 
+                ReportFill();
                 LastErrorCode = 0;
                 return orderTicket;
             }
@@ -293,6 +306,7 @@ namespace MetaTraderTerminal
                 if (ticket == 0 || orderTicket != ticket)
                     return Fail(ErrorInvalidTicket) >= 0;
                 SetStops(stoploss, takeprofit);
+                ReportFill();
                 LastErrorCode = 0;
                 return true;
             }
@@ -306,7 +320,8 @@ namespace MetaTraderTerminal
                     return Fail(ErrorInvalidTicket) >= 0;
                 if (closeLots < MinLot - Epsilon)
                     return Fail(ErrorInvalidVolume) >= 0;
-                Close(Math.Min(closeLots, lots));
+                Close(Math.Min(closeLots, lots), ClosePrice);
+                ReportFill();
                 LastErrorCode = 0;
                 return true;
             }
@@ -323,8 +338,10 @@ namespace MetaTraderTerminal
             FeedInfo feedInfo;
             lock (locker)
             {
-                if (timer == null || !NextTick())
+                // A fill is reported with the price it was made at; else the chart moves on.
+                if (timer == null || !isFilled && !NextTick())
                     return;
+                isFilled = false;
                 feedInfo = GetFeedInfo();
             }
 
@@ -358,6 +375,7 @@ namespace MetaTraderTerminal
                 ? source.Time.AddMinutes(minutes).AddSeconds(-1)
                 : source.Time.AddMinutes(minutes * tickInBar / 3.0);
             tickInBar++;
+            CloseAtStops();
 
             if (tickInBar == 1)
             {
@@ -372,6 +390,26 @@ namespace MetaTraderTerminal
             bar.Volume = tickInBar;
             chart[chart.Count - 1] = bar;
             return true;
+        }
+
+        /// <summary> Closes the position at its stop loss or take profit when the tick reaches it. </summary>
+        private void CloseAtStops()
+        {
+            activatedStopLoss = 0;
+            activatedTakeProfit = 0;
+            activatedLots = 0;
+            if (direction == PosDirection.None)
+                return;
+            int sign = direction == PosDirection.Long ? 1 : -1;
+            if (stopLoss > 0 && sign * (ClosePrice - stopLoss) <= 0)
+                activatedStopLoss = stopLoss;
+            else if (takeProfit > 0 && sign * (ClosePrice - takeProfit) >= 0)
+                activatedTakeProfit = takeProfit;
+            else
+                return;
+
+            activatedLots = lots;
+            Close(lots, activatedStopLoss + activatedTakeProfit);
         }
 
         private FeedInfo GetFeedInfo()
@@ -399,16 +437,23 @@ namespace MetaTraderTerminal
                 PositionStopLoss = stopLoss,
                 PositionTakeProfit = takeProfit,
                 PositionProfit = ProfitOf(lots),
-                PositionComment = string.Empty
+                PositionComment = string.Empty,
+                Parameters = string.Format(CultureInfo.InvariantCulture, "aSL={0};aTP={1};al={2}",
+                    activatedStopLoss, activatedTakeProfit, activatedLots)
             };
         }
 
         private double ProfitOf(double closeLots)
         {
+            return ProfitOf(closeLots, ClosePrice);
+        }
+
+        private double ProfitOf(double closeLots, double closePrice)
+        {
             if (direction == PosDirection.Long)
-                return (bid - openPrice) / point * TickValue * closeLots;
+                return (closePrice - openPrice) / point * TickValue * closeLots;
             if (direction == PosDirection.Short)
-                return (openPrice - Ask) / point * TickValue * closeLots;
+                return (openPrice - closePrice) / point * TickValue * closeLots;
             return 0;
         }
 
@@ -426,10 +471,10 @@ namespace MetaTraderTerminal
             openTime = time;
         }
 
-        /// <summary> Closes lots of the position; their profit goes to the balance. </summary>
-        private void Close(double closeLots)
+        /// <summary> Closes lots of the position at the price; their profit goes to the balance. </summary>
+        private void Close(double closeLots, double closePrice)
         {
-            balance += ProfitOf(closeLots);
+            balance += ProfitOf(closeLots, closePrice);
             lots -= closeLots;
             if (lots > Epsilon)
                 return;
@@ -448,6 +493,13 @@ namespace MetaTraderTerminal
             double price = direction == PosDirection.Long ? bid : Ask;
             stopLoss = stoploss > 0 ? Math.Round(price - sign * stoploss * point, digits) : 0;
             takeProfit = takeprofit > 0 ? Math.Round(price + sign * takeprofit * point, digits) : 0;
+        }
+
+        private void ReportFill()
+        {
+            isFilled = true;
+            if (timer != null)
+                timer.Change(0, Timeout.Infinite);
         }
 
         private int Fail(int errorCode)

@@ -4,13 +4,15 @@ using MetaTraderTerminal;
 namespace ForexStrategyBuilder.Core.Trader
 {
     /// <summary>
-    /// Hands each trader connection its own bridge to the MT4 terminal.
+    /// Hands every trader connection the bridge to the one MT4 terminal.
     /// </summary>
     public class BridgeFactory : IBridgeFactory
     {
+        private IBridge terminal;
+
         public IBridge GetMT4Bridge()
         {
-            return new Terminal();
+            return terminal ?? (terminal = new Terminal());
         }
     }
 }

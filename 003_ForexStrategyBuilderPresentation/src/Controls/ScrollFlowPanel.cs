@@ -48,12 +48,11 @@ namespace ForexStrategyBuilder.Presentation.Controls
         }
 
         /// <summary>
-        /// The removed controls are disposed.
+        /// The removed controls are kept, so that a caller may add them again.
         /// </summary>
         public void ClearControls()
         {
-            while (flowPanel.Controls.Count > 0)
-                flowPanel.Controls[0].Dispose();
+            flowPanel.Controls.Clear();
         }
 
         /// <summary>

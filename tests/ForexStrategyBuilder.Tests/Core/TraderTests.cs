@@ -176,6 +176,33 @@ namespace ForexStrategyBuilder.Tests.Core
         }
 
         [Fact]
+        public void TheTerminalClosesAPositionAtItsStopAndTheReconnectedTraderEntersOnEveryBarAlsoAfterAnExit()
+        {
+            var journal = host.Resolve<IJournalService>();
+            var indicatorManager = host.Resolve<IIndicatorManager>();
+            indicatorManager.AddUpdateCustomIndicator(new LongEntriesOnly());
+            IStrategy strategy = NewStrategy(indicatorManager, "Trader", "Bar Opening", "Long Entries Only", "Bar Closing");
+            ITraderActions trader = Connect(strategy);
+
+            // A short position with a stop loss 5 points above the ask, in a rising market.
+            trader.PlaceOrder("EURUSD", OrderDirection.Sell, 1, 5, 0, 0, 0);
+            Assert.True(host.WaitFor(() => Find(journal, JournalIcons.PosSquare) != null && trader.Data.AccountBalance < 10000));
+            Assert.StartsWith("EURUSD H1 Activated Stop Loss at", Find(journal, JournalIcons.Information).Message);
+            // Sold at the bid, bought back at the stop: the spread of 10 points and 5 more, 1 USD a point.
+            Assert.Equal(10000 - 15, trader.Data.AccountBalance, 2);
+
+            // Trade Settings > Ok reconnects: the terminal goes on with its balance.
+            traderManager.RemoveConnection(7);
+            trader = Connect(strategy);
+            Assert.Equal(10000 - 15, trader.Data.AccountBalance, 2);
+
+            int firstBars = trader.Data.Set.Bars;
+            trader.RequestStartTrade();
+            Assert.True(host.WaitFor(() => journal.GetRecords().Count(record => record.Icon == JournalIcons.PosBuy) == 3));
+            Assert.Equal(firstBars + 3, trader.Data.Set.Bars);
+        }
+
+        [Fact]
         public void AConnectionIdMustBeAFreeNonNegativeNumber()
         {
             traderManager.AddConnection(3);
