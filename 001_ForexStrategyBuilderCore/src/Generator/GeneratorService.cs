@@ -196,10 +196,14 @@ namespace ForexStrategyBuilder.Core.Generator
 
             var generatorDbRecordSum = new GeneratorDbRecord();
 
-            FillDictionary(SlotTypes.Open, generatorDbRecordSum);
-            FillDictionary(SlotTypes.OpenFilter, generatorDbRecordSum);
-            FillDictionary(SlotTypes.Close, generatorDbRecordSum);
-            FillDictionary(SlotTypes.CloseFilter, generatorDbRecordSum);
+            // Cancelled workers may still be adding to generatorDbRecord_fwd under this lock.
+            lock (objectRandomLocker)
+            {
+                FillDictionary(SlotTypes.Open, generatorDbRecordSum);
+                FillDictionary(SlotTypes.OpenFilter, generatorDbRecordSum);
+                FillDictionary(SlotTypes.Close, generatorDbRecordSum);
+                FillDictionary(SlotTypes.CloseFilter, generatorDbRecordSum);
+            }
 
             // The record is keyed by the current DataSet.DataId, while the initial lookup used
             // strategyTmp.TradeContext.DataId.
