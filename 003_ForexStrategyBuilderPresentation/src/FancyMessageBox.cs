@@ -1,5 +1,7 @@
 using System;
 using System.Drawing;
+using System.Net;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
 namespace ForexStrategyBuilder.Presentation
@@ -17,7 +19,7 @@ namespace ForexStrategyBuilder.Presentation
             InitializeComponent();
 
             Text = caption;
-            tbxText.Text = text;
+            tbxText.Text = PlainText(text);
         }
 
         /// <summary>
@@ -36,6 +38,19 @@ namespace ForexStrategyBuilder.Presentation
         {
             get { return Height; }
             set { Height = value; }
+        }
+
+        /// <summary>
+        /// The messages are written in HTML: the box shows their text, with a line break for each
+        /// break, heading and paragraph.
+        /// </summary>
+        private static string PlainText(string html)
+        {
+            string text = Regex.Replace(html, @"\s*\n\s*", " ");
+            text = Regex.Replace(text, @"\s*(<br\s*/?>|</br>|</?(h\d|p)>)\s*", "\n", RegexOptions.IgnoreCase);
+            text = Regex.Replace(text, "<[^>]*>", string.Empty);
+            text = Regex.Replace(WebUtility.HtmlDecode(text).Trim(), "\n{3,}", "\n\n");
+            return text.Replace("\n", Environment.NewLine);
         }
 
         private void BtnOk_Click(object sender, EventArgs e)

@@ -20,7 +20,7 @@ namespace ForexStrategyBuilder.Core.Backtest
 
         public double NetBalance { get; private set; }
         public double NetMoneyBalance { get; private set; }
-        public int ProfitPerDay { get; private set; }
+        public double ProfitPerDay { get; private set; }
         public double AnnualizedProfit { get; private set; }
         public double AverageHprPercent { get; private set; }
         public double GeometricHprPercent { get; private set; }
@@ -55,8 +55,8 @@ namespace ForexStrategyBuilder.Core.Backtest
             this.backtester = backtester;
             double initial = backtester.Profile.InitialAccount;
             NetBalance = backtester.NetBalance;
-            NetMoneyBalance = backtester.NetMoneyBalance;
-            ProfitPerDay = (int) Math.Round(backtester.MoneyProfitPerDay);
+            NetMoneyBalance = Math.Round(backtester.NetMoneyBalance, 2);
+            ProfitPerDay = backtester.MoneyProfitPerDay;
             WinLossRatio = backtester.WinLossRatio;
             MaxDrawdownPercent = backtester.MoneyEquityPercentDrawdown;
             ProfitFactor = Math.Abs(backtester.GrossMoneyLoss) > 0.000001

@@ -10,7 +10,7 @@ namespace ForexStrategyBuilder.Infrastructure.Interfaces
     {
         double NetBalance { get; }
         double NetMoneyBalance { get; }
-        int ProfitPerDay { get; }
+        double ProfitPerDay { get; }
         double AnnualizedProfit { get; }
         double AverageHprPercent { get; }
         double GeometricHprPercent { get; }

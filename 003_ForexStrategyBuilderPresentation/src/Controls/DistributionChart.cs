@@ -558,11 +558,17 @@ namespace ForexStrategyBuilder.Presentation.Controls
 
         /// <summary>
         /// The layout depends on ClientSize, so the axes and scales are recomputed before every
-        /// repaint after a resize.
+        /// repaint after a resize. Before the chart is shown it has no window to measure in, and
+        /// InitChart runs when it is shown.
         /// </summary>
         protected override void OnResize(EventArgs eventargs)
         {
             base.OnResize(eventargs);
+
+            if (!IsHandleCreated)
+            {
+                return;
+            }
 
             InitChart();
             Invalidate();

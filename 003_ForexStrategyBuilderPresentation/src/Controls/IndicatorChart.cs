@@ -81,7 +81,14 @@ namespace ForexStrategyBuilder.Presentation.Controls
         public bool ShowIndicators { get; set; }
         public bool ShowProtections { get; set; }
         public bool ShowAmbiguousBars { get; set; }
+        /// <summary>
+        /// The price scale is of the bars alone; the indicators of the price chart do not stretch it.
+        /// </summary>
         public bool TrueCharts { get; set; }
+
+        /// <summary>
+        /// The chart keeps the info of the bar under the mouse for its host.
+        /// </summary>
         public bool ShowDynamicInfo { get; set; }
 
         public Color ColorBarWhite { get; set; }
@@ -115,6 +122,11 @@ namespace ForexStrategyBuilder.Presentation.Controls
             set { scrollBar.Visible = !value; }
         }
 
+        /// <summary>
+        /// When set, free space of a fifth of the width is left after the newest bar.
+        /// </summary>
+        protected bool ChartShift { get; set; }
+
         #endregion Properties
 
         #region Public methods
@@ -140,10 +152,11 @@ namespace ForexStrategyBuilder.Presentation.Controls
             if (dataSet == null || FitAllBars)
                 return;
             int bars = VisibleBars;
+            int shift = ChartShift ? bars / 5 : 0;
             scrollBar.Minimum = 0;
             scrollBar.LargeChange = Math.Max(bars, 1);
-            scrollBar.Maximum = Math.Max(dataSet.Bars - 1, 0);
-            scrollBar.Value = Math.Max(dataSet.Bars - bars, 0);
+            scrollBar.Maximum = Math.Max(dataSet.Bars - 1 + shift, 0);
+            scrollBar.Value = Math.Max(dataSet.Bars - bars + shift, 0);
         }
 
         #endregion Public methods
@@ -254,7 +267,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
             }
             foreach (IIndicatorSlot slot in Slots(false))
                 foreach (IndicatorComp comp in slot.Component)
-                    if (IsLine(comp))
+                    if (IsLine(comp) && !TrueCharts)
                         for (int bar = Math.Max(first, comp.FirstBar); bar <= last && bar < comp.Value.Length; bar++)
                             if (comp.Value[bar] > 0)
                             {
@@ -288,8 +301,10 @@ namespace ForexStrategyBuilder.Presentation.Controls
             if (ShowVolume)
                 DrawVolume(g, first, last, x, barWidth, priceBottom);
             DrawBars(g, first, last, x, y, barWidth);
+            g.SetClip(new RectangleF(0, TopSpace, right, priceBottom - TopSpace));
             foreach (IIndicatorSlot slot in Slots(false))
                 DrawComponents(g, slot, first, last, x, y, barWidth);
+            g.ResetClip();
             DrawPositions(g, first, last, x, y, barWidth, priceBottom);
 
             int top = priceBottom;
@@ -444,7 +459,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
             mouseX = e.X;
             mouseY = e.Y;
             CurrentBarInfo = string.Empty;
-            if (dataSet != null && dataSet.Bars > 0)
+            if (dataSet != null && dataSet.Bars > 0 && (ShowDynamicInfo || ShowInfoPanel))
             {
                 int first, last;
                 float barWidth;

@@ -140,8 +140,25 @@ namespace ForexStrategyBuilder.Presentation.Controls
         private void ShowHeaders()
         {
             for (int i = 0; i < headerTexts.Length && i < Columns.Count; i++)
-                Columns[i].HeaderText = headerTexts[i] +
-                                        (CellFormats[i] == MoneyFormat && !string.IsNullOrEmpty(unit) ? " [" + unit + "]" : string.Empty);
+                Columns[i].HeaderText = HeaderText(i);
+        }
+
+        /// <summary>
+        /// The header of a column: the translated name, and the unit of a money column.
+        /// </summary>
+        private string HeaderText(int column)
+        {
+            return headerTexts[column] +
+                   (CellFormats[column] == MoneyFormat && !string.IsNullOrEmpty(unit) ? " [" + unit + "]" : string.Empty);
+        }
+
+        /// <summary>
+        /// The grid makes its columns from the table once it is bound, after the headers were set.
+        /// </summary>
+        protected override void OnDataBindingComplete(DataGridViewBindingCompleteEventArgs e)
+        {
+            base.OnDataBindingComplete(e);
+            ShowHeaders();
         }
 
         public JournalExcelDto GetJournalExcelDto()
@@ -153,8 +170,16 @@ namespace ForexStrategyBuilder.Presentation.Controls
                            FileName = Text + ".xlsx",
                            JournalHeader = Text,
                            CellFormats = CellFormats,
-                           JournalTable = Table.Copy()
+                           JournalTable = CopyTableWithHeaders()
                        };
+        }
+
+        private DataTable CopyTableWithHeaders()
+        {
+            DataTable table = Table.Copy();
+            for (int i = 0; i < table.Columns.Count; i++)
+                table.Columns[i].ColumnName = HeaderText(i);
+            return table;
         }
 
         /// <summary>

@@ -57,7 +57,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
         public bool IsAmbiguousBars { get { return ShowAmbiguousBars; } set { ShowAmbiguousBars = value; } }
         public bool IsTrueCharts { get { return TrueCharts; } set { TrueCharts = value; } }
         public bool IsAutoScroll { get; set; }
-        public bool IsChartShift { get; set; }
+        public bool IsChartShift { get { return ChartShift; } set { ChartShift = value; InitChart(); } }
 
         public Color BackPriceLabel { get; set; }
         public Color ForePriceLabel { get; set; }
@@ -118,9 +118,13 @@ namespace ForexStrategyBuilder.Presentation.Controls
                         operation.OperationPrice);
         }
 
+        /// <summary>
+        /// A bar on which more than one trade was done: which came first, its prices do not tell.
+        /// </summary>
         protected override bool IsAmbiguous(int bar)
         {
-            return false;
+            BarStats stats = GetStats(bar);
+            return stats != null && stats.Operations.FindAll(operation => operation.OperationType != OperationType.Modify).Count > 1;
         }
 
         protected override void OnPaint(PaintEventArgs e)

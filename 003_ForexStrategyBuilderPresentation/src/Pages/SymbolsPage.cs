@@ -431,12 +431,12 @@ namespace ForexStrategyBuilder.Presentation.Pages
             this.ResetAddNewSymbol();
 
             // Spread has a single unit, so its box is locked to that unit.
-            this.cbxSpreadUnit.Items.Add(CommissionType.percents.ToString());
+            this.cbxSpreadUnit.Items.Add("points");
             this.cbxSpreadUnit.SelectedIndex = 0;
             this.cbxSpreadUnit.Enabled = false;
 
             // Slippage also has a single unit, so its box is locked to that unit.
-            this.cbxSlippageUnit.Items.Add(CommissionType.percents.ToString());
+            this.cbxSlippageUnit.Items.Add("points");
             this.cbxSlippageUnit.SelectedIndex = 0;
             this.cbxSlippageUnit.Enabled = false;
 

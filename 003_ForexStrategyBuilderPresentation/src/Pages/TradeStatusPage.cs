@@ -92,6 +92,15 @@ namespace ForexStrategyBuilder.Presentation.Pages
             presenter.View_Leave();
         }
 
+        /// <summary>
+        /// The binding makes the table's columns; the Profit column shows two decimals.
+        /// </summary>
+        private void GridStatus_ColumnAdded(object sender, DataGridViewColumnEventArgs e)
+        {
+            if (e.Column.DataPropertyName == "Profit")
+                e.Column.DefaultCellStyle.Format = "F2";
+        }
+
         #endregion
 
         #region Component Designer
@@ -122,6 +131,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             gridStatus.BorderStyle = BorderStyle.None;
             // The trading flag is an image; the other columns come from the table.
             gridStatus.Columns.Add(new DataGridViewImageColumn {DataPropertyName = "Trading", HeaderText = "Trading", Name = "Trading"});
+            gridStatus.ColumnAdded += GridStatus_ColumnAdded;
             gridStatus.DataSource = bindingSource;
             gridStatus.Dock = DockStyle.Fill;
             gridStatus.EnableHeadersVisualStyles = false;
