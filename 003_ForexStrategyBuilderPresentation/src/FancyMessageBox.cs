@@ -66,7 +66,9 @@ namespace ForexStrategyBuilder.Presentation
             //
             // tbxText
             //
-            tbxText.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            // Docked in the form's padding, above the button: Mono does not resize an anchored
+            // multiline text box with the form.
+            tbxText.Dock = DockStyle.Fill;
             tbxText.BackColor = SystemColors.Window;
             tbxText.Location = new Point(8, 8);
             tbxText.Multiline = true;
@@ -95,6 +97,7 @@ namespace ForexStrategyBuilder.Presentation
             Controls.Add(btnOk);
             Font = new Font("Segoe UI", 9F, FontStyle.Regular, GraphicsUnit.Point, 204);
             MinimizeBox = false;
+            Padding = new Padding(8, 8, 8, 44);
             MaximizeBox = false;
             Name = "FancyMessageBox";
             ShowInTaskbar = false;
