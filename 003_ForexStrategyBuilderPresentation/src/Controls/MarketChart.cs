@@ -119,12 +119,19 @@ namespace ForexStrategyBuilder.Presentation.Controls
         }
 
         /// <summary>
-        /// A bar on which more than one trade was done: which came first, its prices do not tell.
+        /// A bar on which a position was opened and then closed inside the bar, at a price other
+        /// than its close, as by a stop: its prices do not tell the way between the two, as with a
+        /// back-test's ambiguous bar.
         /// </summary>
         protected override bool IsAmbiguous(int bar)
         {
             BarStats stats = GetStats(bar);
-            return stats != null && stats.Operations.FindAll(operation => operation.OperationType != OperationType.Modify).Count > 1;
+            if (stats == null)
+                return false;
+            int entry = stats.Operations.FindIndex(operation =>
+                operation.OperationType == OperationType.Buy || operation.OperationType == OperationType.Sell);
+            return entry >= 0 && stats.Operations.FindLastIndex(operation => operation.OperationType == OperationType.Close &&
+                Math.Abs(operation.OperationPrice - data.Close[bar]) > data.Properties.Point / 2) > entry;
         }
 
         protected override void OnPaint(PaintEventArgs e)
