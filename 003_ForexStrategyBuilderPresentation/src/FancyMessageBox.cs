@@ -1,5 +1,7 @@
 using System;
 using System.Drawing;
+using System.Net;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
 namespace ForexStrategyBuilder.Presentation
@@ -17,7 +19,7 @@ namespace ForexStrategyBuilder.Presentation
             InitializeComponent();
 
             Text = caption;
-            tbxText.Text = text;
+            tbxText.Text = PlainText(text);
         }
 
         /// <summary>
@@ -38,6 +40,19 @@ namespace ForexStrategyBuilder.Presentation
             set { Height = value; }
         }
 
+        /// <summary>
+        /// The messages are written in HTML: the box shows their text, with a line break for each
+        /// break, heading and paragraph.
+        /// </summary>
+        private static string PlainText(string html)
+        {
+            string text = Regex.Replace(html, @"\s*\n\s*", " ");
+            text = Regex.Replace(text, @"\s*(<br\s*/?>|</br>|</?(h\d|p)>)\s*", "\n", RegexOptions.IgnoreCase);
+            text = Regex.Replace(text, "<[^>]*>", string.Empty);
+            text = Regex.Replace(WebUtility.HtmlDecode(text).Trim(), "\n{3,}", "\n\n");
+            return text.Replace("\n", Environment.NewLine);
+        }
+
         private void BtnOk_Click(object sender, EventArgs e)
         {
             Close();
@@ -51,7 +66,9 @@ namespace ForexStrategyBuilder.Presentation
             //
             // tbxText
             //
-            tbxText.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            // Docked in the form's padding, above the button: Mono does not resize an anchored
+            // multiline text box with the form.
+            tbxText.Dock = DockStyle.Fill;
             tbxText.BackColor = SystemColors.Window;
             tbxText.Location = new Point(8, 8);
             tbxText.Multiline = true;
@@ -80,6 +97,7 @@ namespace ForexStrategyBuilder.Presentation
             Controls.Add(btnOk);
             Font = new Font("Segoe UI", 9F, FontStyle.Regular, GraphicsUnit.Point, 204);
             MinimizeBox = false;
+            Padding = new Padding(8, 8, 8, 44);
             MaximizeBox = false;
             Name = "FancyMessageBox";
             ShowInTaskbar = false;

@@ -57,7 +57,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
         public bool IsAmbiguousBars { get { return ShowAmbiguousBars; } set { ShowAmbiguousBars = value; } }
         public bool IsTrueCharts { get { return TrueCharts; } set { TrueCharts = value; } }
         public bool IsAutoScroll { get; set; }
-        public bool IsChartShift { get; set; }
+        public bool IsChartShift { get { return ChartShift; } set { ChartShift = value; InitChart(); } }
 
         public Color BackPriceLabel { get; set; }
         public Color ForePriceLabel { get; set; }
@@ -118,9 +118,20 @@ namespace ForexStrategyBuilder.Presentation.Controls
                         operation.OperationPrice);
         }
 
+        /// <summary>
+        /// A bar on which a position was opened and then closed inside the bar, at a price other
+        /// than its close, as by a stop: its prices do not tell the way between the two, as with a
+        /// back-test's ambiguous bar.
+        /// </summary>
         protected override bool IsAmbiguous(int bar)
         {
-            return false;
+            BarStats stats = GetStats(bar);
+            if (stats == null)
+                return false;
+            int entry = stats.Operations.FindIndex(operation =>
+                operation.OperationType == OperationType.Buy || operation.OperationType == OperationType.Sell);
+            return entry >= 0 && stats.Operations.FindLastIndex(operation => operation.OperationType == OperationType.Close &&
+                Math.Abs(operation.OperationPrice - data.Close[bar]) > data.Properties.Point / 2) > entry;
         }
 
         protected override void OnPaint(PaintEventArgs e)
