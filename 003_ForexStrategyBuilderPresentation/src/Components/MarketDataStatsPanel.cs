@@ -98,7 +98,7 @@ namespace ForexStrategyBuilder.Presentation.Components
 
         public void UpdateInfoPanel(InfoRecord[] records)
         {
-            if (infoPanel.InvokeRequired)
+            if (ParentForm != null && ParentForm.InvokeRequired)
             {
                 // Posts asynchronously, unlike the other cross-thread members, so the caller does
                 // not wait for the repaint and the records array is read later on the UI thread.

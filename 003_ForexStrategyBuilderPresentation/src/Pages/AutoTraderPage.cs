@@ -285,7 +285,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
 
 		public void UpdateMarketInfo(InfoRecord[] infoRecords)
 		{
-			if (this.marketInfoPanel.InvokeRequired)
+			if (base.InvokeRequired)
 			{
 				object[] args = new object[]
 				{
@@ -301,7 +301,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
 
 		public void UpdateAccountInfo(InfoRecord[] infoRecords)
 		{
-			if (this.accountInfoPanel.InvokeRequired)
+			if (base.InvokeRequired)
 			{
 				object[] args = new object[]
 				{
@@ -1133,6 +1133,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
 			this.tbxConnectionId.BorderStyle = BorderStyle.FixedSingle;
 			this.tbxConnectionId.Name = "tbxConnectionId";
 			this.tbxConnectionId.Size = new Size(100, 25);
+			this.tbxConnectionId.TextBox.MinimumSize = this.tbxConnectionId.TextBox.MaximumSize = new Size(100, 0);
 			this.tbxConnectionId.KeyPress += new KeyPressEventHandler(this.tbxConnectionId_KeyPress);
 			this.tbxConnectionId.TextChanged += new EventHandler(this.tbxConnectionId_TextChanged);
 			this.btnConnectionAdd.DisplayStyle = ToolStripItemDisplayStyle.Image;
