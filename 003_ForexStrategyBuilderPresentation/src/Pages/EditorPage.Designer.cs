@@ -379,6 +379,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             // 
             this.tbxCollectionId.Name = "tbxCollectionId";
             this.tbxCollectionId.Size = new System.Drawing.Size(125, 25);
+            this.tbxCollectionId.TextBox.MinimumSize = this.tbxCollectionId.TextBox.MaximumSize = new System.Drawing.Size(125, 0);
             this.tbxCollectionId.ToolTipText = "Collection name";
             // 
             // btnAddToCollection

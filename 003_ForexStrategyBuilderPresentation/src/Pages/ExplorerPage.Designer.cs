@@ -231,6 +231,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
 				// 
 				tbxBar.Name = "tbxBar";
 				tbxBar.Size = new Size(100, 25);
+				tbxBar.TextBox.MinimumSize = tbxBar.TextBox.MaximumSize = new Size(100, 0);
 				tbxBar.ToolTipText = "Bar number";
 				tbxBar.KeyUp += tbxBar_KeyUp;
 				tbxBar.TextChanged += tbxBar_TextChanged;

@@ -1219,6 +1219,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             // 
             this.tbxCollectionId.Name = "tbxCollectionId";
             this.tbxCollectionId.Size = new System.Drawing.Size(125, 25);
+            this.tbxCollectionId.TextBox.MinimumSize = this.tbxCollectionId.TextBox.MaximumSize = new System.Drawing.Size(125, 0);
             this.tbxCollectionId.ToolTipText = "Generator will save the strategies in that collection.";
             // 
             // splitter2

@@ -417,6 +417,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             // 
             this.tbxSearch.Name = "tbxSearch";
             this.tbxSearch.Size = new Size(150, 25);
+            this.tbxSearch.TextBox.MinimumSize = this.tbxSearch.TextBox.MaximumSize = new Size(150, 0);
             this.tbxSearch.ToolTipText = "Search in indicators' title, description or author.";
             this.tbxSearch.KeyUp += this.TbxSearch_KeyUp;
             // 
