@@ -298,7 +298,8 @@ namespace ForexStrategyBuilder.Presentation.Pages
 			toolStripSideBar.Width = pnlLeft.Width + 10;
 			toolStripSideBar.Location = new Point(-5, 3);
 			ddbBuilderTrader.Margin = new Padding(8, 1, 0, 0);
-			ddbBuilderTrader.Width = pnlLeft.Width - 6;
+			// Mono lays the button out 9 wider, for its drop-down arrow; 6 less would not fit the strip.
+			ddbBuilderTrader.Width = pnlLeft.Width - 15;
 
 			sideBar.Width = pnlLeft.Width;
 			// The bar starts one pixel above the strip's bottom edge and is one pixel taller, so
