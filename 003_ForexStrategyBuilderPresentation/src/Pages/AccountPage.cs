@@ -619,7 +619,6 @@ namespace ForexStrategyBuilder.Presentation.Pages
             // 
             // errorProvider
             // 
-            errorProvider.BlinkRate = 0;
             errorProvider.BlinkStyle = ErrorBlinkStyle.NeverBlink;
             errorProvider.ContainerControl = this;
             errorProvider.Icon = (Icon) resources.GetObject("errorProvider.Icon");

@@ -671,7 +671,6 @@ namespace ForexStrategyBuilder.Presentation.Pages
             // 
             // errorProvider
             // 
-            this.errorProvider.BlinkRate = 0;
             this.errorProvider.BlinkStyle = System.Windows.Forms.ErrorBlinkStyle.NeverBlink;
             this.errorProvider.ContainerControl = this;
             this.errorProvider.Icon = ((System.Drawing.Icon)(resources.GetObject("errorProvider.Icon")));
