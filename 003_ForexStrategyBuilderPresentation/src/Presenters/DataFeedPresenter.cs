@@ -189,13 +189,15 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                 return;
 
             this.dataFeedPage.SetBusyStatus(true);
-            // Checked symbols that the chosen source does not know yet are registered as
-            // InstrumentType.Unknown before the download, and each addition is written to the log.
+            // Checked symbols that the chosen source does not know yet are registered before the
+            // download, as InstrumentType.Forex when the name passes as a Forex symbol, else as
+            // InstrumentType.Unknown, and each addition is written to the log.
             checkedSymbols.ToList().ForEach(symbol =>
             {
                 if (this.dataSourceManager.IsSymbol(text, symbol))
                     return;
-                this.dataSourceManager.AddSymbol(text, symbol, InstrumentType.Unknown);
+                bool isForex = string.IsNullOrEmpty(this.dataSourceManager.ValidateSymbolName(symbol, InstrumentType.Forex));
+                this.dataSourceManager.AddSymbol(text, symbol, isForex ? InstrumentType.Forex : InstrumentType.Unknown);
                 this.dataFeedPage.AppendLogMessage(
                     string.Format(this.translationManager.T("General", "The symbol {0} was added to data source {1}."), symbol,
                         text));

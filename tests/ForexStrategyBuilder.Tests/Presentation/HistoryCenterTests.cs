@@ -1,8 +1,10 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using ForexStrategyBuilder.Infrastructure.Entities;
+using ForexStrategyBuilder.Infrastructure.Enums;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
 using ForexStrategyBuilder.Presentation.Pages;
 using ForexStrategyBuilder.Tests.Core;
@@ -40,6 +42,45 @@ namespace ForexStrategyBuilder.Tests.Presentation
                 string[] bars = File.ReadAllLines(Path.Combine(dataDir, "EURUSD60.csv"));
                 Assert.Equal(500, bars.Length);
                 Assert.StartsWith(from.ToString("yyyy-MM-dd") + "\t00:00\t1.3\t1.302", bars[0]);
+            }
+        }
+
+        [Fact]
+        public void SymbolDownloadedNewToTheDataSourceIsAddedAsForexWithItsTruePrices()
+        {
+            using (var host = new PageHost())
+            {
+                string serverFolder = host.Folders.Folder("Server");
+                File.WriteAllLines(Path.Combine(serverFolder, "AUDUSD60.csv"), Enumerable.Range(0, 48).Select(bar =>
+                    string.Format("2024-01-{0:00}\t{1:00}:00\t0.66012\t0.66051\t0.65978\t0.66034\t{2}", 1 + bar / 24, bar % 24, 100 + bar)));
+                var dataSourceManager = host.Resolve<IDataSourceManager>();
+                string dataDir = dataSourceManager.GetFullDataDirPath("FSB Demo data");
+                Directory.CreateDirectory(dataDir);
+                string address;
+                using (Process server = UserFolders.StartServer("DataDownloadServer", serverFolder, out address))
+                {
+                    try
+                    {
+                        var manager = host.Resolve<IDataDownloadManager>();
+                        manager.Settings.DataServerUrl = address;
+                        manager.Settings.CheckedSymbols = new[] {"AUDUSD"};
+                        var center = host.Show<HistoryCenterPage>("History Center");
+                        center.SetActivePage("Data Download", null);
+                        var page = (DataFeedPage) center.Content;
+                        ((Button) page.Controls.Find("btnDownload", true).Single()).PerformClick();
+                        Assert.True(host.WaitFor(() => !manager.IsRunning, 30));
+                    }
+                    finally
+                    {
+                        server.Kill();
+                    }
+                }
+
+                InstrumentProperties properties = dataSourceManager.GetSymbol("FSB Demo data", "AUDUSD");
+                Assert.Equal(InstrumentType.Forex, properties.InstrType);
+                Assert.Equal(5, properties.Digits);
+                Assert.Equal("2024-01-01\t00:00\t0.66012\t0.66051\t0.65978\t0.66034\t100",
+                    File.ReadLines(Path.Combine(dataDir, "AUDUSD60.csv")).First());
             }
         }
     }
