@@ -298,7 +298,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
 			toolStripSideBar.Width = pnlLeft.Width + 10;
 			toolStripSideBar.Location = new Point(-5, 3);
 			ddbBuilderTrader.Margin = new Padding(8, 1, 0, 0);
-			// Mono lays the button out 9 wider, for its drop-down arrow; 6 less would not fit the strip.
+			// Mono adds 9 to the button's width for its drop-down arrow, which leaves it 6 narrower than the panel.
 			ddbBuilderTrader.Width = pnlLeft.Width - 15;
 
 			sideBar.Width = pnlLeft.Width;
