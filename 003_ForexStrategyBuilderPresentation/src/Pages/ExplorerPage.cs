@@ -487,6 +487,9 @@ namespace ForexStrategyBuilder.Presentation.Pages
 				// The chart takes a third of the right panel height; with the designer height of
 				// 361 that is 120 pixels.
 				explorerChart.Height = pnlRightBase.Height / 3;
+				// Under Mono, items that the designer-size layout put in the overflow get their place
+				// on the strip back only on a second layout at the new width.
+				toolStrip.PerformLayout();
 			}
 			catch (Exception)
 			{
