@@ -6,7 +6,9 @@ namespace ForexStrategyBuilder.Infrastructure.Entities
         public ListParam()
         {
             Caption = string.Empty;
-            ItemList = new string[0];
+            // One empty item that the default Index and Text name, so that a parameter that an
+            // indicator leaves unset, such as a missing logic rule, still shows as a list.
+            ItemList = new[] {string.Empty};
             Text = string.Empty;
             ToolTip = string.Empty;
         }
