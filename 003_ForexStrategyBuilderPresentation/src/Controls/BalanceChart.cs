@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Globalization;
+using System.Linq;
 using System.Windows.Forms;
 using ForexStrategyBuilder.Infrastructure.Entities;
 using ForexStrategyBuilder.Infrastructure.Enums;
@@ -99,9 +100,9 @@ namespace ForexStrategyBuilder.Presentation.Controls
                 minValue -= 1;
                 maxValue += 1;
             }
+            // The labels between the ends can be the longer ones ("10000.5" between 9999 and 10001).
             using (Graphics g = CreateGraphics())
-                labelWidth = (int) Math.Max(g.MeasureString(Label(minValue), Font).Width,
-                                            g.MeasureString(Label(maxValue), Font).Width) + 2 * Space;
+                labelWidth = (int) Enumerable.Range(0, 5).Max(i => g.MeasureString(Label(GridValue(i)), Font).Width) + 2 * Space;
         }
 
         #endregion Public methods
@@ -111,6 +112,12 @@ namespace ForexStrategyBuilder.Presentation.Controls
         private static string Label(double value)
         {
             return value.ToString("0.##", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary> The value of the i-th of the five grid lines, from the bottom. </summary>
+        private double GridValue(int i)
+        {
+            return minValue + (maxValue - minValue) * i / 4;
         }
 
         private float ChartRight
@@ -148,7 +155,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
             using (var foreBrush = new SolidBrush(ForeColor))
                 for (int i = 0; i <= 4; i++)
                 {
-                    double value = minValue + (maxValue - minValue) * i / 4;
+                    double value = GridValue(i);
                     g.DrawLine(gridPen, Space, Y(value), ChartRight, Y(value));
                     g.DrawString(Label(value), Font, foreBrush, ChartRight + Space, Y(value) - Font.Height / 2f);
                 }
