@@ -8,7 +8,7 @@ namespace ForexStrategyBuilder.Core.Setup
     /// <summary>
     /// Prepares the services when the program starts: the user folders, the log, the settings and
     /// what they name (profiles, data sources, custom indicators and account statistics, the generator database, the markets),
-    /// the licence, the usage reporter and the updates.
+    /// the licence, the usage reporter and the removal of older versions.
     /// </summary>
     public class OnStartup : IOnStartup
     {
@@ -98,8 +98,6 @@ namespace ForexStrategyBuilder.Core.Setup
             reporterService.ManageStarted();
 
             updateHelper.DeleteOlderVersions();
-            updateHelper.StartMTFilesUpdater();
-            updateHelper.StartLanguageUpdater();
         }
     }
 }

@@ -467,6 +467,9 @@ namespace ForexStrategyBuilder.Presentation.Components
             {
                 scrollBar.Enabled = false;
                 scrollBar.Visible = false;
+                // Mono keeps a hidden scroll bar as the active control, where no key reaches the
+                // program's shortcuts, so the layout takes the focus back.
+                if (ActiveControl == scrollBar) Focus();
                 scrollBar.Value = 0;
             }
             else

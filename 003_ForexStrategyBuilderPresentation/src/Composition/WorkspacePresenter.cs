@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
+using ForexStrategyBuilder.Core.Interfaces;
 
 using ForexStrategyBuilder.Infrastructure;
 using ForexStrategyBuilder.Infrastructure.Entities;
@@ -43,6 +44,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
         private readonly ITraderManager _traderManager;                         // The trader manager object
         private readonly ITranslationManager _translationManager;               // The translation manager object
         private readonly IUndoManager _undoManager;                             // The undo object
+        private readonly IUpdateHelper _updateHelper;                           // The expert advisor and language updaters
         private readonly IWebService _webService;                               // Web service functionality
         private IWorkspace _workspace;                                          // The view being controlled
 
@@ -76,12 +78,13 @@ namespace ForexStrategyBuilder.Presentation.Composition
         /// <param name="eaManager">The EaManager object.</param>
         /// <param name="functions">Functions object.</param>
         /// <param name="translationManager">The TranslationManager object.</param>
+        /// <param name="updateHelper">The UpdateHelper object.</param>
         public WorkspacePresenter(IPageFactory pageFactory, IEventAggregator eventAggregator, ILogger logger,
             IStrategyManager strategyManager, IStrategyHolder strategyHolder, IProfileManager profileManager,
             IDataSourceManager dataSourceManager, IDirStructure dirStructure, IDialogService dialogService,
             ISettings settings, IUndoManager undoManager, ISplashScreenManager splashScreenManager,
             ITraderManager traderManager, IIoHelper ioHelper, IWebService webService, IEaManager eaManager,
-            IFunctions functions, ITranslationManager translationManager)
+            IFunctions functions, ITranslationManager translationManager, IUpdateHelper updateHelper)
         {
             if (pageFactory == null)             throw new ArgumentNullException("pageFactory");
             if (eventAggregator == null)         throw new ArgumentNullException("eventAggregator");
@@ -101,6 +104,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             if (eaManager == null)               throw new ArgumentNullException("eaManager");
             if (functions == null)               throw new ArgumentNullException("functions");
             if (translationManager == null)      throw new ArgumentNullException("translationManager");
+            if (updateHelper == null)            throw new ArgumentNullException("updateHelper");
 
             _pageFactory = pageFactory;
             _eventAggregator = eventAggregator;
@@ -120,6 +124,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             _eaManager = eaManager;
             _functions = functions;
             _translationManager = translationManager;
+            _updateHelper = updateHelper;
         }
 
         #endregion Initializing & Final
@@ -655,7 +660,12 @@ namespace ForexStrategyBuilder.Presentation.Composition
         private void EventAggregator_StrategySaveAsRequest(object sender, StrategyEventArgs e)
         {
             try
-            { _strategyManager.SaveAsStrategy(e.Strategy); }
+            {
+                if (_settings.IsProfessionalMode)
+                    _strategyManager.SaveAsStrategy(e.Strategy);
+                else
+                    _dialogService.LicenseRequired(_translationManager.T("General", "You can save your strategy after purchasing a license."));
+            }
             catch (Exception exception)
             { ExceptionManager.Publish(exception, this, sender, e); throw; }
         }
@@ -1505,6 +1515,10 @@ namespace ForexStrategyBuilder.Presentation.Composition
 
                 // The splash screen stays open until the layout is restored.
                 _splashScreenManager.CloseSplashScreen();
+
+                // The updaters report in the warning bar, so they start once the window is shown.
+                _updateHelper.StartMTFilesUpdater();
+                _updateHelper.StartLanguageUpdater();
 
                 // History data download dialog
                 if (_settings.IsFirstDataImport)

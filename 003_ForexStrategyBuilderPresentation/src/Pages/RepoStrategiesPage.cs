@@ -100,6 +100,9 @@ namespace ForexStrategyBuilder.Presentation.Pages
         private void pnlIndex_Resize(object sender, EventArgs e)
         {
             ResizeControls();
+            // Under Mono, items that the designer-size layout put in the overflow get their place
+            // on the strip back only on a second layout at the new width.
+            toolStrip1.PerformLayout();
         }
 
         /// <summary>

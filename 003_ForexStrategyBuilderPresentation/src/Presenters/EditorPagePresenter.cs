@@ -1160,7 +1160,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                 this.RefreshSlotEditor();
                 // The undo state is pushed after the slots are removed, so the next Undo restores
                 // the closing filters.
-                this.iundoManager.Push(strategy); // Store
+                this.PushStrategyInUndoStack(); // Store
             }
             catch (Exception ex)
             {

@@ -3,8 +3,10 @@ using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
 using System.Text.RegularExpressions;
+using System.Windows.Forms;
 using ForexStrategyBuilder.Infrastructure.Enums;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
+using ForexStrategyBuilder.Presentation.Interfaces;
 using Unity;
 using Xunit;
 
@@ -27,7 +29,6 @@ namespace ForexStrategyBuilder.Tests.Core
         [Fact]
         public void OnStartupPreparesTheServicesAndOnClosingSavesTheSettings()
         {
-            container.Resolve<ISettings>().UpdateUrl = "http://127.0.0.1:1";
             container.Resolve<IOnStartup>().Initialize();
             IDirStructure dirs = container.Resolve<IDirStructure>();
 
@@ -156,11 +157,19 @@ namespace ForexStrategyBuilder.Tests.Core
             }
         }
 
+        /// <summary> The updaters start once the main window is shown, so that it shows their notice. </summary>
         private static void Start(string updateUrl)
         {
             IUnityContainer started = Program.CreateContainer();
-            started.Resolve<ISettings>().UpdateUrl = updateUrl;
+            var settings = started.Resolve<ISettings>();
+            settings.UpdateUrl = updateUrl;
             started.Resolve<IOnStartup>().Initialize();
+            settings.IsFirstDataImport = false;
+            using (var mainForm = (Form) started.Resolve<IMainForm>())
+            {
+                mainForm.Show();
+                Application.DoEvents();
+            }
         }
     }
 }

@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using ForexStrategyBuilder.Infrastructure.Entities;
 using ForexStrategyBuilder.Infrastructure.Enums;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
 using ForexStrategyBuilder.Presentation.Controls;
 using ForexStrategyBuilder.Presentation.Entities;
+using ForexStrategyBuilder.Presentation.Interfaces;
 using ForexStrategyBuilder.Presentation.Pages;
 using ForexStrategyBuilder.Tests.Core;
 using Xunit;
@@ -163,6 +165,41 @@ namespace ForexStrategyBuilder.Tests.Presentation
             double applied = strategyHolder.GetStrategy(StrategyName).Slot[1].IndParam.NumParam[0].Value;
             Assert.True(balances.Distinct().Count() > 1);
             Assert.Equal(balances.Max(), balances[(int) applied - 1]);
+        }
+
+        [Fact]
+        public void AStrategySavedFromTheCollectionsPageWithoutALicenceIsNotWritten()
+        {
+            // The workspace, once loaded in the main window, handles the page's save request.
+            using (var mainWindow = new Form())
+            {
+                mainWindow.Controls.Add((Control) host.Resolve<IWorkspace>());
+                mainWindow.Show();
+                Control editor = ShowToolPage("Editor");
+                Assert.True(host.WaitFor(() => backtestManager.GetStatsBuffer(StrategyName) != null, 60));
+                PageHost.Field<ToolStripButton>(editor, "btnAddToCollection").PerformClick();
+                var page = host.Show<CollectionsPage>("Collections");
+                typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(Find<TopStrategyRecord>(page).Single(), new object[] {EventArgs.Empty});
+
+                // Each dialog that the save opens is noted and closed.
+                var dialogs = new List<string>();
+                using (var timer = new Timer {Interval = 100, Enabled = true})
+                {
+                    timer.Tick += (sender, e) =>
+                    {
+                        foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(form => form.Modal).ToArray())
+                        {
+                            dialogs.Add(dialog.Text);
+                            dialog.Close();
+                        }
+                    };
+                    PageHost.Field<ToolStripButton>(page, "btnSaveAsStrategy").PerformClick();
+                }
+
+                Assert.Equal(new[] {"A professional license is required!"}, dialogs);
+                Assert.Empty(Directory.GetFiles(host.Resolve<IDirStructure>().PathStrategies, "*.xml"));
+            }
         }
     }
 }

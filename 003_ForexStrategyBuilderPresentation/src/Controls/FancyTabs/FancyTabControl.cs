@@ -577,10 +577,11 @@ namespace ForexStrategyBuilder.Presentation.Controls.FancyTabs
         {
             ITheme itheme = themeManager.Theme;
 
-            if (tabsHolder.Controls.Count == 0)
+            // Under Mono, removing the last, selected tab raises Enter before SelectAfterRemoval
+            // moves selectedIndex off the removed tab; the selection then sets the colour.
+            if (tabsHolder.Controls.Count == 0 || selectedIndex >= tabsHolder.Controls.Count)
                 return;
 
-            // selectedIndex must point at an existing tab whenever any tab exists.
             var fancyTab = (FancyTab)tabsHolder.Controls[selectedIndex];
             // A Selected state means the control does not have focus, so the border uses the
             // colour for the unfocused control instead of a busy colour.
