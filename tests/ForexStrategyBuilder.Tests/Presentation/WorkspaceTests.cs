@@ -18,10 +18,7 @@ namespace ForexStrategyBuilder.Tests.Presentation
             using (var host = new PageHost())
             using (var form = new Form())
             {
-                var workspace = (Workspace) host.Resolve<IWorkspace>();
-                workspace.Dock = DockStyle.Fill;
-                form.Controls.Add(workspace);
-                form.Show();
+                Workspace workspace = ShowWorkspace(host, form);
 
                 host.Resolve<IPageFactory>().NavigateToPage("Start Page", "CentralRegion", null);
 
@@ -38,10 +35,7 @@ namespace ForexStrategyBuilder.Tests.Presentation
             using (var host = new PageHost())
             using (var form = new Form())
             {
-                var workspace = (Workspace) host.Resolve<IWorkspace>();
-                workspace.Dock = DockStyle.Fill;
-                form.Controls.Add(workspace);
-                form.Show();
+                Workspace workspace = ShowWorkspace(host, form);
                 var pageFactory = host.Resolve<IPageFactory>();
                 pageFactory.NavigateToPage("Start Page", "CentralRegion", null);
                 pageFactory.NavigateToPage("Control Panel", "CentralRegion", null);
@@ -56,6 +50,15 @@ namespace ForexStrategyBuilder.Tests.Presentation
                 Assert.Equal(0, workspace.MainTabControl.SelectedIndex);
                 Assert.True(((Control) workspace.MainTabControl.TabPages[0]).Visible);
             }
+        }
+
+        private static Workspace ShowWorkspace(PageHost host, Form form)
+        {
+            var workspace = (Workspace) host.Resolve<IWorkspace>();
+            workspace.Dock = DockStyle.Fill;
+            form.Controls.Add(workspace);
+            form.Show();
+            return workspace;
         }
 
         private static IEnumerable<Control> Descendants(Control control)
