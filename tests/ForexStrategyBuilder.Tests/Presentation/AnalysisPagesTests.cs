@@ -74,20 +74,9 @@ namespace ForexStrategyBuilder.Tests.Presentation
             return (Control) strategyPage.Content;
         }
 
-        private static IEnumerable<T> Find<T>(Control parent)
-        {
-            foreach (Control control in parent.Controls)
-            {
-                if (control is T)
-                    yield return (T) (object) control;
-                foreach (T child in Find<T>(control))
-                    yield return child;
-            }
-        }
-
         private void StartWhenCalculated(Control page)
         {
-            Button start = Find<Button>(page).Single(button => button.Name == "btnStartStop");
+            Button start = PageHost.Find<Button>(page).Single(button => button.Name == "btnStartStop");
             Assert.True(host.WaitFor(() => backtestManager.GetStatsBuffer(StrategyName) != null && start.Enabled, 60));
             start.PerformClick();
         }
@@ -108,10 +97,10 @@ namespace ForexStrategyBuilder.Tests.Presentation
             Control generator = ShowToolPage("Generator");
             StartWhenCalculated(generator);
             Assert.True(host.WaitFor(() => collections.Collections.Any(id => collections.RecordsList(id).Count >= 3), 60));
-            Find<Button>(generator).Single(button => button.Name == "btnStartStop").PerformClick();
+            PageHost.Find<Button>(generator).Single(button => button.Name == "btnStartStop").PerformClick();
 
             var page = host.Show<CollectionsPage>("Collections");
-            TopStrategyRecord[] records = Find<TopStrategyRecord>(page).ToArray();
+            TopStrategyRecord[] records = PageHost.Find<TopStrategyRecord>(page).ToArray();
             List<CollectionDto> collected = collections.RecordsList(collections.Collections[0]);
             Assert.True(records.Length >= 3);
             Assert.All(records, record => Assert.True(
@@ -122,10 +111,10 @@ namespace ForexStrategyBuilder.Tests.Presentation
         public void MultiMarketsStartedFromItsPageDrawsTheBalanceOfThePlainBacktest()
         {
             Control page = ShowToolPage("Multi Markets");
-            Find<Button>(page).Single(button => button.Name == "btnAddMarket").PerformClick();
+            PageHost.Find<Button>(page).Single(button => button.Name == "btnAddMarket").PerformClick();
             StartWhenCalculated(page);
-            Button start = Find<Button>(page).Single(button => button.Name == "btnStartStop");
-            var chart = Find<System.Windows.Forms.DataVisualization.Charting.Chart>(page).Single();
+            Button start = PageHost.Find<Button>(page).Single(button => button.Name == "btnStartStop");
+            var chart = PageHost.Find<System.Windows.Forms.DataVisualization.Charting.Chart>(page).Single();
             Assert.True(host.WaitFor(() => start.Enabled && start.Text == "Start" && chart.Series.Count == 1, 60));
 
             IStatsBuffer plain = backtestManager.GetStatsBuffer(StrategyName);
@@ -142,7 +131,7 @@ namespace ForexStrategyBuilder.Tests.Presentation
             profileManager.ChangeProfile(profile);
 
             Control optimizer = ShowToolPage("Optimizer");
-            OptionStripOptimizerParameter[] strips = Find<OptionStripOptimizerParameter>(optimizer).ToArray();
+            OptionStripOptimizerParameter[] strips = PageHost.Find<OptionStripOptimizerParameter>(optimizer).ToArray();
             foreach (OptionStripOptimizerParameter strip in strips)
                 strip.OptionChecked = false;
             OptionStripOptimizerParameter period = strips.Single(strip => strip.SlotNumber == 1 && strip.NumParam == 0);
@@ -151,7 +140,7 @@ namespace ForexStrategyBuilder.Tests.Presentation
             period.NudMaximum = new NudDto { Minimum = 1, Maximum = 40, Increment = 1, Value = 30 };
             period.NudStep = new NudDto { Minimum = 1, Maximum = 10, Increment = 1, Value = 1 };
             StartWhenCalculated(optimizer);
-            Button start = Find<Button>(optimizer).Single(button => button.Name == "btnStartStop");
+            Button start = PageHost.Find<Button>(optimizer).Single(button => button.Name == "btnStartStop");
             Assert.True(host.WaitFor(() => start.Enabled && start.Text == "Start", 60));
 
             IDataSet dataSet = host.Resolve<IDataHolder>().GetData(eurusd);
@@ -180,7 +169,7 @@ namespace ForexStrategyBuilder.Tests.Presentation
                 PageHost.Field<ToolStripButton>(editor, "btnAddToCollection").PerformClick();
                 var page = host.Show<CollectionsPage>("Collections");
                 typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Invoke(Find<TopStrategyRecord>(page).Single(), new object[] {EventArgs.Empty});
+                    .Invoke(PageHost.Find<TopStrategyRecord>(page).Single(), new object[] {EventArgs.Empty});
 
                 // Each dialog that the save opens is noted and closed.
                 var dialogs = new List<string>();

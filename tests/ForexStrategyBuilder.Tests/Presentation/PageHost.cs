@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -70,6 +71,18 @@ namespace ForexStrategyBuilder.Tests.Presentation
                 System.Threading.Thread.Sleep(20);
             }
             return condition();
+        }
+
+        /// <summary> The controls of type T inside a control, each before its own children. </summary>
+        public static IEnumerable<T> Find<T>(Control parent)
+        {
+            foreach (Control control in parent.Controls)
+            {
+                if (control is T)
+                    yield return (T) (object) control;
+                foreach (T child in Find<T>(control))
+                    yield return child;
+            }
         }
 
         /// <summary> A private field of a page or a control. </summary>

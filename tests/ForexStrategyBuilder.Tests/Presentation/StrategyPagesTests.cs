@@ -63,17 +63,6 @@ namespace ForexStrategyBuilder.Tests.Presentation
             return strategy.StrategyName;
         }
 
-        private static T Find<T>(Control parent) where T : Control
-        {
-            foreach (Control control in parent.Controls)
-            {
-                T found = control as T ?? Find<T>(control);
-                if (found != null)
-                    return found;
-            }
-            return null;
-        }
-
         /// <summary> The count of trades that the statistics panel shows, or null. </summary>
         private static string ShownTrades(InfoPanel panel)
         {
@@ -105,8 +94,8 @@ namespace ForexStrategyBuilder.Tests.Presentation
                 form.Controls.Add(split);
                 form.Show();
 
-                InfoPanel statistics = Find<InfoPanel>(Find<StrategyOutputPanel>(editor));
-                JournalByPositions journal = Find<JournalByPositions>(journalPage);
+                InfoPanel statistics = PageHost.Find<InfoPanel>(PageHost.Find<StrategyOutputPanel>(editor).First()).First();
+                JournalByPositions journal = PageHost.Find<JournalByPositions>(journalPage).First();
                 // Bar Opening and Bar Closing alone give no direction, so no trade.
                 RunUntil(() => ShownTrades(statistics) == "0");
                 Assert.Equal(0, journal.RowCount);

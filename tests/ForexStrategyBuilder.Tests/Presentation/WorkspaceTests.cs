@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -41,7 +40,7 @@ namespace ForexStrategyBuilder.Tests.Presentation
                 pageFactory.NavigateToPage("Control Panel", "CentralRegion", null);
 
                 // The click selects the tab, and a middle click closes it as its close button does.
-                Control tab = Descendants((Control) workspace.MainTabControl).OfType<FancyTab>().Single(t => t.Text == "Control Panel");
+                Control tab = PageHost.Find<FancyTab>((Control) workspace.MainTabControl).Single(t => t.Text == "Control Panel");
                 tab.Select();
                 typeof(Control).GetMethod("OnMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
                     .Invoke(tab, new object[] {new MouseEventArgs(MouseButtons.Middle, 1, 5, 5, 0)});
@@ -59,11 +58,6 @@ namespace ForexStrategyBuilder.Tests.Presentation
             form.Controls.Add(workspace);
             form.Show();
             return workspace;
-        }
-
-        private static IEnumerable<Control> Descendants(Control control)
-        {
-            return control.Controls.Cast<Control>().SelectMany(child => new[] {child}.Concat(Descendants(child)));
         }
     }
 }
