@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using ForexStrategyBuilder.Core.Interfaces;
+using ForexStrategyBuilder.Infrastructure;
 using ForexStrategyBuilder.Infrastructure.Entities;
 using ForexStrategyBuilder.Infrastructure.Enums;
 using ForexStrategyBuilder.Infrastructure.Events;
@@ -349,13 +350,13 @@ namespace ForexStrategyBuilder.Core
                     // The shift is requested only when the period differs and the indicator does
                     // not already use the previous bar's value. A symbol change alone never sets
                     // it.
+                    isOsMa = iindicatorSlot.SlotType == SlotTypes.CloseFilter;
                     calculateUsePreviousVersion =
                         isNormalize
                         && !iindicator.UsePreviousBarValue
                         && !isOsMa
                         ? 1
                         : 0;
-                    isOsMa = iindicatorSlot.SlotType == SlotTypes.CloseFilter;
                 }
                 // Components are normalized against the strategy's own data set, not the one the
                 // indicator was calculated on.
@@ -385,6 +386,11 @@ namespace ForexStrategyBuilder.Core
 
         private void backtestWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                ExceptionManager.Publish(e.Error, this);
+                return;
+            }
             BacktestObject backtestObject = (BacktestObject)e.Result;
             OnStrategyBacktested(new StrategyBacktestEventArgs(backtestObject));
         }
