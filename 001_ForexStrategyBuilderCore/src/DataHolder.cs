@@ -416,6 +416,7 @@ namespace ForexStrategyBuilder.Core
                 // to build.
                 if (isAllIntraBarsLoaded && numberOfnLoadedIntraBars > 0)
                 {
+                    loadingIntraBarDataQueue.Remove(dataId);
                     LoadIntrabarData(dataId);
                 }
             }
@@ -485,27 +486,30 @@ namespace ForexStrategyBuilder.Core
                 return;
             }
 
-            DataId dataId = dataSet.DataId;
-
-            // Add instrument properties
-            dataSet.Properties = (IInstrumentProperties) dataSourceManager.GetSymbol(dataId.Source, dataId.Symbol);
-
-            // Check data age
-            CheckAgeOfData(dataSet);
-
-            // Continue with loaded dataset
-            DataParams dataParams = dataSet.DataParams;
-            if (dataParams.IsLongData)
+            lock (lockDataList)
             {
-                OnLongDataFileLoaded(dataSet);
-            }
-            else
-            {
-                OnRegularDataFileLoaded(dataSet);
-            }
+                DataId dataId = dataSet.DataId;
 
-            // Try to load next higher dataset
-            LoadNextHigherIntrabarData(dataId);
+                // Add instrument properties
+                dataSet.Properties = (IInstrumentProperties) dataSourceManager.GetSymbol(dataId.Source, dataId.Symbol);
+
+                // Check data age
+                CheckAgeOfData(dataSet);
+
+                // Continue with loaded dataset
+                DataParams dataParams = dataSet.DataParams;
+                if (dataParams.IsLongData)
+                {
+                    OnLongDataFileLoaded(dataSet);
+                }
+                else
+                {
+                    OnRegularDataFileLoaded(dataSet);
+                }
+
+                // Try to load next higher dataset
+                LoadNextHigherIntrabarData(dataId);
+            }
         }
 
         /// <summary>
@@ -568,16 +572,19 @@ namespace ForexStrategyBuilder.Core
         /// </summary>
         private void OnDataFileLoadingError(object sender, DataIdEventArgs e)
         {
-            DataId dataId = e.DataId;
-            if (!badDataList.Contains(dataId))
+            lock (lockDataList)
             {
-                badDataList.Add(dataId);
+                DataId dataId = e.DataId;
+                if (!badDataList.Contains(dataId))
+                {
+                    badDataList.Add(dataId);
+                }
+
+                OnDataFileNotLoaded(new DataIdEventArgs(dataId));
+
+                // Try to load next higher dataset
+                LoadNextHigherIntrabarData(dataId);
             }
-
-            OnDataFileNotLoaded(new DataIdEventArgs(dataId));
-
-            // Try to load next higher dataset
-            LoadNextHigherIntrabarData(dataId);
         }
 
         private void OnRegularDataFileLoaded(IDataSet dataSet)
