@@ -177,6 +177,7 @@ namespace ForexStrategyBuilder.Core.DataImport
                 if (percentDone > 100) percentDone = 100;
                 OnTotalProgressChanged(new ProgressNumberEventArgs(percentDone));
             }
+            e.Cancel = worker.CancellationPending;
         }
 
         /// <summary>
@@ -231,6 +232,11 @@ namespace ForexStrategyBuilder.Core.DataImport
                     // range.
                     if (n == 0)
                     {
+                        if (resultFile != null)
+                        {
+                            resultFile.Close();
+                            ioHelper.DeleteFile(mt4HistoryMeta.FileTargetPath);
+                        }
                         return;
                     }
                     // The writer must be flushed and closed before the file is reread below for
