@@ -111,9 +111,9 @@ namespace ForexStrategyBuilder.Core
             {
                 // 1st Priority: Current Executable Directory
                 var uri = new Uri(Path.Combine(Environment.CurrentDirectory, @"..\..\User Files"));
-                // Going through Uri escapes spaces as %20 in AbsolutePath, so they are turned back
-                // here. Other escaped characters stay escaped.
-                string defaultPath = Path.GetFullPath(uri.AbsolutePath).Replace("%20", " ");
+                // LocalPath gives the unescaped file system path, keeping the server part of a
+                // network share.
+                string defaultPath = Path.GetFullPath(uri.LocalPath);
 
                 // 2nd Priority: Registry
                 string registryPath = string.Empty;
