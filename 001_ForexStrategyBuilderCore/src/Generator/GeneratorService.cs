@@ -255,8 +255,9 @@ namespace ForexStrategyBuilder.Core.Generator
             }
 
             // random.Next(100) returns a value from 0 to 99, so k is the percentage chance of a
-            // true result. This call does not take objectRandomLocker.
-            return random.Next(100) < k;
+            // true result. This call takes objectRandomLocker.
+            lock (objectRandomLocker)
+                return random.Next(100) < k;
         }
 
         // Get random indicator name weighted by the database statistics
@@ -570,11 +571,9 @@ namespace ForexStrategyBuilder.Core.Generator
                         paramValueNew += dPar;
                         paramValueNew = Math.Round(paramValueNew, numericParam.Point);
 
-                        // The loop ends when the step is smaller than the new value itself.
-                        // Example: 40 → 20.5 changes by 19.5, which is less than 20.5, so the loop
-                        // stops before any backtest. A move is tried only when the change exceeds
-                        // the value it lands on.
-                        if (Math.Abs(paramValueNew - paramValueOld) < paramValueNew)
+                        // The loop ends when the rounded step changes the value by less than
+                        // 0.00001. A move is tried only when the value actually changes.
+                        if (Math.Abs(paramValueNew - paramValueOld) < 0.00001)
                             break;
 
                         numericParam.Value = paramValueNew;
