@@ -160,7 +160,7 @@ namespace ForexStrategyBuilder.Core.Helpers
             catch (Exception exception)
             {
                 error = string.Format("ERROR: \"{0}\" {1}", name, exception.Message);
-                if (!string.IsNullOrEmpty(exception.InnerException.Message))
+                if (exception.InnerException != null && !string.IsNullOrEmpty(exception.InnerException.Message))
                     error += string.Format("{0}\t{1}", Environment.NewLine, exception.InnerException.Message);
                 obj = null;
             }
