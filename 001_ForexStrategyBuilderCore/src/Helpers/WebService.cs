@@ -67,8 +67,8 @@ namespace ForexStrategyBuilder.Core.Helpers
         {
             try
             {
-                // A null proxy here (the Browser setting) makes WebClient bypass all proxies.
-                WebClient webClient = new WebClient { Proxy = GetWebProxy() };
+                // A null proxy here (the Browser setting) is replaced by the system default proxy.
+                WebClient webClient = new WebClient { Proxy = GetWebProxy() ?? WebRequest.DefaultWebProxy };
                 return webClient;
             }
             catch
@@ -88,23 +88,24 @@ namespace ForexStrategyBuilder.Core.Helpers
                 switch ((ProxyType)settings.ProxyType)
                 {
                     case ProxyType.Auto:
-                        // The Browser choice returns null, which callers pass straight to
-                        // WebClient.Proxy.
+                        // The Browser choice returns null; GetWebClient then uses the system
+                        // default proxy.
                         webProxy = null;
                         break;
                     case ProxyType.Custom:
-                        // All three fields must be filled. If any is empty, the Manual setting
+                        // The address must be filled; credentials are added when user name and
+                        // password are both filled. If the address is empty, the Manual setting
                         // yields an empty WebProxy with no address, which means a direct
                         // connection.
-                        if (!string.IsNullOrEmpty(settings.ProxyAddress)
-                            && !string.IsNullOrEmpty(settings.ProxyUsername)
-                            && !string.IsNullOrEmpty(settings.ProxyPassword))
+                        if (!string.IsNullOrEmpty(settings.ProxyAddress))
                         {
                             webProxy.Address =
                                 new Uri(settings.ProxyAddress);
-                            webProxy.Credentials = new NetworkCredential(
-                                settings.ProxyUsername,
-                                settings.ProxyPassword);
+                            if (!string.IsNullOrEmpty(settings.ProxyUsername)
+                                && !string.IsNullOrEmpty(settings.ProxyPassword))
+                                webProxy.Credentials = new NetworkCredential(
+                                    settings.ProxyUsername,
+                                    settings.ProxyPassword);
                         }
                         break;
                     case ProxyType.None:
