@@ -72,7 +72,16 @@ namespace ForexStrategyBuilder.Core.HistData
         {
             var bwLoader = new BackgroundWorker();
             bwLoader.DoWork += BwLoader_DoWork;
-            bwLoader.RunWorkerCompleted += BwLoader_RunWorkerCompleted;
+            bwLoader.RunWorkerCompleted += (sender, e) =>
+            {
+                if (e.Error != null)
+                {
+                    logger.LogError(e.Error.Message);
+                    OnDataFile_NotLoaded(new DataIdEventArgs(dataParams.DataId));
+                    return;
+                }
+                BwLoader_RunWorkerCompleted(sender, e);
+            };
             // Each call starts its own worker, so several loads can run at once and finish in any
             // order.
             bwLoader.RunWorkerAsync(dataParams);
