@@ -89,11 +89,11 @@ namespace ForexStrategyBuilder.Core.HistData
                 // Check for bad data
                 if (Math.Abs(dataSet.Open[bar] - dataSet.Close[bar]) < tinyNumber)
                 {
-                    // A flat bar extends the run only when the previous bar was also flat, or when
-                    // no flat bar has been seen yet; lastBadStart equal to 0 doubles as that "none
-                    // yet" marker.
+                    // A flat bar extends the run when the previous bar was also flat, starts a new
+                    // run after a bar with a real body, or starts one when no flat bar has been
+                    // seen yet; lastBadStart equal to 0 doubles as that "none yet" marker.
                     if (lastBadStart == bar - 1 ||
-                        lastBadStart == 0)
+                        lastBadStart == 0 || badLength == 0)
                     {
                         badLength++;
                         // Holds the index of the latest flat bar in the run, so maxBadStart ends
@@ -430,8 +430,8 @@ namespace ForexStrategyBuilder.Core.HistData
                     lastGap = data.Time[bar];
                 }
             }
-            // Gaps over 5 days are normal for weekly data, so W1 is exempt.
-            if (gap > 5 && data.Period != DataPeriod.W1)
+            // Gaps over 5 days are normal for weekly and longer data, so those periods are exempt.
+            if (gap > 5 && data.Period < DataPeriod.W1)
             {
                 result.AppendLine(string.Format(translationManager.T("Statistics", "Maximum days off") + ": {0} - {1:yyyy-MM-dd HH:mm}.", gap, lastGap));
             }
