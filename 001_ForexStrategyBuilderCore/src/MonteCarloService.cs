@@ -98,11 +98,10 @@ namespace ForexStrategyBuilder.Core
             calculator.Service = this;
             // Integer division truncates: 1000 bars at 15 percent gives 150 bars, 99 bars at 5
             // percent gives 4.
-            int changedBars = sourceDataSet.Bars * Settings.ChangedBarsPercent / 100;
+            int changedBars = Math.Min(sourceDataSet.Bars * Settings.ChangedBarsPercent / 100, sourceDataSet.Bars - 2);
             var list = new List<int>();
-            // Loops until enough distinct bars are drawn; with a percent near 100 the count can
-            // exceed the Bars - 2 candidates and the loop never ends. Zero changed bars still
-            // draws one bar.
+            // Loops until enough distinct bars are drawn; the count is capped at the Bars - 2
+            // candidates so the loop can end. Zero changed bars still draws one bar.
             do
             {
                 // random.Next excludes its upper bound, so picked bars run from 1 to Bars - 2; the

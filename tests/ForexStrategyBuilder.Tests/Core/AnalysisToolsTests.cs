@@ -287,6 +287,8 @@ public class MomentumSign : Indicator
 
             double small = spread(2), large = spread(60);
             Assert.True(large > small, string.Format("spread {0} at 60 % is not above {1} at 2 %", large, small));
+            // Every bar but the first and last is changed; the draw of distinct bars still ends.
+            Assert.True(spread(100) > small);
             Assert.Equal(plain, Backtest(strategy.ShallowCopy()).Backtester.NetMoneyBalance);
         }
 
