@@ -90,6 +90,7 @@ namespace ForexStrategyBuilder.Core.Setup
                 {
                     exception = ex;
                     _logger.LogError("Parsing Instruments: {0}", exception.Message);
+                    throw;
                 }
 
                 return instruments;
