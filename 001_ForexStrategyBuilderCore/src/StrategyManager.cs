@@ -153,12 +153,11 @@ namespace ForexStrategyBuilder.Core
         public bool SaveStrategy(string path, ref IStrategy strategy, StrategyFileStats fileStats)
         {
             // Name and path are taken from the target file before serializing, so the written XML
-            // and the in-memory meta agree. IsDirty is cleared even when the write then fails.
+            // and the in-memory meta agree. IsDirty is cleared only after the write succeeds.
             var strategyName = System.IO.Path.GetFileNameWithoutExtension(path);
             strategy.StrategyMeta.StrategyName = strategyName;
             strategy.StrategyMeta.StrategyPath = path;
             strategy.StrategyMeta.AccessTime = DateTime.Now;
-            strategy.DocStatus.IsDirty = false;
             XmlDocument docStrategy = strategySerializer.SerializeStrategy(strategy, fileStats);
 
             // Write errors are logged and returned as false instead of being thrown.
@@ -171,6 +170,7 @@ namespace ForexStrategyBuilder.Core
                 logger.LogError("Strategy saving: " + exception.Message);
                 return false;
             }
+            strategy.DocStatus.IsDirty = false;
             return true;
         }
 
