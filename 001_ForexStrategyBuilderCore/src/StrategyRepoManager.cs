@@ -64,9 +64,8 @@ namespace ForexStrategyBuilder.Core
                 XmlNodeList recordNodes = records[position].ChildNodes;
                 StrategyRepoRecord record = new StrategyRepoRecord();
 
-                // Starting at index 1 skips the first child of every record. That field is never
-                // read, even if it is one of the names below.
-                for (int i = 1; i < recordNodes.Count; i++)
+                // Every child of the record is read and matched against the names below.
+                for (int i = 0; i < recordNodes.Count; i++)
                 {
                     var nodeName = recordNodes[i].Name;
                     var nodeValue = recordNodes[i].InnerText;
