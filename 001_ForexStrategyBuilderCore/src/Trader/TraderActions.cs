@@ -41,7 +41,7 @@ namespace ForexStrategyBuilder.Core.Trader
         private DataPeriod savedPeriod;
         private DateTime tickLocalTime = DateTime.MinValue;
         private DateTime tickServerTime = DateTime.MinValue;
-        private static int nBarsExit;
+        private int nBarsExit;
         private string savedSymbol;
         private System.Timers.Timer pingTimer;
 
@@ -195,9 +195,13 @@ namespace ForexStrategyBuilder.Core.Trader
 
             lock (feedLocker)
             {
-                // The ping runs on a pool thread. The lock covers only starting the task, not the
-                // ping or PingCompleted.
-                Task<FeedInfo>.Factory.StartNew(PingTerminal).ContinueWith(PingCompleted);
+                // The ping runs on a pool thread. PingCompleted runs under the same lock as tick
+                // handling.
+                Task<FeedInfo>.Factory.StartNew(PingTerminal).ContinueWith(task =>
+                {
+                    lock (feedLocker)
+                        PingCompleted(task);
+                });
             }
         }
 
