@@ -732,6 +732,8 @@ namespace ForexStrategyBuilder.Presentation.Composition
                     enumerator.Dispose();
                 }
 
+                uiStrategyNames.AddRange(tradingStatuses.Keys.Where(name => !realStrategyNames.Contains(name) && !uiStrategyNames.Contains(name)));
+
                 enumerator = uiStrategyNames.GetEnumerator();
                 try
                 {
@@ -741,8 +743,8 @@ namespace ForexStrategyBuilder.Presentation.Composition
 
                         tradingStatuses.TryAdd(idleName, BusyStatus.Ready);
                         // Only names previously marked active are switched back. Already-Ready
-                        // names raise no event. Names no longer on any connection keep whatever
-                        // state was last recorded.
+                        // names raise no event. Names no longer on any connection are treated
+                        // as idle.
                         if (tradingStatuses[idleName] == BusyStatus.Trading)
                         {
                             tradingStatuses[idleName] = BusyStatus.Ready;
