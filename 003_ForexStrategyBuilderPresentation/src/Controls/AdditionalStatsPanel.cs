@@ -265,6 +265,8 @@ namespace ForexStrategyBuilder.Presentation.Controls
 
                 brush.Dispose();
                 DibSection.DrawOnPaint(e.Graphics, dBmp, paintWidth, paintHeight);
+                g.Dispose();
+                dBmp.Dispose();
                 return;
             }
 
@@ -274,6 +276,8 @@ namespace ForexStrategyBuilder.Presentation.Controls
             }
 
             DibSection.DrawOnPaint(e.Graphics, dBmp, paintWidth, paintHeight);
+            g.Dispose();
+            dBmp.Dispose();
         }
 
         private void CalculateListDimensions()
