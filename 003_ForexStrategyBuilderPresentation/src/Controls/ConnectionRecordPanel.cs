@@ -476,7 +476,10 @@ namespace ForexStrategyBuilder.Presentation.Controls
             brush.Dispose();
             tradingBrush.Dispose();
             tradingTextBrush.Dispose();
+            sf.Dispose();
+            g.Dispose();
             ForexStrategyBuilder.Presentation.Utilis.DibSection.DrawOnPaint(e.Graphics, bitmap, Width, Height);
+            bitmap.Dispose();
         }
 
         private void ConnectionRecordPanel_Resize(object sender, EventArgs e)
