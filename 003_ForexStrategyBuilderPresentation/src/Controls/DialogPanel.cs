@@ -143,6 +143,8 @@ namespace ForexStrategyBuilder.Presentation.Controls
 
                 // The frame is composed off-screen and then copied to the screen in one step.
                 DibSection.DrawOnPaint(e.Graphics, bitmap, ClientSize.Width, ClientSize.Height);
+                g.Dispose();
+                bitmap.Dispose();
             }
         }
 
