@@ -420,7 +420,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
             this.xScale = (this.xRight - this.xLeft)/(float) this.chartBars;
 
             // Labels are spaced so they don't overlap, with no more than 20 of them.
-            this.xMarksCount = Math.Min((this.xRight - this.xLeft)/this.xLabelWidth, 20);
+            this.xMarksCount = Math.Max(Math.Min((this.xRight - this.xLeft)/this.xLabelWidth, 20), 1);
             // The X step is at least 10 and is then rounded up to a multiple of 10, e.g. a range
             // of 137 over 8 marks gives 17, then 20.
             this.xStepRaw = (float) Math.Max(Math.Round((this.xAxisMax - this.xAxisMin)/(float) this.xMarksCount),
@@ -477,6 +477,8 @@ namespace ForexStrategyBuilder.Presentation.Controls
                 }
 
                 DibSection.DrawOnPaint(e.Graphics, image, Width, Height);
+                graphics.Dispose();
+                image.Dispose();
                 return;
             }
 
@@ -554,6 +556,8 @@ namespace ForexStrategyBuilder.Presentation.Controls
             brush.Dispose();
 
             DibSection.DrawOnPaint(e.Graphics, image, Width, Height);
+            graphics.Dispose();
+            image.Dispose();
         }
 
         /// <summary>
