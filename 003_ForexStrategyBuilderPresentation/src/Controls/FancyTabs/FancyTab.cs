@@ -296,6 +296,8 @@ namespace ForexStrategyBuilder.Presentation.Controls.FancyTabs
             }
 
             DibSection.DrawOnPaint(e.Graphics, bmp, Width, Height);
+            g.Dispose();
+            bmp.Dispose();
         }
 
         /// <summary>
