@@ -85,6 +85,8 @@ namespace ForexStrategyBuilder.Presentation.Controls
             }
 
             DibSection.DrawOnPaint(e.Graphics, mBmp, Width, Height);
+            mGraph.Dispose();
+            mBmp.Dispose();
         }
 
         /// <summary>
