@@ -110,6 +110,8 @@ namespace ForexStrategyBuilder.Presentation.Controls
             }
 
             DibSection.DrawOnPaint(e.Graphics, mBmp, Width, Height);
+            mGraph.Dispose();
+            mBmp.Dispose();
         }
 
         /// <summary>
