@@ -411,9 +411,12 @@ namespace ForexStrategyBuilder.Presentation.Controls
             for (int i = 0; i < 2; i++)
             {
                 // This parameter is edited through upbvBoxStrip in the advanced section, so its
-                // regular check strip is left unchanged.
+                // regular check strip is hidden.
                 if (IndicatorParam.CheckParam[i].Caption == "Use previous bar value")
                 {
+                    checkParams[i].Enabled = false;
+                    checkParams[i].Visible = false;
+                    checkParams[i].HideOption = true;
                     continue;
                 }
 
