@@ -349,6 +349,8 @@ namespace ForexStrategyBuilder.Presentation.Controls
                     graphics.DrawString("Waiting for data...", Font, brush, ClientRectangle);
                 }
                 DibSection.DrawOnPaint(e.Graphics, bitmap, Width, Height);
+                graphics.Dispose();
+                bitmap.Dispose();
                 return;
             }
             // Positions are worked out again on each paint, because the horizontal offset and the
@@ -435,6 +437,9 @@ namespace ForexStrategyBuilder.Presentation.Controls
                 }
             }
             DibSection.DrawOnPaint(e.Graphics, bitmap, Width, Height);
+            pen.Dispose();
+            graphics.Dispose();
+            bitmap.Dispose();
         }
 
         private void InfoPanel_MouseEnter(object sender, EventArgs e)
