@@ -319,7 +319,10 @@ namespace ForexStrategyBuilder.Presentation.Controls
 
             // Without data, only the cleared background is returned.
             if (BalanceData == null || BalanceData.Length == 0)
+            {
+                g.Dispose();
                 return bmpChart;
+            }
 
             // Draws the grid
             for (int i = balanceStartEquity; i <= balanceStartEquity + gridVerticalLines * intStep; i += intStep)
@@ -368,6 +371,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
                     g.DrawString(NetBalance.ToString(CultureInfo.InvariantCulture), Font, foreLabelBrush, rectangle);
             }
 
+            g.Dispose();
             return bmpChart;
         }
 
@@ -396,8 +400,8 @@ namespace ForexStrategyBuilder.Presentation.Controls
             if (Width == 0 || Height == 0) return;
 
             // Creates the image
-            Bitmap bmpChart = GetImage(Width, Height);
-            DibSection.DrawOnPaint(e.Graphics, bmpChart, Width, Height);
+            using (Bitmap bmpChart = GetImage(Width, Height))
+                DibSection.DrawOnPaint(e.Graphics, bmpChart, Width, Height);
         }
 
         #endregion EventHandlers
