@@ -155,12 +155,16 @@ namespace ForexStrategyBuilder.Presentation.Controls
             if (ClientSize.Width == 0 || ClientSize.Height == 0) return;
 
             // Draw in the background image.
-            var backgrImage = new Bitmap(ClientSize.Width, ClientSize.Height);
-            Graphics graph = Graphics.FromImage(backgrImage);
-            graph.Clear(BackColor);
-            ControlPaint.DrawBorder(graph, ClientRectangle, BorderColor, ButtonBorderStyle.Solid);
+            using (var backgrImage = new Bitmap(ClientSize.Width, ClientSize.Height))
+            {
+                using (Graphics graph = Graphics.FromImage(backgrImage))
+                {
+                    graph.Clear(BackColor);
+                    ControlPaint.DrawBorder(graph, ClientRectangle, BorderColor, ButtonBorderStyle.Solid);
+                }
 
-            DibSection.DrawOnPaint(e.Graphics, backgrImage, Width, Height);
+                DibSection.DrawOnPaint(e.Graphics, backgrImage, Width, Height);
+            }
         }
 
         private void btnCloseWarning_Click(object sender, EventArgs e)
