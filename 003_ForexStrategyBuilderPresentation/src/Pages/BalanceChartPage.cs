@@ -126,6 +126,8 @@ namespace ForexStrategyBuilder.Presentation.Pages
             try
             {
                 distributionChart.Visible = false;
+                balanceChart.Visible = true;
+                isBalanceDisplayed = true;
                 // The distribution chart starts in accumulation mode, matching the designer order
                 // of the buttons; the trade distribution button switches it off.
                 distributionChart.IsAccumulationView = true;
@@ -137,6 +139,8 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 distributionChart.ShowDynamicInfo = true;
 
                 btnBalanceChart.CheckState = CheckState.Checked;
+                btnAccumulatedAmount.CheckState = CheckState.Unchecked;
+                btnTradeDistribution.CheckState = CheckState.Unchecked;
 
                 // Theme must be assigned before activation, since SetTheme reads it without a null
                 // check.
@@ -294,6 +298,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 isBalanceDisplayed = true;
                 distributionChart.Visible = false;
                 balanceChart.Visible = true;
+                balanceChart.InitChart();
                 balanceChart.Invalidate();
             }
             catch (Exception exception)
