@@ -286,6 +286,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             _presenter.OptionChanged(GetOptions());
         }
         private IContainer components = null;
+        private bool _isControlStripScaled;
 
         protected override void SetTheme()
         {
@@ -312,14 +313,18 @@ namespace ForexStrategyBuilder.Presentation.Pages
 
         /// <summary>
         /// The theme is applied before the presenter gets the view, so the controls already have
-        /// their colours when SetView fills in the options. The strip height is rescaled on every
-        /// activation.
+        /// their colours when SetView fills in the options. The strip height is scaled on the first
+        /// activation only.
         /// </summary>
         public override void ActivatePage(object pageDto)
         {
             SetTheme();
 
-            controlStrip.Height = DpiHelper.FixHeight(controlStrip.Height);
+            if (!_isControlStripScaled)
+            {
+                controlStrip.Height = DpiHelper.FixHeight(controlStrip.Height);
+                _isControlStripScaled = true;
+            }
 
             _presenter.SetView(this, pageDto);
         }
