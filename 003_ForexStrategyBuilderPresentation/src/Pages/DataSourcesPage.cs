@@ -14,6 +14,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
         private readonly IDataSourcesPagePresenter presenter;
         private string newDataSourceName;
         private bool isReportChanges;
+        private bool isButtonHeightFixed;
 
         #endregion Private fields
 
@@ -265,14 +266,18 @@ namespace ForexStrategyBuilder.Presentation.Pages
         {
             SetTheme();
 
-            foreach (Control control in Controls)
+            if (!isButtonHeightFixed)
             {
-                if (control is Button)
+                foreach (Control control in Controls)
                 {
-                    // Button heights are adjusted each time the page is activated, so the change
-                    // is applied again on every activation.
-                    control.Height = DpiHelper.FixHeight(control.Height);
+                    if (control is Button)
+                    {
+                        // Button heights are adjusted on the first activation only.
+                        control.Height = DpiHelper.FixHeight(control.Height);
+                    }
                 }
+
+                isButtonHeightFixed = true;
             }
 
             // Add stays disabled until a name passes CanAddDataSource.
