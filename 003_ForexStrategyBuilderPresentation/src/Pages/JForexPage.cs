@@ -13,6 +13,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
         private readonly IJForexPagePresenter _presenter;
         private bool _isWorking;
         private bool _isReportChanges;
+        private bool _isDpiFixed;
 
         public JForexPage()
         {
@@ -204,9 +205,13 @@ namespace ForexStrategyBuilder.Presentation.Pages
             SetTheme();
 
             // The fixed pixel heights of the browse buttons are corrected for the screen DPI. This
-            // runs on every activation and feeds each new height back in.
-            btnBrowseInput.Height = DpiHelper.FixHeight(btnBrowseInput.Height);
-            btnBrowseOutput.Height = DpiHelper.FixHeight(btnBrowseOutput.Height);
+            // runs only on the first activation.
+            if (!_isDpiFixed)
+            {
+                btnBrowseInput.Height = DpiHelper.FixHeight(btnBrowseInput.Height);
+                btnBrowseOutput.Height = DpiHelper.FixHeight(btnBrowseOutput.Height);
+                _isDpiFixed = true;
+            }
 
             // The presenter receives the view only after the theme and sizes are applied.
             _presenter.SetView(this, pageDto);
