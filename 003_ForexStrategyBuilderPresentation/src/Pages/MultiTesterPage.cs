@@ -287,7 +287,8 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
 
                 cbxDataSources.DataSource = dataSources;
-                cbxDataSources.SelectedIndex = 0;
+                if (dataSources.Length > 0)
+                    cbxDataSources.SelectedIndex = 0;
             }
             catch (Exception ex)
             {
@@ -324,7 +325,8 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 }
 
                 cbxSymbols.DataSource = symbols;
-                cbxSymbols.SelectedIndex = 0;
+                if (symbols.Length > 0)
+                    cbxSymbols.SelectedIndex = 0;
             }
             catch (Exception ex)
             {
