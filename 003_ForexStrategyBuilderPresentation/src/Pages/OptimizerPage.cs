@@ -30,6 +30,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
         private int oosPercent; // Accodring to the selected value in the menu.
         private int optionTag;
         private bool isNavigationEnabled;
+        private int controlStripBaseHeight;
 
         public bool IsReportChanges { private get; set; }
         public string StrategyName { get; set; }
@@ -444,8 +445,10 @@ namespace ForexStrategyBuilder.Presentation.Pages
         public override void ActivatePage(object pageDto)
         {
             SetTheme();
-            // Rescales the strip height for the current DPI each time the page is activated.
-            controlStrip.Height = DpiHelper.FixHeight(controlStrip.Height);
+            // Rescales the strip height for the current DPI from its original height each time the page is activated.
+            if (controlStripBaseHeight == 0)
+                controlStripBaseHeight = controlStrip.Height;
+            controlStrip.Height = DpiHelper.FixHeight(controlStripBaseHeight);
             // The presenter receives the view before the header sizes are set.
             presenter.SetView(this, pageDto);
             optimizerHeader.SetSizes();
@@ -453,12 +456,12 @@ namespace ForexStrategyBuilder.Presentation.Pages
 
         private void PlaceControlOnPanel(Control control)
         {
-            // Layout is suspended while the control is added and sized; no matching resume call is
-            // made here.
+            // Layout is suspended while the control is added and sized, then resumed.
             sfpParameters.SuspendLayout();
             sfpParameters.AddControl(control);
             sfpParameters.SetControls();
             sfpParameters.SetControlsWidth();
+            sfpParameters.ResumeLayout();
         }
 
         #region Event Handling
