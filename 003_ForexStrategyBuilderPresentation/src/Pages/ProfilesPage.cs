@@ -315,8 +315,8 @@ namespace ForexStrategyBuilder.Presentation.Pages
             this.lbxProfiles.FormattingEnabled = true;
             this.lbxProfiles.HorizontalScrollbar = true;
             this.lbxProfiles.IsDragDropCopySource = false;
-            this.lbxProfiles.IsDragDropMoveSource = false;
-            this.lbxProfiles.IsDragDropTarget = false;
+            this.lbxProfiles.IsDragDropMoveSource = true;
+            this.lbxProfiles.IsDragDropTarget = true;
             this.lbxProfiles.ItemHeight = 15;
             this.lbxProfiles.Location = new System.Drawing.Point(23, 57);
             this.lbxProfiles.Name = "lbxProfiles";
