@@ -7,6 +7,8 @@ namespace ForexStrategyBuilder.Presentation.Pages
     /// </summary>
     public sealed class RepoPage : ContainerPage
     {
+        private bool sideBarWidthFixed;
+
         /// <summary>
         /// Constructor
         /// </summary>
@@ -34,9 +36,13 @@ namespace ForexStrategyBuilder.Presentation.Pages
             SideBarAddTab("Strategies");
             SideBarAddTab("Indicators");
 
-            // The width is scaled on every activation. The handlers are added here and removed
+            // The width is scaled on the first activation only. The handlers are added here and removed
             // again in the base OnClosing, so each activation is paired with a close.
-            SideBar.Width = Utilis.DpiHelper.FixWidth(SideBar.Width);
+            if (!sideBarWidthFixed)
+            {
+                SideBar.Width = Utilis.DpiHelper.FixWidth(SideBar.Width);
+                sideBarWidthFixed = true;
+            }
             SideBar.ActiveTabChanged += SideBar_ActiveTabChanged;
             SideBar.Click += SideBarClick;
         }
