@@ -109,9 +109,10 @@ namespace ForexStrategyBuilder.Presentation.Pages
             {
                 int count = value.Length;
 
-                // An empty array leaves the current list and its selection unchanged.
+                // An empty array clears the list and its selection.
                 if (count == 0)
                 {
+                    this.lbxSymbols.Items.Clear();
                     return;
                 }
 
