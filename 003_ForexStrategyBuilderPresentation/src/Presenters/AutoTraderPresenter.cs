@@ -710,9 +710,9 @@ namespace ForexStrategyBuilder.Presentation.Presenters
 
             try
             {
-                // No connection is closed while none is selected, that is while activeConnectionId
-                // is -1. This holds even when the given connectionId exists.
-                if (activeConnectionId < 0) return;
+                // A negative connectionId, as passed when no connection is selected, closes
+                // nothing.
+                if (connectionId < 0) return;
                 if (!itraderManager.Connections.Contains(connectionId)) return;
 
                 eventArgs = new TraderConnectionEventArgs(istrategy.StrategyName, connectionId);
