@@ -276,6 +276,10 @@ namespace ForexStrategyBuilder.Presentation.Presenters
         }
 
         private void TestCustomIndicatorsCompleted(object sender, RunWorkerCompletedEventArgs e) {
+            if (e.Error != null) {
+                logger.LogError("{0}", e.Error.Message);
+                return;
+            }
             // The result is the boxed struct set at the end of DoWorkTestCustomIndicators, so it
             // unboxes to the same type.
             CustomIndicatorsTestResult customIndicatorsTestResult = (CustomIndicatorsTestResult)e.Result;
