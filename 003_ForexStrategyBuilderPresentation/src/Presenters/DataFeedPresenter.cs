@@ -117,17 +117,19 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                     .ToArray());
 
             // If no zone is stored, or the stored zone is not in the filtered list, it falls back
-            // to UTC when that id is listed, and otherwise to the machine's local zone.
+            // to UTC when that id is listed, otherwise to the machine's local zone when that is
+            // listed, and otherwise to the first listed zone.
             if (string.IsNullOrEmpty(this.dataDownloadManager.Settings.TimeZoneId) ||
                 list.All(this.IsNotSelectedTimeZone))
             {
                 this.dataDownloadManager.Settings.TimeZoneId = list.Any(timeZone => timeZone.Id == "UTC")
                                                                   ? "UTC"
-                                                                  : TimeZoneInfo.Local.Id;
+                                                                  : list.Any(timeZone => timeZone.Id == TimeZoneInfo.Local.Id)
+                                                                        ? TimeZoneInfo.Local.Id
+                                                                        : list.First().Id;
             }
 
-            // This throws if the local zone was picked as the fallback but is not in the list (for
-            // example a +5:30 zone), because First finds no match.
+            // The fallback above always picks a zone from the list, so First finds a match.
             value = list.First(IsSelectedTimeZone).DisplayName;
             this.dataFeedPage.SetTimeZone(value);
         }
