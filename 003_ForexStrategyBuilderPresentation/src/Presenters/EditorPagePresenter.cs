@@ -129,6 +129,11 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                 dataSourceName = this.idataSourceManager.DataSourceNames.Contains(this.strategy.DataSourceName)
                                      ? strategy.DataSourceName
                                      : this.idataSourceManager.DataSourceNames[0];
+                if (dataSourceName != this.strategy.DataSourceName)
+                {
+                    this.istrategyHolder.ChangeDataSource(this.strategy.StrategyName, dataSourceName);
+                    this.strategy = this.istrategyHolder.GetStrategy(this.strategy.StrategyName);
+                }
                 // The profile is validated the same way. This one is also written back to the
                 // holder so the stored strategy stays in line with what the editor shows.
                 if (!this.iprofileManager.ProfilesNames.Contains(this.strategy.ProfileName))
@@ -182,12 +187,12 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
-                // Data.Add throws if the key is already present. That happens if an inner method
-                // in this class has already added "this" to the same exception.
-                ex.Data.Add("this", this);
-                ex.Data.Add("editorPage", editorPage);
-                ex.Data.Add("pageDto", pageDto);
-                ex.Data.Add("dataSourceName", dataSourceName);
+                // The indexer overwrites a key that an inner method in this class may already
+                // have added to the same exception.
+                ex.Data["this"] = this;
+                ex.Data["editorPage"] = editorPage;
+                ex.Data["pageDto"] = pageDto;
+                ex.Data["dataSourceName"] = dataSourceName;
                 throw;
             }
         }
