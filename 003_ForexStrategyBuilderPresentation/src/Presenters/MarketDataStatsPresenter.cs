@@ -95,6 +95,8 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                     statsPanel.UpdateInfoPanel(dataSetLtf.CalculateStats().GetInfoRecords(translationManager));
                     return;
                 }
+
+                statsPanel.UpdateInfoPanel(null);
             }
             catch (Exception ex)
             {
