@@ -628,9 +628,11 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             string[] symbols = null;
             try
             {
+                // The list is refreshed only when the event names the data source selected in
+                // the view.
+                if (e.DataSourceName != multiTesterPage.GetDataSource())
+                    return;
                 prevSymbol = multiTesterPage.GetSymbol();
-                // The symbols come from the data source named in the event, not from the one
-                // selected in the view.
                 symbols = dataSourceManager.GetSymbols(e.DataSourceName);
                 multiTesterPage.SetSymbols(symbols);
 
