@@ -140,6 +140,8 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             {
                 settings.ExplorerPageStrategyFolder = folder;
                 UpdateFolderContent();
+                watcherService.StopWatcher();
+                watcherService.StartWatcher(settings.ExplorerPageStrategyFolder, "*");
             }
             SelectStrategy(strategyName);
         }
@@ -195,6 +197,8 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                 }
                 settings.ExplorerPageStrategyFolder = path;
                 UpdateFolderContent();
+                watcherService.StopWatcher();
+                watcherService.StartWatcher(settings.ExplorerPageStrategyFolder, "*");
                 break;
             }
             // Relisting clears the highlight, so the active strategy is selected again afterwards.
