@@ -136,7 +136,10 @@ namespace ForexStrategyBuilder.Presentation.Pages
             set
             {
                 // If no item matches, the first symbol is selected. If several items match, the
-                // last one wins. An empty list throws here.
+                // last one wins. An empty list leaves nothing selected.
+                if (this.lbxSymbols.Items.Count == 0)
+                    return;
+
                 object currentSymbol = this.lbxSymbols.Items[0];
 
                 foreach (var item in this.lbxSymbols.Items)

@@ -64,9 +64,9 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             this.symbolsPage = symbolsPage;
 
             selectedDataSource = dataSourceManager.LastUsedDataSourceName;
-            // This throws if the last used data source has no symbols, because index 0 is read
-            // before any pageDto override.
-            selectedSymbol = dataSourceManager.GetSymbols(selectedDataSource)[0];
+            // Stays null if the last used data source has no symbols; a pageDto may still
+            // supply one below.
+            selectedSymbol = dataSourceManager.GetSymbols(selectedDataSource).FirstOrDefault();
 
             // A page argument is parsed as a DataId, and its Source and Symbol replace the
             // defaults, so the page can open on a given instrument.

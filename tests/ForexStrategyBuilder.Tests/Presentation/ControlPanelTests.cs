@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Windows.Forms;
+using ForexStrategyBuilder.Infrastructure.Interfaces;
 using ForexStrategyBuilder.Presentation.Pages;
 using Xunit;
 
@@ -33,6 +34,24 @@ namespace ForexStrategyBuilder.Tests.Presentation
             finally
             {
                 host.Dispose();
+            }
+        }
+
+        [Fact]
+        public void SymbolsPageOpensOnADataSourceThatHoldsNoSymbols()
+        {
+            using (var host = new PageHost())
+            {
+                var dataSourceManager = host.Resolve<IDataSourceManager>();
+                dataSourceManager.AddDataSource("Broker Data", "Broker Data");
+                IDataSource dataSource = dataSourceManager.GetDataSource("Broker Data");
+                dataSource.InstrumentProperties.Clear();
+                dataSourceManager.ChangeDataSource("Broker Data", dataSource);
+                dataSourceManager.LastUsedDataSourceName = "Broker Data";
+
+                var page = host.Show<SymbolsPage>("Symbols");
+                Assert.Equal("Broker Data", page.SelectedDataSourceName);
+                Assert.Empty(Find<ListBox>(page, "lbxSymbols").Items);
             }
         }
 
