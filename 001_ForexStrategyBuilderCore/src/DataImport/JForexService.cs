@@ -169,6 +169,7 @@ namespace ForexStrategyBuilder.Core.DataImport
                 if (percentage > 100) percentage = 100;
                 OnTotalProgressChanged(new ProgressNumberEventArgs(percentage));
             }
+            e.Cancel = worker.CancellationPending;
         }
 
         /// <summary>
