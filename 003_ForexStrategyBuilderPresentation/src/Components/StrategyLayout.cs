@@ -758,6 +758,8 @@ namespace ForexStrategyBuilder.Presentation.Components
             b.Dispose();
 
             DibSection.DrawOnPaint(e.Graphics, dibBitmap, width, height);
+            graphicsDib.Dispose();
+            dibBitmap.Dispose();
         }
 
         // Repaints the strategy slots dib panels
@@ -901,6 +903,8 @@ namespace ForexStrategyBuilder.Presentation.Components
             if (slotSize == SlotSize.Small)
             {
                 DibSection.DrawOnPaint(e.Graphics, dibBitmap, dibWidth, dibHeight);
+                graphicsDib.Dispose();
+                dibBitmap.Dispose();
                 return;
             }
 
@@ -920,6 +924,8 @@ namespace ForexStrategyBuilder.Presentation.Components
             if (SlotSize == SlotSize.Medium)
             {
                 DibSection.DrawOnPaint(e.Graphics, dibBitmap, dibWidth, dibHeight);
+                graphicsDib.Dispose();
+                dibBitmap.Dispose();
                 return;
             }
 
@@ -1122,6 +1128,8 @@ namespace ForexStrategyBuilder.Presentation.Components
             paramBrush.Dispose();
 
             DibSection.DrawOnPaint(e.Graphics, dibBitmap, dibWidth, dibHeight);
+            graphicsDib.Dispose();
+            dibBitmap.Dispose();
         }
 
         // Shows tooltip

@@ -293,6 +293,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
                 paintService.DrawCloseButton(backGr, backColor, foreColor, close, pnlHeader.Width - 16, 4);
 
                 DibSection.DrawOnPaint(e.Graphics, bmp, Width, Height);
+                backGr.Dispose();
             }
         }
 

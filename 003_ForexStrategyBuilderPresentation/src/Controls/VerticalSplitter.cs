@@ -87,6 +87,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
                 }
 
                 DibSection.DrawOnPaint(e.Graphics, bmp, Width, Height);
+                graph.Dispose();
             }
         }
 
