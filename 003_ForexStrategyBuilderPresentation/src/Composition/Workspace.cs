@@ -18,20 +18,16 @@ namespace ForexStrategyBuilder.Presentation.Composition
         /// Held for the control's lifetime; every presenter call from an event handler goes through
         /// it, so it is null only when the parameterless constructor was used.
         /// </summary>
-        private readonly Interfaces.IWorkspacePresenter iworkspacePresenter_0;
-        private readonly Interfaces.IToolTabControlView itoolTabControlView_0;
-        /// <summary>
-        /// Index suffixes do not follow screen order: _0 is the left region, _1 the lower region
-        /// and _2 the right region.
-        /// </summary>
-        private readonly Interfaces.IToolTabControlView itoolTabControlView_1;
-        private readonly Interfaces.IToolTabControlView itoolTabControlView_2;
-        private readonly Infrastructure.Interfaces.IThemeManager ithemeManager_0;
-        private readonly Interfaces.IFancyTabControl ifancyTabControl_0;
+        private readonly Interfaces.IWorkspacePresenter presenter;
+        private readonly Interfaces.IToolTabControlView leftTabControl;
+        private readonly Interfaces.IToolTabControlView lowerTabControl;
+        private readonly Interfaces.IToolTabControlView rightTabControl;
+        private readonly Infrastructure.Interfaces.IThemeManager themeManager;
+        private readonly Interfaces.IFancyTabControl mainTabControl;
         /// <summary>
         /// Disposed in Dispose only if it has been assigned; nothing shown here assigns it.
         /// </summary>
-        private IContainer icontainer_0;
+        private IContainer components;
 
         #endregion //Members
 
@@ -85,14 +81,12 @@ namespace ForexStrategyBuilder.Presentation.Composition
                 throw new ArgumentNullException("themeManager");
             }
 
-            // Right maps to _2 and lower to _1; swapping these two sends pages and sizes to the
-            // wrong panel.
-            this.iworkspacePresenter_0 = presenter;
-            this.ifancyTabControl_0 = mainTabControl;
-            this.itoolTabControlView_0 = leftTabControl;
-            this.itoolTabControlView_2 = rightTabControl;
-            this.itoolTabControlView_1 = lowerTabControl;
-            this.ithemeManager_0 = themeManager;
+            this.presenter = presenter;
+            this.mainTabControl = mainTabControl;
+            this.leftTabControl = leftTabControl;
+            this.rightTabControl = rightTabControl;
+            this.lowerTabControl = lowerTabControl;
+            this.themeManager = themeManager;
 
             // Must come after the fields are assigned, because the presenter may call back into
             // this view straight away.
@@ -120,7 +114,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
                 // is closed.
                 this.splitterMainHorizontal.Visible = true;
                 this.lowerRegion.Visible = true;
-                this.itoolTabControlView_1.AddPage(tabPage, pageName);
+                this.lowerTabControl.AddPage(tabPage, pageName);
             }
             catch (Exception ex)
             {
@@ -151,7 +145,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
 
                 this.splitterMainLeft.Visible = true;
                 this.leftRegion.Visible = true;
-                this.itoolTabControlView_0.AddPage(tabPage, pageName);
+                this.leftTabControl.AddPage(tabPage, pageName);
             }
             catch (Exception ex)
             {
@@ -177,7 +171,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
 
                 this.splitterMainRight.Visible = true;
                 this.rightRegion.Visible = true;
-                this.itoolTabControlView_2.AddPage(tabPage, pageName);
+                this.rightTabControl.AddPage(tabPage, pageName);
             }
             catch (Exception ex)
             {
@@ -203,12 +197,12 @@ namespace ForexStrategyBuilder.Presentation.Composition
             {
                 try
                 {
-                    return this.ifancyTabControl_0;
+                    return this.mainTabControl;
                 }
                 catch (Exception ex)
                 {
                     ex.Data.Add("UserMessage", "The workspace could not get the main tab control reference!");
-                    ex.Data.Add("Member", this.ifancyTabControl_0);
+                    ex.Data.Add("Member", this.mainTabControl);
                     ex.Data.Add("Method", MethodInfo.GetCurrentMethod());
                     throw;
                 }
@@ -226,12 +220,12 @@ namespace ForexStrategyBuilder.Presentation.Composition
                 {
                     // Whatever the value is when nothing is selected depends on the tool tab
                     // control, not on this class.
-                    return this.itoolTabControlView_0.SelectedPageName;
+                    return this.leftTabControl.SelectedPageName;
                 }
                 catch (Exception ex)
                 {
                     ex.Data.Add("UserMessage", "The workspace could not get the left tab control's selected page!");
-                    ex.Data.Add("Member", this.itoolTabControlView_0);
+                    ex.Data.Add("Member", this.leftTabControl);
                     ex.Data.Add("Method", MethodInfo.GetCurrentMethod());
                     throw;
                 }
@@ -247,12 +241,12 @@ namespace ForexStrategyBuilder.Presentation.Composition
             {
                 try
                 {
-                    return this.itoolTabControlView_2.SelectedPageName;
+                    return this.rightTabControl.SelectedPageName;
                 }
                 catch (Exception ex)
                 {
                     ex.Data.Add("UserMessage", "The workspace could not get the right tab control's selected page!");
-                    ex.Data.Add("Member", this.itoolTabControlView_2);
+                    ex.Data.Add("Member", this.rightTabControl);
                     ex.Data.Add("Method", MethodInfo.GetCurrentMethod());
                     throw;
                 }
@@ -268,12 +262,12 @@ namespace ForexStrategyBuilder.Presentation.Composition
             {
                 try
                 {
-                    return this.itoolTabControlView_1.SelectedPageName;
+                    return this.lowerTabControl.SelectedPageName;
                 }
                 catch (Exception ex)
                 {
                     ex.Data.Add("UserMessage", "The workspace could not get the lower tab control's selected page!");
-                    ex.Data.Add("Member", this.itoolTabControlView_1);
+                    ex.Data.Add("Member", this.lowerTabControl);
                     ex.Data.Add("Method", MethodInfo.GetCurrentMethod());
                     throw;
                 }
@@ -291,12 +285,12 @@ namespace ForexStrategyBuilder.Presentation.Composition
             {
                 try
                 {
-                    return this.itoolTabControlView_0.IsFocused;
+                    return this.leftTabControl.IsFocused;
                 }
                 catch (Exception ex)
                 {
                     ex.Data.Add("UserMessage", "The workspace could not get the left tab focused value!");
-                    ex.Data.Add("Member", this.itoolTabControlView_0);
+                    ex.Data.Add("Member", this.leftTabControl);
                     ex.Data.Add("Method", MethodInfo.GetCurrentMethod());
                     throw;
                 }
@@ -314,12 +308,12 @@ namespace ForexStrategyBuilder.Presentation.Composition
             {
                 try
                 {
-                    return this.itoolTabControlView_2.IsFocused;
+                    return this.rightTabControl.IsFocused;
                 }
                 catch (Exception ex)
                 {
                     ex.Data.Add("UserMessage", "The workspace could not get the right tab focused value!");
-                    ex.Data.Add("Member", this.itoolTabControlView_2);
+                    ex.Data.Add("Member", this.rightTabControl);
                     ex.Data.Add("Method", MethodInfo.GetCurrentMethod());
                     throw;
                 }
@@ -337,12 +331,12 @@ namespace ForexStrategyBuilder.Presentation.Composition
             {
                 try
                 {
-                    return this.itoolTabControlView_1.IsFocused;
+                    return this.lowerTabControl.IsFocused;
                 }
                 catch (Exception ex)
                 {
                     ex.Data.Add("UserMessage", "The workspace could not get the lower tab focused value!");
-                    ex.Data.Add("Member", this.itoolTabControlView_1);
+                    ex.Data.Add("Member", this.lowerTabControl);
                     ex.Data.Add("Method", MethodInfo.GetCurrentMethod());
                     throw;
                 }
@@ -361,12 +355,12 @@ namespace ForexStrategyBuilder.Presentation.Composition
                 {
                     // Returns the list the tab control provides; whether callers get a copy or the
                     // live list depends on that implementation.
-                    return this.itoolTabControlView_0.TabPagesNames;
+                    return this.leftTabControl.TabPagesNames;
                 }
                 catch (Exception ex)
                 {
                     ex.Data.Add("UserMessage", "The workspace could not get the left region pages names!");
-                    ex.Data.Add("Member", this.itoolTabControlView_0);
+                    ex.Data.Add("Member", this.leftTabControl);
                     ex.Data.Add("Method", MethodInfo.GetCurrentMethod());
                     throw;
                 }
@@ -382,12 +376,12 @@ namespace ForexStrategyBuilder.Presentation.Composition
             {
                 try
                 {
-                    return this.itoolTabControlView_1.TabPagesNames;
+                    return this.lowerTabControl.TabPagesNames;
                 }
                 catch (Exception ex)
                 {
                     ex.Data.Add("UserMessage", "The workspace could not get the lower region pages names!");
-                    ex.Data.Add("Member", this.itoolTabControlView_1);
+                    ex.Data.Add("Member", this.lowerTabControl);
                     ex.Data.Add("Method", MethodInfo.GetCurrentMethod());
                     throw;
                 }
@@ -403,12 +397,12 @@ namespace ForexStrategyBuilder.Presentation.Composition
             {
                 try
                 {
-                    return this.itoolTabControlView_2.TabPagesNames;
+                    return this.rightTabControl.TabPagesNames;
                 }
                 catch (Exception ex)
                 {
                     ex.Data.Add("UserMessage", "The workspace could not get the right region pages names!");
-                    ex.Data.Add("Member", this.itoolTabControlView_2);
+                    ex.Data.Add("Member", this.rightTabControl);
                     ex.Data.Add("Method", MethodInfo.GetCurrentMethod());
                     throw;
                 }
@@ -486,8 +480,8 @@ namespace ForexStrategyBuilder.Presentation.Composition
             {
                 // Selects the page first and then focuses the control, so IsLeftTabControlFocused
                 // reports true afterwards.
-                this.itoolTabControlView_0.SelectTabPage(pageName);
-                this.itoolTabControlView_0.Focus();
+                this.leftTabControl.SelectTabPage(pageName);
+                this.leftTabControl.Focus();
             }
             catch (Exception ex)
             {
@@ -505,8 +499,8 @@ namespace ForexStrategyBuilder.Presentation.Composition
         {
             try
             {
-                this.itoolTabControlView_1.SelectTabPage(pageName);
-                this.itoolTabControlView_1.Focus();
+                this.lowerTabControl.SelectTabPage(pageName);
+                this.lowerTabControl.Focus();
             }
             catch (Exception ex)
             {
@@ -524,8 +518,8 @@ namespace ForexStrategyBuilder.Presentation.Composition
         {
             try
             {
-                this.itoolTabControlView_2.SelectTabPage(pageName);
-                this.itoolTabControlView_2.Focus();
+                this.rightTabControl.SelectTabPage(pageName);
+                this.rightTabControl.Focus();
             }
             catch (Exception ex)
             {
@@ -590,7 +584,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
 
             try
             {
-                theme = this.ithemeManager_0.Theme;
+                theme = this.themeManager.Theme;
 
                 this.BackColor = theme.ApplicationBack;
 
@@ -637,7 +631,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
 
                 this.SetTheme();
 
-                this.iworkspacePresenter_0.OnLoad();
+                this.presenter.OnLoad();
             }
             catch (Exception ex)
             {
@@ -676,31 +670,31 @@ namespace ForexStrategyBuilder.Presentation.Composition
 
                 // The main tab control fills the central panel, which docks above the lower
                 // splitter inside pnlMainCentral.
-                this.ifancyTabControl_0.Parent = this.centralRegion;
-                this.ifancyTabControl_0.Dock = DockStyle.Fill;
-                this.ifancyTabControl_0.ToolStripItemClicked += this.MainTabControl_ToolStripItemClicked;
-                this.ifancyTabControl_0.ActiveTabClosing += this.MainTabControl_ActiveTabClosing;
-                this.ifancyTabControl_0.SelectedItemChanged += this.MainTabControl_SelectedPageChanged;
+                this.mainTabControl.Parent = this.centralRegion;
+                this.mainTabControl.Dock = DockStyle.Fill;
+                this.mainTabControl.ToolStripItemClicked += this.MainTabControl_ToolStripItemClicked;
+                this.mainTabControl.ActiveTabClosing += this.MainTabControl_ActiveTabClosing;
+                this.mainTabControl.SelectedItemChanged += this.MainTabControl_SelectedPageChanged;
 
-                this.itoolTabControlView_0.Parent = this.leftRegion;
-                this.itoolTabControlView_0.Dock = DockStyle.Fill;
+                this.leftTabControl.Parent = this.leftRegion;
+                this.leftTabControl.Dock = DockStyle.Fill;
                 // RegionName identifies the region in the tool tab control, for example in the
                 // events it raises.
-                this.itoolTabControlView_0.RegionName = "LeftRegion";
-                this.itoolTabControlView_0.ActiveTabClosing += this.LeftTabControl_ActiveTabClosing;
+                this.leftTabControl.RegionName = "LeftRegion";
+                this.leftTabControl.ActiveTabClosing += this.LeftTabControl_ActiveTabClosing;
 
-                this.itoolTabControlView_2.Parent = this.rightRegion;
-                this.itoolTabControlView_2.Dock = DockStyle.Fill;
-                this.itoolTabControlView_2.RegionName = "RightRegion";
-                this.itoolTabControlView_2.ActiveTabClosing += this.RightTabControl_ActiveTabClosing;
+                this.rightTabControl.Parent = this.rightRegion;
+                this.rightTabControl.Dock = DockStyle.Fill;
+                this.rightTabControl.RegionName = "RightRegion";
+                this.rightTabControl.ActiveTabClosing += this.RightTabControl_ActiveTabClosing;
 
-                this.itoolTabControlView_1.Parent = this.lowerRegion;
-                this.itoolTabControlView_1.Dock = DockStyle.Fill;
-                this.itoolTabControlView_1.RegionName = "LowerRegion";
-                this.itoolTabControlView_1.ActiveTabClosing += this.LowerTabControl_ActiveTabClosing;
+                this.lowerTabControl.Parent = this.lowerRegion;
+                this.lowerTabControl.Dock = DockStyle.Fill;
+                this.lowerTabControl.RegionName = "LowerRegion";
+                this.lowerTabControl.ActiveTabClosing += this.LowerTabControl_ActiveTabClosing;
                 // Only the lower region reports page changes to the presenter; the left and right
                 // regions have no SelectedPageChanged handler.
-                this.itoolTabControlView_1.SelectedPageChanged += this.AuxiliaryTab_SelectedPageChanged;
+                this.lowerTabControl.SelectedPageChanged += this.AuxiliaryTab_SelectedPageChanged;
             }
             catch (Exception ex)
             {
@@ -716,7 +710,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
         {
             try
             {
-                this.iworkspacePresenter_0.MainTabControl_SelectedPageChanged(e.ItemName);
+                this.presenter.MainTabControl_SelectedPageChanged(e.ItemName);
             }
             catch (Exception ex)
             {
@@ -737,7 +731,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
                 // A clicked item with a null Tag throws NullReferenceException here. The presenter
                 // receives the tag's string form as the command.
                 tag = e.ClickedItem.Tag.ToString();
-                this.iworkspacePresenter_0.MainTabControl_ContextMenuItemClicked(tag);
+                this.presenter.MainTabControl_ContextMenuItemClicked(tag);
             }
             catch (Exception ex)
             {
@@ -756,7 +750,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             {
                 // The main tab control closes nothing here; closing and any cancellation are up to
                 // the presenter.
-                this.iworkspacePresenter_0.TabPage_OnClosing(e.ClosingTabName);
+                this.presenter.TabPage_OnClosing(e.ClosingTabName);
             }
             catch (Exception ex)
             {
@@ -779,7 +773,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
                 // The page is closed and the region possibly hidden before the presenter is told.
                 // The presenter's ClosingAuxiliaryPage therefore sees the region already updated.
                 this.CloseLeftRegionCurrentPage();
-                this.iworkspacePresenter_0.ClosingAuxiliaryPage(e.ClosingTabName);
+                this.presenter.ClosingAuxiliaryPage(e.ClosingTabName);
             }
             catch (Exception ex)
             {
@@ -796,7 +790,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             try
             {
                 this.CloseLowerRegionCurrentPage();
-                this.iworkspacePresenter_0.ClosingAuxiliaryPage(e.ClosingTabName);
+                this.presenter.ClosingAuxiliaryPage(e.ClosingTabName);
             }
             catch (Exception ex)
             {
@@ -813,7 +807,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             try
             {
                 this.CloseRightRegionCurrentPage();
-                this.iworkspacePresenter_0.ClosingAuxiliaryPage(e.ClosingTabName);
+                this.presenter.ClosingAuxiliaryPage(e.ClosingTabName);
             }
             catch (Exception ex)
             {
@@ -834,7 +828,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             {
                 // Passes the whole navigation event on to the presenter rather than just a page
                 // name.
-                this.iworkspacePresenter_0.ChangedAuxiliaryPage(e);
+                this.presenter.ChangedAuxiliaryPage(e);
             }
             catch (Exception ex)
             {
@@ -856,13 +850,13 @@ namespace ForexStrategyBuilder.Presentation.Composition
             // together, reversing AddLowerRegionPage.
             try
             {
-                if (this.itoolTabControlView_1.CountPages == 0)
+                if (this.lowerTabControl.CountPages == 0)
                 {
                     throw new InvalidOperationException("There is no page to close!");
                 }
 
-                this.itoolTabControlView_1.CloseCurrentPage();
-                if (this.itoolTabControlView_1.CountPages == 0)
+                this.lowerTabControl.CloseCurrentPage();
+                if (this.lowerTabControl.CountPages == 0)
                 {
                     this.splitterMainHorizontal.Visible = false;
                     this.lowerRegion.Visible = false;
@@ -884,13 +878,13 @@ namespace ForexStrategyBuilder.Presentation.Composition
             // Same as CloseLowerRegionCurrentPage, applied to the left splitter and region.
             try
             {
-                if (this.itoolTabControlView_0.CountPages == 0)
+                if (this.leftTabControl.CountPages == 0)
                 {
                     throw new InvalidOperationException("There is no page to close!");
                 }
 
-                this.itoolTabControlView_0.CloseCurrentPage();
-                if (this.itoolTabControlView_0.CountPages == 0)
+                this.leftTabControl.CloseCurrentPage();
+                if (this.leftTabControl.CountPages == 0)
                 {
                     this.splitterMainLeft.Visible = false;
                     this.leftRegion.Visible = false;
@@ -912,13 +906,13 @@ namespace ForexStrategyBuilder.Presentation.Composition
             // Same as CloseLowerRegionCurrentPage, applied to the right splitter and region.
             try
             {
-                if (this.itoolTabControlView_2.CountPages == 0)
+                if (this.rightTabControl.CountPages == 0)
                 {
                     throw new InvalidOperationException("There is no page to close!");
                 }
 
-                this.itoolTabControlView_2.CloseCurrentPage();
-                if (this.itoolTabControlView_2.CountPages == 0)
+                this.rightTabControl.CloseCurrentPage();
+                if (this.rightTabControl.CountPages == 0)
                 {
                     this.splitterMainRight.Visible = false;
                     this.rightRegion.Visible = false;
@@ -942,12 +936,12 @@ namespace ForexStrategyBuilder.Presentation.Composition
             {
                 // Resize fires during InitializeComponent and on parameterless construction,
                 // before any presenter exists, so the width is not passed on at that point.
-                if (this.iworkspacePresenter_0 == null)
+                if (this.presenter == null)
                 {
                     return;
                 }
 
-                this.iworkspacePresenter_0.LeftSidebarWidth = this.leftRegion.Width;
+                this.presenter.LeftSidebarWidth = this.leftRegion.Width;
             }
             catch (Exception ex)
             {
@@ -966,12 +960,12 @@ namespace ForexStrategyBuilder.Presentation.Composition
         {
             try
             {
-                if (this.iworkspacePresenter_0 == null)
+                if (this.presenter == null)
                 {
                     return;
                 }
 
-                this.iworkspacePresenter_0.RightSidebarWidth = this.rightRegion.Width;
+                this.presenter.RightSidebarWidth = this.rightRegion.Width;
             }
             catch (Exception ex)
             {
@@ -990,12 +984,12 @@ namespace ForexStrategyBuilder.Presentation.Composition
         {
             try
             {
-                if (this.iworkspacePresenter_0 == null)
+                if (this.presenter == null)
                 {
                     return;
                 }
 
-                this.iworkspacePresenter_0.LowerRegionHeight = this.lowerRegion.Height;
+                this.presenter.LowerRegionHeight = this.lowerRegion.Height;
             }
             catch (Exception ex)
             {
@@ -1034,7 +1028,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
             try
             {
                 // Passes only the tag on; the button handler below also passes SubTag.
-                this.iworkspacePresenter_0.WarningBar_NavLinkClicked(e.Tag);
+                this.presenter.WarningBar_NavLinkClicked(e.Tag);
             }
             catch (Exception ex)
             {
@@ -1050,7 +1044,7 @@ namespace ForexStrategyBuilder.Presentation.Composition
         {
             try
             {
-                this.iworkspacePresenter_0.WarningBar_NavButtonClicked(e.Tag, e.SubTag);
+                this.presenter.WarningBar_NavButtonClicked(e.Tag, e.SubTag);
             }
             catch (Exception ex)
             {
@@ -1071,9 +1065,9 @@ namespace ForexStrategyBuilder.Presentation.Composition
         {
             try
             {
-                if (disposing && this.icontainer_0 != null)
+                if (disposing && this.components != null)
                 {
-                    this.icontainer_0.Dispose();
+                    this.components.Dispose();
                 }
                 base.Dispose(disposing);
             }
