@@ -15,14 +15,14 @@ namespace ForexStrategyBuilder.Presentation.Components
         /// <summary>
         /// Held for the control's lifetime; the theme manager is read once, in the constructor.
         /// </summary>
-        private readonly Interfaces.IConnectionStatusPanelPresenter iconnectionStatusPanelPresenter_0;
-        private readonly IThemeManager ithemeManager_0;
+        private readonly Interfaces.IConnectionStatusPanelPresenter presenter;
+        private readonly IThemeManager themeManager;
         /// <summary>
         /// Caches the theme read in Title. It is not refreshed afterwards, so a later theme change
         /// does not recolour this panel.
         /// </summary>
-        private ITheme itheme_0;
-        private IContainer icontainer_0;
+        private ITheme theme;
+        private IContainer components;
 
         /// <summary>
         /// Used by the designer. No presenter or theme manager is stored, so the public members
@@ -58,8 +58,8 @@ namespace ForexStrategyBuilder.Presentation.Components
                 throw new ArgumentNullException("presenter");
             }
 
-            this.ithemeManager_0 = themeManager;
-            this.iconnectionStatusPanelPresenter_0 = presenter;
+            this.themeManager = themeManager;
+            this.presenter = presenter;
 
             // The journal is set to hide the strategy name and use short dates before the
             // presenter gets the view, so records appended during SetView already use this format.
@@ -87,7 +87,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                 {
                     // The panel keeps no copy of the name; the presenter owns the strategy name,
                     // and this property is write-only.
-                    this.iconnectionStatusPanelPresenter_0.SetStrategyName(value);
+                    this.presenter.SetStrategyName(value);
                 }
                 catch (Exception ex)
                 {
@@ -153,7 +153,7 @@ namespace ForexStrategyBuilder.Presentation.Components
         {
             try
             {
-                this.iconnectionStatusPanelPresenter_0.CloseControl();
+                this.presenter.CloseControl();
             }
             catch (Exception ex)
             {
@@ -174,12 +174,12 @@ namespace ForexStrategyBuilder.Presentation.Components
         {
             try
             {
-                // The theme is read once and kept in itheme_0; colours come from the page entries,
+                // The theme is read once and kept; colours come from the page entries,
                 // not the application ones.
-                this.itheme_0 = this.ithemeManager_0.Theme;
+                this.theme = this.themeManager.Theme;
 
-                this.BackColor = this.itheme_0.PageBack;
-                this.ForeColor = this.itheme_0.PageFore;
+                this.BackColor = this.theme.PageBack;
+                this.ForeColor = this.theme.PageFore;
             }
             catch (Exception ex)
             {
@@ -199,9 +199,9 @@ namespace ForexStrategyBuilder.Presentation.Components
         {
             try
             {
-                if (disposing && this.icontainer_0 != null)
+                if (disposing && this.components != null)
                 {
-                    this.icontainer_0.Dispose();
+                    this.components.Dispose();
                 }
                 base.Dispose(disposing);
             }
