@@ -16,13 +16,13 @@ namespace ForexStrategyBuilder.Presentation.Pages
         /// calls it, so a page built with the parameterless constructor must not be activated or
         /// shown to the user.
         /// </summary>
-        readonly IGeneralSettingsPresenter igeneralSettingsPresenter_0;
+        readonly IGeneralSettingsPresenter presenter;
         /// <summary>
         /// Backs IsReportChanges and starts false, so control changes are not reported until a
         /// caller turns reporting on.
         /// </summary>
-        bool bool_2;
-        IContainer icontainer_0;
+        bool isReportChanges;
+        IContainer components;
         Label label1;
         ComboBox cbxProfile;
         Controls.GroupSeparator groupSeparator2;
@@ -56,7 +56,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
         /// </summary>
         public GeneralSettings()
         {
-            InitializeComponent_1();
+            InitializeComponent();
         }
 
         /// <summary>
@@ -71,7 +71,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 throw new ArgumentNullException("presenter");
             }
 
-            igeneralSettingsPresenter_0 = presenter;
+            this.presenter = presenter;
 
             PageName = "Account";
             RegionName = "Control Panel";
@@ -93,7 +93,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             {
                 try
                 {
-                    return bool_2;
+                    return isReportChanges;
                 }
                 catch (Exception ex)
                 {
@@ -109,7 +109,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             {
                 try
                 {
-                    bool_2 = value;
+                    isReportChanges = value;
                 }
                 catch (Exception ex)
                 {
@@ -613,7 +613,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 // The presenter is expected to fill the controls through this page's properties.
                 // Whether those assignments are reported depends on IsReportChanges at that
                 // moment.
-                igeneralSettingsPresenter_0.SetView(this, pageDto);
+                presenter.SetView(this, pageDto);
             }
             catch (Exception ex)
             {
@@ -627,7 +627,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             try
             {
                 // Lets the presenter act on the page's current state before it closes.
-                igeneralSettingsPresenter_0.View_Closing();
+                presenter.View_Closing();
             }
             catch (Exception ex)
             {
@@ -690,7 +690,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
         {
             try
             {
-                igeneralSettingsPresenter_0.SelectedProfileChanged(SelectedProfileName);
+                presenter.SelectedProfileChanged(SelectedProfileName);
             }
             catch (Exception ex)
             {
@@ -877,7 +877,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             {
                 if (!IsReportChanges) return;
 
-                igeneralSettingsPresenter_0.SettingsChanged(SelectedProfileName);
+                presenter.SettingsChanged(SelectedProfileName);
             }
             catch (Exception ex)
             {
@@ -896,7 +896,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
             {
                 if (!IsReportChanges) return;
 
-                igeneralSettingsPresenter_0.CustomerExperienceProgramStateChanged();
+                presenter.CustomerExperienceProgramStateChanged();
             }
             catch (Exception ex)
             {
@@ -925,9 +925,9 @@ namespace ForexStrategyBuilder.Presentation.Pages
         {
             try
             {
-                if (disposing && icontainer_0 != null)
+                if (disposing && components != null)
                 {
-                    icontainer_0.Dispose();
+                    components.Dispose();
                 }
                 base.Dispose(disposing);
             }
@@ -942,7 +942,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
         /// Creates, lays out and wires every control. Event handlers are attached here, so any
         /// later change to a control, including the presenter's initial values, raises its event.
         /// </summary>
-        void InitializeComponent_1()
+        void InitializeComponent()
         {
             try
             {
