@@ -19,21 +19,21 @@ namespace ForexStrategyBuilder.Presentation.Components
     public class StrategyPropertiesDialog : OptionsPanel, IStrategyPropertiesDialog
     {
         #region Control elements
-        private OptionStripValue         optionStripValue_0;
-        private OptionStripCheckBoxValue optionStripCheckBoxValue_0;
-        private OptionStripValue         optionStripValue_1;
-        private OptionStripComboBox      optionStripComboBox_0;
-        private OptionStripCheckBoxValue optionStripCheckBoxValue_1;
-        private OptionStripCheckBoxValue optionStripCheckBoxValue_2;
-        private OptionStripCheckBoxValue optionStripCheckBoxValue_3;
-        private OptionStripComboBox      optionStripComboBox_1;
-        private OptionStripComboBox      optionStripComboBox_2;
-        private OptionStripValue         optionStripValue_2;
-        private OptionStripValue         optionStripValue_3;
+        private OptionStripValue         entryLotsStrip;
+        private OptionStripCheckBoxValue martingaleStrip;
+        private OptionStripValue         maxOpenLotsStrip;
+        private OptionStripComboBox      oppositeSignalActionStrip;
+        private OptionStripCheckBoxValue breakEvenStrip;
+        private OptionStripCheckBoxValue permanentStopLossStrip;
+        private OptionStripCheckBoxValue permanentTakeProfitStrip;
+        private OptionStripComboBox      sameSignalActionStrip;
+        private OptionStripComboBox      entryAmountUnitStrip;
+        private OptionStripValue         addingLotsStrip;
+        private OptionStripValue         reducingLotsStrip;
         #endregion
         
-        private readonly ForexStrategyBuilder.Infrastructure.Interfaces.IThemeManager         ithemeManager_0;
-        private readonly ForexStrategyBuilder.Infrastructure.Interfaces.ITranslationManager   itranslationManager_0;
+        private readonly ForexStrategyBuilder.Infrastructure.Interfaces.IThemeManager         themeManager;
+        private readonly ForexStrategyBuilder.Infrastructure.Interfaces.ITranslationManager   translationManager;
 
         /// <summary>
         /// Constructor
@@ -50,8 +50,8 @@ namespace ForexStrategyBuilder.Presentation.Components
             if (translationManager == null)
                 throw new ArgumentNullException("translationManager");
 
-            ithemeManager_0 = themeManager;
-            itranslationManager_0 = translationManager;
+            this.themeManager = themeManager;
+            this.translationManager = translationManager;
 
             HeaderText = translationManager.T("Interface", "Strategy Properties");
             // Theme colours are applied once here; rows built later take their colours in
@@ -74,23 +74,23 @@ namespace ForexStrategyBuilder.Presentation.Components
                     // read throws, which is logged and rethrown.
                     return new ForexStrategyBuilder.Infrastructure.Entities.StrategyProperties
                                            {
-                                               AddingLots             = (double)  optionStripValue_2.Value.Value,
-                                               BreakEven              = (int)     optionStripCheckBoxValue_1.Value.Value,
-                                               MartingaleMultiplier   = (double)  optionStripCheckBoxValue_0.Value.Value,
-                                               EntryLots              = (double)  optionStripValue_0.Value.Value,
-                                               MaxOpenLots            = (double)  optionStripValue_1.Value.Value,
-                                               OppSignalAction        = (ForexStrategyBuilder.Infrastructure.Enums.OppositeDirSignalAction)     Enum.Parse(typeof (ForexStrategyBuilder.Infrastructure.Enums.OppositeDirSignalAction), optionStripComboBox_0.SelectedItem.ToString()),
-                                               PermanentSL            = (int)     optionStripCheckBoxValue_2.Value.Value,
+                                               AddingLots             = (double)  addingLotsStrip.Value.Value,
+                                               BreakEven              = (int)     breakEvenStrip.Value.Value,
+                                               MartingaleMultiplier   = (double)  martingaleStrip.Value.Value,
+                                               EntryLots              = (double)  entryLotsStrip.Value.Value,
+                                               MaxOpenLots            = (double)  maxOpenLotsStrip.Value.Value,
+                                               OppSignalAction        = (ForexStrategyBuilder.Infrastructure.Enums.OppositeDirSignalAction)     Enum.Parse(typeof (ForexStrategyBuilder.Infrastructure.Enums.OppositeDirSignalAction), oppositeSignalActionStrip.SelectedItem.ToString()),
+                                               PermanentSL            = (int)     permanentStopLossStrip.Value.Value,
                                                PermanentSLType        = ForexStrategyBuilder.Infrastructure.Enums.PermanentProtectionType.Absolute,
-                                               PermanentTP            = (int)     optionStripCheckBoxValue_3.Value.Value,
+                                               PermanentTP            = (int)     permanentTakeProfitStrip.Value.Value,
                                                PermanentTPType        = ForexStrategyBuilder.Infrastructure.Enums.PermanentProtectionType.Absolute,
-                                               ReducingLots           = (double)  optionStripValue_3.Value.Value,
-                                               SameSignalAction       = (ForexStrategyBuilder.Infrastructure.Enums.SameDirSignalAction)         Enum.Parse(typeof (ForexStrategyBuilder.Infrastructure.Enums.SameDirSignalAction), optionStripComboBox_1.SelectedItem.ToString()),
-                                               UseAccountPercentEntry = (optionStripComboBox_2.SelectedIndex == 1),
-                                               UseBreakEven           = optionStripCheckBoxValue_1.OptionChecked,
-                                               UseMartingale          = optionStripCheckBoxValue_0.OptionChecked,
-                                               UsePermanentSL         = optionStripCheckBoxValue_2.OptionChecked,
-                                               UsePermanentTP         = optionStripCheckBoxValue_3.OptionChecked
+                                               ReducingLots           = (double)  reducingLotsStrip.Value.Value,
+                                               SameSignalAction       = (ForexStrategyBuilder.Infrastructure.Enums.SameDirSignalAction)         Enum.Parse(typeof (ForexStrategyBuilder.Infrastructure.Enums.SameDirSignalAction), sameSignalActionStrip.SelectedItem.ToString()),
+                                               UseAccountPercentEntry = (entryAmountUnitStrip.SelectedIndex == 1),
+                                               UseBreakEven           = breakEvenStrip.OptionChecked,
+                                               UseMartingale          = martingaleStrip.OptionChecked,
+                                               UsePermanentSL         = permanentStopLossStrip.OptionChecked,
+                                               UsePermanentTP         = permanentTakeProfitStrip.OptionChecked
                                            };
                 }
                 catch (Exception ex)
@@ -110,7 +110,7 @@ namespace ForexStrategyBuilder.Presentation.Components
             // latest controls and old ones are dropped by ClearControls.
             try
             {
-                var theme = ithemeManager_0.Theme;
+                var theme = themeManager.Theme;
                 // One width, scaled for the screen DPI, is shared by every numeric box and combo
                 // box so the rows line up.
                 var nudWidth = DpiHelper.FixWidth(90);
@@ -123,21 +123,21 @@ namespace ForexStrategyBuilder.Presentation.Components
                                               SeparatorForeColor = theme.SeparatorForeColor
                                           };
                 // Unit for trading amount
-                optionStripComboBox_2 = new OptionStripComboBox
+                entryAmountUnitStrip = new OptionStripComboBox
                                             {
                                                 OptionText     = "Unit for trading amount",
                                                 ComboBoxWidth  = nudWidth
                                             };
                 // The row is new, so clearing is only there to make sure it holds just these two
                 // items.
-                optionStripComboBox_2.ItemsClear();
-                optionStripComboBox_2.ItemsAddRange(new[] { "Lot", "Percent" });
+                entryAmountUnitStrip.ItemsClear();
+                entryAmountUnitStrip.ItemsAddRange(new[] { "Lot", "Percent" });
                 // Index 0 means lots and index 1 means percent of the account; the getter reads
                 // the same indices back.
-                optionStripComboBox_2.SelectedIndex = properties.UseAccountPercentEntry ? 1 : 0;
+                entryAmountUnitStrip.SelectedIndex = properties.UseAccountPercentEntry ? 1 : 0;
 
                 // Position Size
-                optionStripValue_0 = new OptionStripValue
+                entryLotsStrip = new OptionStripValue
                                          {
                                              NudWidth    = nudWidth,
                                              OptionText  = "Entry amount for a new position",
@@ -152,7 +152,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                                          };
                 
                 // Maximum Position Size
-                optionStripValue_1 = new OptionStripValue
+                maxOpenLotsStrip = new OptionStripValue
                                          {
                                              NudWidth = nudWidth,
                                              OptionText = "Maximum position amount [lot]",
@@ -176,13 +176,13 @@ namespace ForexStrategyBuilder.Presentation.Components
                                           };
                 
                 // Next same direction signal
-                optionStripComboBox_1 = new OptionStripComboBox
+                sameSignalActionStrip = new OptionStripComboBox
                                             {
                                                 OptionText = "Next same direction signal",
                                                 ComboBoxWidth = nudWidth
                                             };
-                optionStripComboBox_1.ItemsClear();
-                optionStripComboBox_1.ItemsAddRange(new[]
+                sameSignalActionStrip.ItemsClear();
+                sameSignalActionStrip.ItemsAddRange(new[]
                                                                {
                                                                    ForexStrategyBuilder.Infrastructure.Enums.SameDirSignalAction.DoNothing.ToString(),
                                                                    ForexStrategyBuilder.Infrastructure.Enums.SameDirSignalAction.AddLots.ToString(),
@@ -192,10 +192,10 @@ namespace ForexStrategyBuilder.Presentation.Components
                 // The selected index is the enum's integer value, so the items above must stay in
                 // the same order as the SameDirSignalAction members; a value outside 0 to 3 would
                 // fail when set.
-                optionStripComboBox_1.SelectedIndex = (int) properties.SameSignalAction;
+                sameSignalActionStrip.SelectedIndex = (int) properties.SameSignalAction;
 
                 // Lots on adding
-                optionStripValue_2 = new OptionStripValue
+                addingLotsStrip = new OptionStripValue
                                          {
                                              NudWidth    = nudWidth,
                                              OptionText  = "Amount to add on addition",
@@ -210,13 +210,13 @@ namespace ForexStrategyBuilder.Presentation.Components
                                          };
 
                 // Opposite direction signal action
-                optionStripComboBox_0 = new OptionStripComboBox
+                oppositeSignalActionStrip = new OptionStripComboBox
                                             {
                                                 OptionText     = "Next opposite direction signal",
                                                 ComboBoxWidth  = nudWidth
                                             };
-                optionStripComboBox_0.ItemsClear();
-                optionStripComboBox_0.ItemsAddRange(new[]
+                oppositeSignalActionStrip.ItemsClear();
+                oppositeSignalActionStrip.ItemsAddRange(new[]
                                                        {
                                                            ForexStrategyBuilder.Infrastructure.Enums.OppositeDirSignalAction.DoNothing.ToString(),
                                                            ForexStrategyBuilder.Infrastructure.Enums.OppositeDirSignalAction.Close.ToString(),
@@ -225,13 +225,13 @@ namespace ForexStrategyBuilder.Presentation.Components
                                                        });
                 // Same index-to-enum rule as the same-direction list: items must follow the
                 // OppositeDirSignalAction member order.
-                optionStripComboBox_0.SelectedIndex = (int) properties.OppSignalAction;
+                oppositeSignalActionStrip.SelectedIndex = (int) properties.OppSignalAction;
                 // When reversing is locked the opposite-signal choice is still shown and still
                 // read back, but the user cannot change it.
-                optionStripComboBox_0.Enabled = !isReversingLocked;
+                oppositeSignalActionStrip.Enabled = !isReversingLocked;
 
                 // Lots on closing / Reducing
-                optionStripValue_3 = new OptionStripValue
+                reducingLotsStrip = new OptionStripValue
                                          {
                                              NudWidth    = nudWidth,
                                              OptionText  = "Amount to close on reduction",
@@ -255,7 +255,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                 };
                 
                 // Stop Loss
-                optionStripCheckBoxValue_2 = new OptionStripCheckBoxValue
+                permanentStopLossStrip = new OptionStripCheckBoxValue
                                                  {
                                                      NudWidth        = nudWidth,
                                                      OptionText      = "Stop Loss [point]",
@@ -269,7 +269,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                                                  };
 
                 // Take Profit
-                optionStripCheckBoxValue_3 = new OptionStripCheckBoxValue
+                permanentTakeProfitStrip = new OptionStripCheckBoxValue
                                                  {
                                                      NudWidth        = nudWidth,
                                                      OptionText      = "Take Profit [point]",
@@ -283,7 +283,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                                                  };
 
                 // Break Even
-                optionStripCheckBoxValue_1 = new OptionStripCheckBoxValue
+                breakEvenStrip = new OptionStripCheckBoxValue
                                                  {
                                                      NudWidth        = nudWidth,
                                                      OptionText      = "Break Even [point]",
@@ -306,7 +306,7 @@ namespace ForexStrategyBuilder.Presentation.Components
                                           };
                 
                 // Martingale
-                optionStripCheckBoxValue_0 = new OptionStripCheckBoxValue
+                martingaleStrip = new OptionStripCheckBoxValue
                                                  {
                                                      NudWidth = nudWidth,
                                                      OptionText = "Martingale multiplier",
@@ -326,20 +326,20 @@ namespace ForexStrategyBuilder.Presentation.Components
                 // its heading.
                 ClearControls();
                 AddControl(entryFroup);
-                AddControl(optionStripComboBox_2);
-                AddControl(optionStripValue_0);
-                AddControl(optionStripValue_1);
+                AddControl(entryAmountUnitStrip);
+                AddControl(entryLotsStrip);
+                AddControl(maxOpenLotsStrip);
                 AddControl(additionalSignalsEntry);
-                AddControl(optionStripComboBox_1);
-                AddControl(optionStripValue_2);
-                AddControl(optionStripComboBox_0);
-                AddControl(optionStripValue_3);
+                AddControl(sameSignalActionStrip);
+                AddControl(addingLotsStrip);
+                AddControl(oppositeSignalActionStrip);
+                AddControl(reducingLotsStrip);
                 AddControl(protectionGroup);
-                AddControl(optionStripCheckBoxValue_2);
-                AddControl(optionStripCheckBoxValue_3);
-                AddControl(optionStripCheckBoxValue_1);
+                AddControl(permanentStopLossStrip);
+                AddControl(permanentTakeProfitStrip);
+                AddControl(breakEvenStrip);
                 AddControl(martingaleGroup);
-                AddControl(optionStripCheckBoxValue_0);
+                AddControl(martingaleStrip);
 
                 // Layout and width are set only after every row is in the panel, so all rows share
                 // the same sizing.
@@ -362,12 +362,12 @@ namespace ForexStrategyBuilder.Presentation.Components
                     option.OptionChanged += delegate { OnOptionChanged(); };
                     // Labels are translated here, after the getter's combo texts have been fixed,
                     // so only the labels change and not the enum names in the lists.
-                    option.OptionText = itranslationManager_0.T("Interface", option.OptionText);
+                    option.OptionText = translationManager.T("Interface", option.OptionText);
                 }
 
                 // Group headings are translated separately because they are not option rows.
                 foreach (var group in FlowPanelControls.OfType<OptionStripSeparator>())
-                    group.OptionText = itranslationManager_0.T("Interface", group.OptionText);
+                    group.OptionText = translationManager.T("Interface", group.OptionText);
             }
             catch (Exception ex)
             {
@@ -401,7 +401,7 @@ namespace ForexStrategyBuilder.Presentation.Components
         {
             // Header and footer buttons take the header and footer colours so they blend into
             // those bars.
-            var theme = ithemeManager_0.Theme;
+            var theme = themeManager.Theme;
 
             // Form
             BackColor            = theme.DialogBack;
