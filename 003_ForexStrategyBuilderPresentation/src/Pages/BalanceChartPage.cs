@@ -83,7 +83,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 // The update may arrive from a non-UI thread, so it is re-posted to the chart's
                 // thread with BeginInvoke and returns at once without waiting for the redraw.
                 if (balanceChart.InvokeRequired)
-                    balanceChart.BeginInvoke(new Delegate5(UpdateBalanceChart), new object[] { chartDto, dataSet, profile });
+                    balanceChart.BeginInvoke(new UpdateBalanceChartDelegate(UpdateBalanceChart), new object[] { chartDto, dataSet, profile });
                 else
                 {
                     // Figures are labelled with the account currency when the profile asks for
@@ -537,7 +537,7 @@ namespace ForexStrategyBuilder.Presentation.Pages
         /// <summary>
         /// Signature matching UpdateBalanceChart, so the call can be marshalled with BeginInvoke.
         /// </summary>
-        private delegate void Delegate5(BalanceChartDto chartDto, IDataSet dataSet, IProfile profile);
+        private delegate void UpdateBalanceChartDelegate(BalanceChartDto chartDto, IDataSet dataSet, IProfile profile);
 
         #endregion Methods
     }
