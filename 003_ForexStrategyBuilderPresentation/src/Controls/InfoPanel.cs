@@ -237,44 +237,44 @@ namespace ForexStrategyBuilder.Presentation.Controls
                 // This width test subtracts 2 px, but SetColumnsPositions tests the full width. So
                 // in a band of up to 2 px the columns switch to scrolled layout while no
                 // horizontal bar is shown.
-                bool flag = visibleWidth < maxNameWidth + 6f + maxValueWidth - 2f;
-                bool flag2 = visibleHeight < dataHeight;
+                bool isHScrollNeeded = visibleWidth < maxNameWidth + 6f + maxValueWidth - 2f;
+                bool isVScrollNeeded = visibleHeight < dataHeight;
                 // Showing one scrollbar shrinks the space for the other axis, so the other axis is
                 // tested again. If both overflow at first, both bars are shown without a second
                 // test.
-                if (flag && !flag2)
+                if (isHScrollNeeded && !isVScrollNeeded)
                 {
                     visibleHeight = ClientSize.Height - hScrollBar.Height;
-                    flag2 = (visibleHeight < dataHeight);
+                    isVScrollNeeded = (visibleHeight < dataHeight);
                 }
-                else if (flag2 && !flag)
+                else if (isVScrollNeeded && !isHScrollNeeded)
                 {
                     visibleWidth = ClientSize.Width - vScrollBar.Width;
-                    flag = (visibleWidth < maxNameWidth + 6f + maxValueWidth - 2f);
+                    isHScrollNeeded = (visibleWidth < maxNameWidth + 6f + maxValueWidth - 2f);
                 }
-                if (flag)
+                if (isHScrollNeeded)
                 {
                     visibleHeight = ClientSize.Height - hScrollBar.Height;
                 }
-                if (flag2)
+                if (isVScrollNeeded)
                 {
                     visibleWidth = ClientSize.Width - vScrollBar.Width;
                 }
 
-                vScrollBar.Enabled = flag2;
-                vScrollBar.Visible = flag2;
-                hScrollBar.Enabled = flag;
-                hScrollBar.Visible = flag;
+                vScrollBar.Enabled = isVScrollNeeded;
+                vScrollBar.Visible = isVScrollNeeded;
+                hScrollBar.Enabled = isHScrollNeeded;
+                hScrollBar.Visible = isHScrollNeeded;
                 // New data or a new size resets both offsets to the start. This keeps an old Value
                 // from pointing past the new Maximum.
                 hScrollBar.Value = 0;
 
-                if (flag)
+                if (isHScrollNeeded)
                 {
-                    int num = (int) (maxNameWidth + 6f + maxValueWidth - visibleWidth);
+                    int overflowWidth = (int) (maxNameWidth + 6f + maxValueWidth - visibleWidth);
                     // The user can only reach Maximum - LargeChange + 1, so this lets the scroll
-                    // offset reach about num - 1 pixels, where num is the hidden overflow width.
-                    hScrollBar.Maximum = num + hScrollBar.LargeChange - 2;
+                    // offset reach about overflowWidth - 1 pixels.
+                    hScrollBar.Maximum = overflowWidth + hScrollBar.LargeChange - 2;
                 }
 
                 // The row count is truncated, so a partly visible last row does not count. The
@@ -365,18 +365,18 @@ namespace ForexStrategyBuilder.Presentation.Controls
             {
                 // vScrollBar.Value is the index of the first visible record, so screen row i shows
                 // record i + Value.
-                int num = i + vScrollBar.Value;
-                if (num >= rowsCount)
+                int record = i + vScrollBar.Value;
+                if (record >= rowsCount)
                 {
                     break;
                 }
-                float num2 = i * rowHeight;
-                PointF point = new PointF(nameX, num2);
-                PointF point2 = new PointF(valueX, num2);
-                RectangleF rect = new RectangleF(0f, num2, visibleWidth, rowHeight);
+                float rowY = i * rowHeight;
+                PointF point = new PointF(nameX, rowY);
+                PointF point2 = new PointF(valueX, rowY);
+                RectangleF rect = new RectangleF(0f, rowY, visibleWidth, rowHeight);
                 Color color;
                 Color color2;
-                switch (flags[num])
+                switch (flags[record])
                 {
                     case InfoRecordFlag.Normal:
                         color = BackColor;
@@ -413,7 +413,7 @@ namespace ForexStrategyBuilder.Presentation.Controls
                 }
                 // This compares the enum with 0 and relies on Normal being the zero value. Normal
                 // rows and unknown flags keep the background that Clear already painted.
-                if (flags[num] != 0)
+                if (flags[record] != 0)
                 {
                     using (Brush brush2 = new SolidBrush(color))
                     {
@@ -423,8 +423,8 @@ namespace ForexStrategyBuilder.Presentation.Controls
 
                 using (Brush brush3 = new SolidBrush(color2))
                 {
-                    graphics.DrawString(paramNames[num], Font, brush3, point, stringFormat);
-                    graphics.DrawString(paramValues[num], Font, brush3, point2, stringFormat);
+                    graphics.DrawString(paramNames[record], Font, brush3, point, stringFormat);
+                    graphics.DrawString(paramValues[record], Font, brush3, point2, stringFormat);
                 }
                 // This draws a dashed separator under every third visible row, at i = 2, 5, 8 and
                 // so on. It counts from the top of the view, not from the data index.
@@ -474,20 +474,20 @@ namespace ForexStrategyBuilder.Presentation.Controls
             }
             // Each wheel notch moves one SmallChange, which is one row, whatever the size of
             // Delta. A positive Delta (wheel away from the user) scrolls up.
-            int num = vScrollBar.SmallChange * ((e.Delta > 0) ? -1 : 1);
-            int num2 = vScrollBar.Value + num;
+            int step = vScrollBar.SmallChange * ((e.Delta > 0) ? -1 : 1);
+            int value = vScrollBar.Value + step;
             // The wheel bypasses the scrollbar's own clamping, so the same reachable limit,
             // Maximum - LargeChange + 1, is applied here by hand. Without it a wheel scroll could
             // leave blank rows at the bottom.
-            if (num2 > vScrollBar.Maximum - vScrollBar.LargeChange + 1)
+            if (value > vScrollBar.Maximum - vScrollBar.LargeChange + 1)
             {
-                num2 = vScrollBar.Maximum - vScrollBar.LargeChange + 1;
+                value = vScrollBar.Maximum - vScrollBar.LargeChange + 1;
             }
-            if (num2 < vScrollBar.Minimum)
+            if (value < vScrollBar.Minimum)
             {
-                num2 = vScrollBar.Minimum;
+                value = vScrollBar.Minimum;
             }
-            vScrollBar.Value = num2;
+            vScrollBar.Value = value;
             SetColumnsPositions();
             Invalidate();
         }

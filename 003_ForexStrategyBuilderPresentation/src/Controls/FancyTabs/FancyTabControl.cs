@@ -238,11 +238,11 @@ namespace ForexStrategyBuilder.Presentation.Controls.FancyTabs
         {
             // All four collections are indexed by the same position: pages, tabs, tab list menu
             // items and their tags. Renaming updates each of them so they stay in step.
-            int num = GetPageIndex(oldName);
-            TabPages[num].PageName = newName;
-            tabsHolder.Controls[num].Text = newName;
-            tabsListContextMenu.Items[num].Text = newName;
-            tabsListContextMenu.Items[num].Tag = newName;
+            int index = GetPageIndex(oldName);
+            TabPages[index].PageName = newName;
+            tabsHolder.Controls[index].Text = newName;
+            tabsListContextMenu.Items[index].Text = newName;
+            tabsListContextMenu.Items[index].Tag = newName;
             // The event reports the selected tab's text, and that is only a new name if the
             // renamed tab is the selected one. OnSelectedItemChanged filters out repeats of the
             // same name.
@@ -399,7 +399,7 @@ namespace ForexStrategyBuilder.Presentation.Controls.FancyTabs
         /// <param name="removedIndex">The index of the removed tab.</param>
         private void SelectAfterRemoval(int removedIndex)
         {
-            int num = SelectedIndex;
+            int selected = SelectedIndex;
             int count = TabPages.Count;
 
             // All pages are gone: -1 marks "no selection", and the page holder is emptied.
@@ -419,7 +419,7 @@ namespace ForexStrategyBuilder.Presentation.Controls.FancyTabs
                 return;
             }
 
-            if (removedIndex == num)
+            if (removedIndex == selected)
             {
                 // The removed tab was selected and was the last one. Its index now equals Count,
                 // so the new last tab is selected instead.
@@ -439,7 +439,7 @@ namespace ForexStrategyBuilder.Presentation.Controls.FancyTabs
 
             // The selected tab moved one place left. Only the field is corrected, because the same
             // page stays shown.
-            if (removedIndex < num)
+            if (removedIndex < selected)
                 selectedIndex--;
         }
 
@@ -469,20 +469,20 @@ namespace ForexStrategyBuilder.Presentation.Controls.FancyTabs
         {
             // The tab's left edge is the sum of the widths of the tabs before it. For example,
             // with widths 100, 120 and 80, tab 2 starts at 220 and ends at 300.
-            int num = 0;
-            int num3 = 0;
-            while (num3 < tabIndex)
+            int tabLeft = 0;
+            int index = 0;
+            while (index < tabIndex)
             {
-                num += tabsHolder.Controls[num3].Width;
-                num3++;
+                tabLeft += tabsHolder.Controls[index].Width;
+                index++;
             }
 
-            int num2 = num + tabsHolder.Controls[tabIndex].Width;
+            int tabRight = tabLeft + tabsHolder.Controls[tabIndex].Width;
             // If the tab starts left of the visible area, it scrolls so its left edge sits at the
             // start of the holder.
-            if (scrollOffset > num)
+            if (scrollOffset > tabLeft)
             {
-                scrollOffset = num;
+                scrollOffset = tabLeft;
                 ApplyScroll();
             }
             else
@@ -492,11 +492,11 @@ namespace ForexStrategyBuilder.Presentation.Controls.FancyTabs
                 if (tabsHolder.Controls[tabIndex].Width >= tabsHolder.Width)
                     return;
 
-                if (scrollOffset + tabsHolder.Width < num2)
+                if (scrollOffset + tabsHolder.Width < tabRight)
                 {
                     // This aligns the tab's right edge with the holder's right edge. With a holder
                     // 200 wide and the tab ending at 300, the offset becomes 100.
-                    scrollOffset = Math.Max(num2 - tabsHolder.Width, 0);
+                    scrollOffset = Math.Max(tabRight - tabsHolder.Width, 0);
                     ApplyScroll();
                 }
             }
@@ -642,13 +642,13 @@ namespace ForexStrategyBuilder.Presentation.Controls.FancyTabs
             }
 
             int index = tabsHolder.Controls.IndexOf(control);
-            int num2 = tabsHolder.Controls.IndexOf(childAtPoint);
+            int targetIndex = tabsHolder.Controls.IndexOf(childAtPoint);
 
             // Dropping a tab onto itself changes nothing.
-            if (num2 == index)
+            if (targetIndex == index)
                 return;
 
-            MoveTab(control, num2);
+            MoveTab(control, targetIndex);
         }
 
         /// <summary>
@@ -802,18 +802,18 @@ namespace ForexStrategyBuilder.Presentation.Controls.FancyTabs
         /// <returns><c>true</c> if the tabs do not fit in the holder.</returns>
         private bool AreTabsOverflowing()
         {
-            int num = 0;
-            int num2 = 0;
-            while (num2 < tabsHolder.Controls.Count)
+            int tabsWidth = 0;
+            int index = 0;
+            while (index < tabsHolder.Controls.Count)
             {
-                num += tabsHolder.Controls[num2].Width;
-                num2++;
+                tabsWidth += tabsHolder.Controls[index].Width;
+                index++;
             }
 
             // An offset above 1 means the first tabs are scrolled out of view even though all the
             // tabs would fit. ApplyScroll writes an offset of 0 as 1, which is why 1 is not
             // counted.
-            if (num <= tabsHolder.Width)
+            if (tabsWidth <= tabsHolder.Width)
                 return scrollOffset > 1;
 
             return true;
@@ -824,20 +824,20 @@ namespace ForexStrategyBuilder.Presentation.Controls.FancyTabs
         /// </summary>
         private void AdjustScrollOffset()
         {
-            int num = GetFreeSpace();
-            if (num <= 0)
+            int freeSpace = GetFreeSpace();
+            if (freeSpace <= 0)
                 return;
 
             // If the free space exceeds the offset, the strip scrolls fully back to the start, so
             // the offset never goes negative.
-            if (num > scrollOffset)
+            if (freeSpace > scrollOffset)
             {
                 scrollOffset = 0;
                 ApplyScroll();
                 return;
             }
 
-            scrollOffset -= num;
+            scrollOffset -= freeSpace;
             ApplyScroll();
         }
 
@@ -847,10 +847,10 @@ namespace ForexStrategyBuilder.Presentation.Controls.FancyTabs
         /// <returns>The free width.</returns>
         private int GetFreeSpace()
         {
-            int num = tabsHolder.Controls.Cast<UserControl>().Sum(userControl => userControl.Width);
+            int tabsWidth = tabsHolder.Controls.Cast<UserControl>().Sum(userControl => userControl.Width);
             // The holder width plus the offset, minus the total tab width. For example, 200 + 100
             // - 250 leaves 50 pixels empty after the last tab.
-            return tabsHolder.Width + scrollOffset - num;
+            return tabsHolder.Width + scrollOffset - tabsWidth;
         }
 
         /// <summary>
