@@ -658,8 +658,8 @@ namespace ForexStrategyBuilder.Presentation.Presenters {
                 });
             }
             foreach (IIndicatorSlot indicatorSlot in shownStrategy.Slot) {
-                for (int num = 0; num < 6; num++) {
-                    NumericParam numericParam = indicatorSlot.IndParam.NumParam[num];
+                for (int param = 0; param < 6; param++) {
+                    NumericParam numericParam = indicatorSlot.IndParam.NumParam[param];
                     if (numericParam.Enabled) {
                         list.Add(new OptimizerParam {
                             Value = numericParam.Value
@@ -851,7 +851,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters {
             // at 100 - 10*10 = 90 to 100 + 10*10 = 110, with a step of 10. The range start can
             // fall below the NUD minimum of 5 when the stop is small; the control's own bounds
             // limit it.
-            int num = ((idataSet == null) || idataSet.Properties.IsFiveDigits) ? 10 : 1;
+            int step = ((idataSet == null) || idataSet.Properties.IsFiveDigits) ? 10 : 1;
             if (this.strategy.UsePermanentSL) {
                 optimizerParameterDto = new OptimizerParameterDto {
                     ParameterType = OptimizerParameterType.PermanentSL,
@@ -869,21 +869,21 @@ namespace ForexStrategyBuilder.Presentation.Presenters {
                         Increment = 1M,
                         Minimum = 5M,
                         Maximum = 100000M,
-                        Value = (this.strategy.PermanentSL - (10 * num))
+                        Value = (this.strategy.PermanentSL - (10 * step))
                     },
                     NudMaximum = new NudDto {
                         DecimalPlaces = 0,
                         Increment = 1M,
                         Minimum = 5M,
                         Maximum = 100000M,
-                        Value = (this.strategy.PermanentSL + (10 * num))
+                        Value = (this.strategy.PermanentSL + (10 * step))
                     },
                     NudStep = new NudDto {
                         DecimalPlaces = 0,
                         Increment = 1M,
                         Minimum = 1M,
                         Maximum = 10000M,
-                        Value = num
+                        Value = step
                     }
                 };
             }
@@ -904,21 +904,21 @@ namespace ForexStrategyBuilder.Presentation.Presenters {
                         Increment = 1M,
                         Minimum = 5M,
                         Maximum = 100000M,
-                        Value = (this.strategy.PermanentTP - (10 * num))
+                        Value = (this.strategy.PermanentTP - (10 * step))
                     },
                     NudMaximum = new NudDto {
                         DecimalPlaces = 0,
                         Increment = 1M,
                         Minimum = 5M,
                         Maximum = 100000M,
-                        Value = (this.strategy.PermanentTP + (10 * num))
+                        Value = (this.strategy.PermanentTP + (10 * step))
                     },
                     NudStep = new NudDto {
                         DecimalPlaces = 0,
                         Increment = 1M,
                         Minimum = 1M,
                         Maximum = 10000M,
-                        Value = num
+                        Value = step
                     }
                 };
             }
@@ -939,21 +939,21 @@ namespace ForexStrategyBuilder.Presentation.Presenters {
                         Increment = 1M,
                         Minimum = 5M,
                         Maximum = 100000M,
-                        Value = (this.strategy.BreakEven - (10 * num))
+                        Value = (this.strategy.BreakEven - (10 * step))
                     },
                     NudMaximum = new NudDto {
                         DecimalPlaces = 0,
                         Increment = 1M,
                         Minimum = 5M,
                         Maximum = 100000M,
-                        Value = (this.strategy.BreakEven + (10 * num))
+                        Value = (this.strategy.BreakEven + (10 * step))
                     },
                     NudStep = new NudDto {
                         DecimalPlaces = 0,
                         Increment = 1M,
                         Minimum = 1M,
                         Maximum = 10000M,
-                        Value = num
+                        Value = step
                     }
                 };
             }
@@ -976,19 +976,19 @@ namespace ForexStrategyBuilder.Presentation.Presenters {
         private void SetInitialIndicatorsParameters() {
             foreach (IIndicatorSlot indicatorSlot in this.strategy.Slot) {
                 List<OptimizerParameterDto> list = new List<OptimizerParameterDto>();
-                for (int num = 0; num < 6; num++) {
-                    NumericParam numericParam = indicatorSlot.IndParam.NumParam[num];
+                for (int param = 0; param < 6; param++) {
+                    NumericParam numericParam = indicatorSlot.IndParam.NumParam[param];
                     if (numericParam.Enabled) {
                         // This is one unit in the last shown decimal place. Point 2 gives 0.01,
                         // and Point 0 gives 1. The rounding removes binary noise from Pow so that
                         // the decimal casts below are exact. The default range is value ±10 units,
                         // and the step may grow up to the full width of Max - Min, but never below
                         // one unit.
-                        double num2 = System.Math.Round(System.Math.Pow(10, -numericParam.Point), numericParam.Point);
+                        double unit = System.Math.Round(System.Math.Pow(10, -numericParam.Point), numericParam.Point);
                         OptimizerParameterDto optimizerParameterDto = new OptimizerParameterDto {
                             ParameterType = OptimizerParameterType.StrategyParameter,
                             SlotNumber = indicatorSlot.SlotNumber,
-                            NumParam = num,
+                            NumParam = param,
                             ParameterName = numericParam.Caption,
                             InitialValueText = numericParam.ValueToString,
                             CurrentValueText = numericParam.ValueToString,
@@ -999,24 +999,24 @@ namespace ForexStrategyBuilder.Presentation.Presenters {
                             Maximum = numericParam.Max,
                             NudMinimum = new NudDto {
                                 DecimalPlaces = numericParam.Point,
-                                Increment = ((decimal)(num2)),
+                                Increment = ((decimal)(unit)),
                                 Minimum = ((decimal)(numericParam.Min)),
                                 Maximum = ((decimal)(numericParam.Max)),
-                                Value = ((decimal)((numericParam.Value - (10 * num2))))
+                                Value = ((decimal)((numericParam.Value - (10 * unit))))
                             },
                             NudMaximum = new NudDto {
                                 DecimalPlaces = numericParam.Point,
-                                Increment = ((decimal)(num2)),
+                                Increment = ((decimal)(unit)),
                                 Minimum = ((decimal)(numericParam.Min)),
                                 Maximum = ((decimal)(numericParam.Max)),
-                                Value = ((decimal)((numericParam.Value + (10 * num2))))
+                                Value = ((decimal)((numericParam.Value + (10 * unit))))
                             },
                             NudStep = new NudDto {
                                 DecimalPlaces = numericParam.Point,
-                                Increment = ((decimal)(num2)),
-                                Minimum = ((decimal)(num2)),
-                                Maximum = ((decimal)(System.Math.Max(num2, System.Math.Abs((numericParam.Max - numericParam.Min))))),
-                                Value = ((decimal)(num2))
+                                Increment = ((decimal)(unit)),
+                                Minimum = ((decimal)(unit)),
+                                Maximum = ((decimal)(System.Math.Max(unit, System.Math.Abs((numericParam.Max - numericParam.Min))))),
+                                Value = ((decimal)(unit))
                             }
                         };
                         list.Add(optimizerParameterDto);
