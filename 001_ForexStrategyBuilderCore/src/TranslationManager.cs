@@ -218,8 +218,8 @@ namespace ForexStrategyBuilder.Core
         {
             string abbreviation = indicatorName;
             string[] abbreviations = null;
-            int num = 0;
-            string abbreviation2 = null;
+            int index = 0;
+            string listedAbbreviation = null;
 
             if (currentLanguage == "English")
             {
@@ -243,14 +243,14 @@ namespace ForexStrategyBuilder.Core
                 abbreviations = indicatorAbbreviations;
                 // Only the first listed abbreviation found in the parameter is swapped for the
                 // placeholder, so the file's order decides which one wins when several match.
-                for (num = 0; num < abbreviations.Length; num++)
+                for (index = 0; index < abbreviations.Length; index++)
                 {
-                    abbreviation2 = abbreviations[num];
+                    listedAbbreviation = abbreviations[index];
 
-                    if (parameter.Contains(abbreviation2))
+                    if (parameter.Contains(listedAbbreviation))
                     {
-                        abbreviation = abbreviation2;
-                        parameter = parameter.Replace(abbreviation2, "#####");
+                        abbreviation = listedAbbreviation;
+                        parameter = parameter.Replace(listedAbbreviation, "#####");
                         break;
                     }
                 }
@@ -325,8 +325,8 @@ namespace ForexStrategyBuilder.Core
 
         private void LoadIndicatorAbbreviationsFile()
         {
-            string text = null;
-            string text2 = null;
+            string path = null;
+            string content = null;
 
             // This single entry is the fallback list, used if the abbreviations file can't be
             // read. If the file is read but holds no lines, the list ends up empty.
@@ -334,14 +334,14 @@ namespace ForexStrategyBuilder.Core
             {
                 "AC"
             };
-            text = Path.Combine(dirStructure.PathLangFiles, "Indicators_abbreviation.txt");
+            path = Path.Combine(dirStructure.PathLangFiles, "Indicators_abbreviation.txt");
 
             try
             {
-                text2 = ioHelper.ReadTextFile(text);
+                content = ioHelper.ReadTextFile(path);
                 // The file is split on the platform newline only, so a file with other line
                 // endings gives a single entry.
-                indicatorAbbreviations = text2.Split(new string[]
+                indicatorAbbreviations = content.Split(new string[]
                 {
                     Environment.NewLine
                 }, StringSplitOptions.RemoveEmptyEntries);
@@ -354,18 +354,18 @@ namespace ForexStrategyBuilder.Core
 
         private void LoadLanguageFile(string lang)
         {
-            string text = null;
+            string path = null;
             XDocument xdocument = null;
 
-            text = Path.Combine(dirStructure.PathLangFiles, lang + ".xml");
-            if (!ioHelper.FileExists(text))
+            path = Path.Combine(dirStructure.PathLangFiles, lang + ".xml");
+            if (!ioHelper.FileExists(path))
             {
                 return;
             }
 
             try
             {
-                xdocument = ioHelper.LoadXDocument(text);
+                xdocument = ioHelper.LoadXDocument(path);
                 translations = ParseLangFile(xdocument);
             }
             catch (Exception ex)

@@ -154,16 +154,16 @@ namespace ForexStrategyBuilder.Core.HistData
 
 		public void CacheData(IDataSet dataSet, DateTime lastWriteTime)
 		{
-			string text = null;
-			string text2 = null;
+			string fileName = null;
+			string path = null;
 			DataId dataId = null;
 			LibRecord libRecord = null;
 			dataId = dataSet.DataId;
-			text = dataId.ToNormalizedString() + ".bin";
-			text2 = Path.Combine(dirStructure.PathDataCache, text);
+			fileName = dataId.ToNormalizedString() + ".bin";
+			path = Path.Combine(dirStructure.PathDataCache, fileName);
 			try
 			{
-				ioHelper.CacheDataFile(dataSet, text2);
+				ioHelper.CacheDataFile(dataSet, path);
 				LibRecord libRecord2 = new LibRecord();
 				dataId = dataSet.DataId;
 				libRecord2.SourceFileName = dataId.ToNormalizedString();
@@ -175,7 +175,7 @@ namespace ForexStrategyBuilder.Core.HistData
 			}
 			catch (Exception ex)
 			{
-				logger.LogError("Caching: {0} {1}", text2, ex.Message);
+				logger.LogError("Caching: {0} {1}", path, ex.Message);
 			}
 		}
 

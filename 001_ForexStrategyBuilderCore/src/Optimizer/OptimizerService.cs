@@ -470,13 +470,13 @@ namespace ForexStrategyBuilder.Core.Optimizer
         {
             lock (_bestStartegyScoreSyncRoot)
             {
-                bool flag =  score > _bestScore;
-                if (flag)
+                bool isBetter =  score > _bestScore;
+                if (isBetter)
                 {
                     _bestScore = score;
                 }
 
-                return flag;
+                return isBetter;
             }
         }
 
@@ -484,12 +484,12 @@ namespace ForexStrategyBuilder.Core.Optimizer
         {
             lock (_bestStartegyMultipleScoreSyncRoot)
             {
-                bool flag =  score > _bestScoreValue;
-                if (flag)
+                bool isBetter =  score > _bestScoreValue;
+                if (isBetter)
                 {
                     _bestScoreValue = score;
                 }
-                return flag;
+                return isBetter;
             }
         }
 

@@ -176,22 +176,22 @@ namespace ForexStrategyBuilder.Presentation.Pages
                 // The value is stored before the display is refreshed, so the dropdown click
                 // handler can compare against it and ignore a repeat choice of the current item.
                 oosPercent = value;
-                var text1 = ddbOutOfSample.Text;
+                var oldText = ddbOutOfSample.Text;
                 // "All data" is compared as a translated string on the next lines. That is why the
                 // same Tm.T key is used here and in ActivatePage. If the key or section differs,
                 // the zero check fails and int.Parse is fed the translated text.
-                var str1 = value == 0 ? Tm.T("Interface", "All data") : string.Format("{0}% OOS", value);
+                var newText = value == 0 ? Tm.T("Interface", "All data") : string.Format("{0}% OOS", value);
                 // The tooltip gives the in-sample share as 100 minus the held-back share. For
                 // example, 30 yields "first 70% bars".
-                var str2 = value == 0 ? Tm.T("Interface", "Generator uses full history data set.") : string.Format(Tm.T("Interface", "Generator uses first {0}% bars to generate a strategy."), 100 - value) + Environment.NewLine + Tm.T("Interface", "It calculates full data stats when generating finishes.");
-                ddbOutOfSample.ToolTipText = str2;
-                ddbOutOfSample.Text = str1;
+                var toolTip = value == 0 ? Tm.T("Interface", "Generator uses full history data set.") : string.Format(Tm.T("Interface", "Generator uses first {0}% bars to generate a strategy."), 100 - value) + Environment.NewLine + Tm.T("Interface", "It calculates full data stats when generating finishes.");
+                ddbOutOfSample.ToolTipText = toolTip;
+                ddbOutOfSample.Text = newText;
                 // The menu Tag is taken back from the label: 0 for "All data", otherwise the first
                 // two characters of the label. For example, "25% OOS".Remove(2) is "25", which
                 // parses to 25. So any nonzero value must be a two-digit percent for the parse to
                 // succeed.
-                ddbOutOfSample.Tag = str1 == Tm.T("Interface", "All data") ? 0 : int.Parse(str1.Remove(2));
-                presentationUtils.DecorateDropDownButtonSelectedItem(str1, text1, ddbOutOfSample);
+                ddbOutOfSample.Tag = newText == Tm.T("Interface", "All data") ? 0 : int.Parse(newText.Remove(2));
+                presentationUtils.DecorateDropDownButtonSelectedItem(newText, oldText, ddbOutOfSample);
             }
         }
 

@@ -284,11 +284,11 @@ namespace ForexStrategyBuilder.Presentation.Presenters
         public void ValidateBarNumber(string text)
         {
             int barNumber = default;
-            bool flag = default;
+            bool isValid = default;
             IDataSet dataSet = null;
             int firstbar = default;
 
-            flag = int.TryParse(text, out barNumber);
+            isValid = int.TryParse(text, out barNumber);
             dataSet = dataHolder.GetData(strategyHolder.StrategyDataId(strategyName));
 
             if (dataSet == null)
@@ -300,9 +300,9 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             firstbar = strategyHolder.StrategyFirstBar(strategyName);
             // Accepts only whole numbers strictly between the first bar and the bar count. With
             // firstbar 40 and 500 bars, 41 to 499 pass.
-            flag = flag && barNumber > firstbar && barNumber < dataSet.Bars;
+            isValid = isValid && barNumber > firstbar && barNumber < dataSet.Bars;
 
-            explorerPage.ValidateGoButton(flag);
+            explorerPage.ValidateGoButton(isValid);
         }
 
         /// <summary>

@@ -380,7 +380,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             IDataSet dataSetLtf = null;
             Dictionary<DateTime, BarStats> barStats = null;
             Position position = null;
-            bool flag = false;
+            bool isChanged = false;
             try
             {
                 ITraderActions traderActions = traderManager.GetTraderActions(activeConnectionId);
@@ -391,13 +391,13 @@ namespace ForexStrategyBuilder.Presentation.Presenters
 
                 if (dataSetLtf.Bars >= 300 && strategy.Slot[0].Component.Length != 0)
                 {
-                    flag = IsChartDataChanged(dataSetLtf);
-                    marketChartPage.UpdateChart(flag, strategy, dataSetLtf, barStats, position);
+                    isChanged = IsChartDataChanged(dataSetLtf);
+                    marketChartPage.UpdateChart(isChanged, strategy, dataSetLtf, barStats, position);
                 }
             }
             catch (Exception ex)
             {
-                ExceptionManager.Publish(ex, this, strategy, dataSetLtf, barStats, position, flag);
+                ExceptionManager.Publish(ex, this, strategy, dataSetLtf, barStats, position, isChanged);
                 throw;
             }
         }
@@ -411,7 +411,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
         {
             try
             {
-                bool flag = lastSymbol != dataSet.Symbol || lastPeriod != dataSet.Period ||
+                bool isChanged = lastSymbol != dataSet.Symbol || lastPeriod != dataSet.Period ||
                             lastBars != dataSet.Bars || lastBarTime != dataSet.Time[dataSet.Bars - 1] ||
                             checkBarTime != dataSet.Time[dataSet.Bars - 11];
 
@@ -421,7 +421,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                 lastBarTime  = dataSet.Time[dataSet.Bars - 1];
                 checkBarTime = dataSet.Time[dataSet.Bars - 11];
 
-                return flag;
+                return isChanged;
             }
             catch (Exception ex)
             {
