@@ -376,13 +376,13 @@ namespace ForexStrategyBuilder.Core
 
 			try
 			{
-				string text = JsonConvert.SerializeObject(list, Formatting.None);
+				string json = JsonConvert.SerializeObject(list, Formatting.None);
 
 				// The file name is the normalized collection id with the .coll extension in the
 				// strategies folder, the same folder the load dialog opens.
-				string str2 = iioHelper.NormalizeFileName(collectionId) + ".coll";
-				string text2 = Path.Combine(idirStructure.PathStrategies, str2);
-				iioHelper.WriteTextFile(text2, text);
+				string fileName = iioHelper.NormalizeFileName(collectionId) + ".coll";
+				string path = Path.Combine(idirStructure.PathStrategies, fileName);
+				iioHelper.WriteTextFile(path, json);
 				ilogger.LogInfo(itranslationManager.T("General", "Collection {0} saved."), collectionId);
 			}
 			catch (Exception ex)

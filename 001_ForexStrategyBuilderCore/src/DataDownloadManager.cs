@@ -237,8 +237,8 @@ namespace ForexStrategyBuilder.Core
                     if (array.Length == 0)
                     {
                         // Show the empty result message.
-                        string str2 = string.Format(Language("Error! Empty {0} {1} data."), symbol, dataPeriod);
-                        OnImportMessageShown(new TextMessageEventArgs(str2));
+                        string message = string.Format(Language("Error! Empty {0} {1} data."), symbol, dataPeriod);
+                        OnImportMessageShown(new TextMessageEventArgs(message));
                         return;
                     }
                     // Decompress the uploaded data in the memory.

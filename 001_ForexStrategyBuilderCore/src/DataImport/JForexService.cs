@@ -402,10 +402,10 @@ namespace ForexStrategyBuilder.Core.DataImport
             {
                 string timeFormat = "#";
                 char delimiterChar = '#';
-                // tot starts at 1 and num at 0 so progress reporting avoids tot being zero at the
+                // tot starts at 1 and tickCount at 0 so progress reporting avoids tot being zero at the
                 // start; both are decremented before the summary message.
                 int tot = 1;
-                int num = 0;
+                int tickCount = 0;
                 DateTime barPeriodTime = DateTime.MinValue;
                 int nt = 0;
                 var ticks = new List<double>();
@@ -461,7 +461,7 @@ namespace ForexStrategyBuilder.Core.DataImport
                         }
 
                         ++nt;
-                        ++num;
+                        ++tickCount;
 
                         if ((int) Math.IEEERemainder(tot, 5000) != 0) continue;
                         int percentage = (int) (100L*fileStream.Position/length);
@@ -484,9 +484,9 @@ namespace ForexStrategyBuilder.Core.DataImport
                 OnCurrentProgressChanged(new ProgressNumberEventArgs(100));
                 // Decrements undo the starting offsets used for counting before the totals are
                 // shown.
-                --num;
+                --tickCount;
                 --tot;
-                OnMessageShown("{0} Ticks - ticks: {1} - 1M bars: {2}", jforexFileMeta.Symbol, num, tot);
+                OnMessageShown("{0} Ticks - ticks: {1} - 1M bars: {2}", jforexFileMeta.Symbol, tickCount, tot);
 
                 ++totalFihishedFiles;
             }

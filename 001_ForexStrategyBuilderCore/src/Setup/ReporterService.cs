@@ -241,7 +241,7 @@ namespace ForexStrategyBuilder.Core.Setup
         {
             RegistryKey key;
             object value;
-            bool flag;
+            bool isParticipating;
             try
             {
                 using ((key = Registry.CurrentUser.OpenSubKey(Configuration.RegistryBaseKey, false)))
@@ -253,9 +253,9 @@ namespace ForexStrategyBuilder.Core.Setup
                     }
                     value = key.GetValue("UserExperience");
                     // A value that is not a string, or not a boolean word, throws here.
-                    flag = (value == null) || bool.Parse((string)value);
+                    isParticipating = (value == null) || bool.Parse((string)value);
                 }
-                return flag;
+                return isParticipating;
             }
             catch
             {

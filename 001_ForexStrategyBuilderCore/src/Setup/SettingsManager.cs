@@ -126,15 +126,15 @@ namespace ForexStrategyBuilder.Core.Setup
         /// </summary>
         private void TrimCollectionNames(int maxNames)
         {
-            int num;
+            int count;
             try
             {
-                num = this.settings.CollectionNames.Count;
-                if (num > maxNames)
+                count = this.settings.CollectionNames.Count;
+                if (count > maxNames)
                 {
                     // ToList copies the kept entries before Clear. Skip is lazy, so enumerating it
                     // after the clear would yield nothing.
-                    List<KeyValuePair<string, string>> kept = this.settings.CollectionNames.Skip<KeyValuePair<string, string>>(num - maxNames).ToList<KeyValuePair<string, string>>();
+                    List<KeyValuePair<string, string>> kept = this.settings.CollectionNames.Skip<KeyValuePair<string, string>>(count - maxNames).ToList<KeyValuePair<string, string>>();
                     this.settings.CollectionNames.Clear();
                     kept.ForEach(new Action<KeyValuePair<string, string>>(this.AddCollectionName));
                 }
