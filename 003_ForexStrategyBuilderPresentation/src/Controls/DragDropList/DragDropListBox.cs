@@ -15,6 +15,7 @@ namespace ForexStrategyBuilder.Presentation.Controls.DragDropList
     {
         private Point dragStart;
         private bool isDragStarting;
+        private int[] draggedIndices = new int[0];
 
         public DragDropListBox()
         {
@@ -43,7 +44,7 @@ namespace ForexStrategyBuilder.Presentation.Controls.DragDropList
 
         public object[] GetSelectedItems()
         {
-            return SelectedItems.Cast<object>().ToArray();
+            return draggedIndices.Select(index => Items[index]).ToArray();
         }
 
         /// <summary>
@@ -51,7 +52,7 @@ namespace ForexStrategyBuilder.Presentation.Controls.DragDropList
         /// </summary>
         public void RemoveSelectedItems(ref int rowIndexToAjust)
         {
-            foreach (int index in SelectedIndices.Cast<int>().OrderByDescending(i => i).ToArray())
+            foreach (int index in draggedIndices.OrderByDescending(i => i))
             {
                 Items.RemoveAt(index);
                 if (index < rowIndexToAjust)
@@ -84,6 +85,9 @@ namespace ForexStrategyBuilder.Presentation.Controls.DragDropList
                 return;
 
             isDragStarting = false;
+            // Mono selects the item under the pointer on release, before the drop, so the dragged
+            // items are the ones selected now.
+            draggedIndices = SelectedIndices.Cast<int>().ToArray();
             DoDragDrop(this, DragDropEffects.Move | DragDropEffects.Copy);
         }
 
