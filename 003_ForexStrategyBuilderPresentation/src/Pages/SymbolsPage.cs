@@ -109,14 +109,13 @@ namespace ForexStrategyBuilder.Presentation.Pages
             {
                 int count = value.Length;
 
-                // An empty array clears the list and its selection.
+                this.lbxSymbols.Items.Clear();
+
+                // An empty array leaves the list empty, with nothing selected.
                 if (count == 0)
                 {
-                    this.lbxSymbols.Items.Clear();
                     return;
                 }
-
-                this.lbxSymbols.Items.Clear();
 
                 for (int counter = 0; counter < count; counter++)
                 {
