@@ -184,14 +184,14 @@ namespace ForexStrategyBuilder.Core
 				for (int index = 0; index < list.Count; index++)
 				{
 					if (list[index].Strategy.StrategyHash != strategyHash) continue;
-					if (list[index].Balance == record.Balance)
+					if (list[index].Balance >= record.Balance)
 						// The new strategy doesn't produce any greater profit
 						return false;
-					// Same strategy hash with a different balance replaces the record in place,
-					// higher or lower, without re-sorting, so the list can fall out of descending
-					// order until the next add. The method still returns false here, so callers
-					// see an update as "not added".
+					// Same strategy hash with a higher balance replaces the record and the list is
+					// sorted again, so the lowest record stays last. The method still returns false
+					// here, so callers see an update as "not added".
 					list[index] = record;
+					list.Sort((first, second) => second.Balance.CompareTo(first.Balance));
 					OnRecordUpdated(new CollectionRecordEventArgs(id) { Count = collections[id].Count });
 					return false;
 				}
@@ -392,16 +392,17 @@ namespace ForexStrategyBuilder.Core
 		}
 
 		/// <summary>
-		/// Renames under the lock by moving the list to the new key, then saves it under the new
-		/// name. A missing old name moves a null list.
+		/// Renames under the lock by moving the list to the new key, replacing a collection of
+		/// that name, then saves it under the new name. A missing old name saves nothing.
 		/// </summary>
 		public void SaveAsCollection(string oldName, string newName)
 		{
 			lock (lockObject)
 			{
 				List<CollectionDto> list;
-				collections.TryRemove(oldName, out list);
-				collections.TryAdd(newName, list);
+				if (!collections.TryRemove(oldName, out list))
+					return;
+				collections[newName] = list;
 				SaveCollection(newName);
 			}
 		}

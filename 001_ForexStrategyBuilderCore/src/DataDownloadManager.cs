@@ -301,8 +301,10 @@ namespace ForexStrategyBuilder.Core
         {
             // Save udpated DataSets
             ioHelper.ExportCsvDataFile(dataSet, path);
-            // The cache entry is stamped with the write time of path read just after the export.
-            DateTime lastWriteTime = ioHelper.FileInfo(path).LastWriteTime;
+            // The cache entry is stamped with the write time of the exported file read just after
+            // the export.
+            string filePath = Path.Combine(path, string.Format("{0}{1}.csv", dataSet.Symbol, (int)dataSet.Period));
+            DateTime lastWriteTime = ioHelper.FileInfo(filePath).LastWriteTime;
             dataCacheHelper.CacheData(dataSet, lastWriteTime);
 
             // Show message

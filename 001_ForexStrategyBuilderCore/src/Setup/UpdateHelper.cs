@@ -62,7 +62,7 @@ namespace ForexStrategyBuilder.Core.Setup
         /// </summary>
         private string UpdateServer
         {
-            get { return _settings.UpdateUrl ?? "http://updates.example"; }
+            get { return _settings.UpdateUrl ?? "https://updates.example"; }
         }
 
         /// <summary>

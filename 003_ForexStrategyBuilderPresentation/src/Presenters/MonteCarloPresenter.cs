@@ -26,6 +26,7 @@ namespace ForexStrategyBuilder.Presentation.Presenters
         private readonly IBacktestManager backtestManager;
         private readonly IEventAggregator eventAggregator;
         private readonly IHelperPresenter helperPresenter;
+        private readonly object lockTestResults = new object();
         private readonly IMonteCarloService monteCarloService;
         private readonly ISettings settings;
         private readonly ITranslationManager translationManager;
@@ -200,18 +201,21 @@ namespace ForexStrategyBuilder.Presentation.Presenters
         private void Stop()
         {
             // This guard makes Stop idempotent. It can be reached from the button, from
-            // View_Closing and from the task continuation, and the first call clears isRunning.
-            if (!isRunning)
-                return;
+            // View_Closing and from the task continuation, and the first call clears isRunning
+            // under the lock, together with the cancellation that ends the worker's additions.
+            lock (lockTestResults)
+            {
+                if (!isRunning)
+                    return;
 
-            cancellationTokenSource.Cancel();
+                cancellationTokenSource.Cancel();
+                isRunning = false;
+            }
 
             monteCarloPage.EnableSideBar();
             monteCarloPage.SetOptionsEnabled(true);
             monteCarloPage.SetStartStopButton(StartStopStatus.Stop);
             helperPresenter.SetStrategyBusyStatus(BusyStatus.Ready);
-
-            isRunning = false;
 
             // The grid is only filled with ranked results when a run stops or completes; during
             // the run, only the chart and progress update.
@@ -266,9 +270,15 @@ namespace ForexStrategyBuilder.Presentation.Presenters
                 if (backtestObject?.StatsBuffer != null)
                 {
                     // DoTesting runs on a pool thread and adds to testResults here, while Stop
-                    // reads the list through UpdateDataGrid on the caller's thread. Only tests
-                    // with a stats buffer are added, so the count can be lower than numberOfTests.
-                    testResults.Add(TestResult.GenerateFromStatsBuffer(backtestObject.StatsBuffer));
+                    // reads the list through UpdateDataGrid on the caller's thread, so a test
+                    // that ends after Stop's cancellation is not added. Only tests with a stats
+                    // buffer are added, so the count can be lower than numberOfTests.
+                    lock (lockTestResults)
+                    {
+                        if (cancellationToken.IsCancellationRequested)
+                            break;
+                        testResults.Add(TestResult.GenerateFromStatsBuffer(backtestObject.StatsBuffer));
+                    }
                     DrawChart(backtestObject, name);
                 }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using ForexStrategyBuilder.Infrastructure;
 using ForexStrategyBuilder.Infrastructure.Enums;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
 using ForexStrategyBuilder.Infrastructure.TraderEntities;
@@ -133,23 +134,23 @@ namespace ForexStrategyBuilder.Presentation.Presenters
         {
             // Orders run on a worker task so the UI thread is not blocked by the broker call; the
             // fields read there are those current when the task runs, not when the button was
-            // clicked.
-            Task.Factory.StartNew(new Action(SellTask));
+            // clicked. A task's failure is published, so the user sees it in the output log.
+            Task.Factory.StartNew(new Action(SellTask)).ContinueWith(PublishTaskFault, TaskContinuationOptions.OnlyOnFaulted);
         }
         
         public void BuyClicked()
         {
-            Task.Factory.StartNew(new Action(BuyTask));
+            Task.Factory.StartNew(new Action(BuyTask)).ContinueWith(PublishTaskFault, TaskContinuationOptions.OnlyOnFaulted);
         }
         
         public void CloseClicked()
         {
-            Task.Factory.StartNew(new Action(ClosePositionTask));
+            Task.Factory.StartNew(new Action(ClosePositionTask)).ContinueWith(PublishTaskFault, TaskContinuationOptions.OnlyOnFaulted);
         }
         
         public void ModifyClicked()
         {
-            Task.Factory.StartNew(new Action(ModifyPositionTask));
+            Task.Factory.StartNew(new Action(ModifyPositionTask)).ContinueWith(PublishTaskFault, TaskContinuationOptions.OnlyOnFaulted);
         }
         
         public void CloseControl()
@@ -316,13 +317,18 @@ namespace ForexStrategyBuilder.Presentation.Presenters
         #region BackgroundTasks
         private void SellTask()
         {
-            // feedInfo is null until the first feed update, and the values sent are whatever the
-            // last Changed call stored, with rejected distances already set to 0.
+            // feedInfo is null until the first feed update, so no order goes out before there is
+            // a price. The values sent are whatever the last Changed call stored, with rejected
+            // distances already set to 0.
+            if (feedInfo == null)
+                return;
             traderActions.PlaceOrder(feedInfo.Symbol, OrderDirection.Sell, lots, stopLoss, takeProfit, breakEven, trailingStop);
         }
         
         private void BuyTask()
         {
+            if (feedInfo == null)
+                return;
             traderActions.PlaceOrder(feedInfo.Symbol, OrderDirection.Buy, lots, stopLoss, takeProfit, breakEven, trailingStop);
         }
         
@@ -334,6 +340,11 @@ namespace ForexStrategyBuilder.Presentation.Presenters
         private void ModifyPositionTask()
         {
             traderActions.ModifyPosition(feedInfo.Symbol, stopLoss, takeProfit, breakEven, trailingStop);
+        }
+
+        private void PublishTaskFault(Task task)
+        {
+            ExceptionManager.Publish(task.Exception.InnerException, this, strategyName, connectionId);
         }
         #endregion
     }

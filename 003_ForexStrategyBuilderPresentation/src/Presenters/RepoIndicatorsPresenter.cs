@@ -519,8 +519,10 @@ namespace ForexStrategyBuilder.Presentation.Presenters
             }
             catch (Exception ex)
             {
+                // This runs on the web client's thread, where a rethrown exception would end the
+                // program, so the error is shown in the status line.
                 System.Diagnostics.Trace.WriteLine(ex);
-                throw;
+                view.UpdateStatus(string.Format(TS("Error: {0}"), ex.Message));
             }
         }
 

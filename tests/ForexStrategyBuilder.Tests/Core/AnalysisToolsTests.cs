@@ -392,6 +392,21 @@ public class MomentumSign : Indicator
             Assert.Equal(before.Select(r => r.Strategy.StrategyHash), after.Select(r => r.Strategy.StrategyHash));
             Assert.Equal(before.Select(r => r.Balance), after.Select(r => r.Balance));
             Assert.Equal(before.Select(r => r.BalancePoints), after.Select(r => r.BalancePoints));
+
+            // Save As onto a held name replaces that collection; a missing old name saves nothing.
+            Assert.True(collections.SetRecord("Other", Backtest(NewStrategy(eurusd, 21))));
+            collections.SaveAsCollection("Saved", "Other");
+            List<CollectionDto> records = collections.RecordsList("Other");
+            Assert.Equal(after.Select(r => r.Strategy.StrategyHash), records.Select(r => r.Strategy.StrategyHash));
+            collections.SaveAsCollection("Saved", "Again");
+            Assert.False(File.Exists(Path.Combine(folders.Root, "Again.coll")));
+
+            // A strategy already held is replaced only by a better balance, and the list stays sorted.
+            CollectionDto best = records[0], worst = records[2];
+            Assert.False(collections.SetRecord("Other", new CollectionDto {Strategy = best.Strategy, Balance = best.Balance - 1000}));
+            Assert.Same(best, records[0]);
+            Assert.False(collections.SetRecord("Other", new CollectionDto {Strategy = worst.Strategy, Balance = best.Balance + 1000}));
+            Assert.Equal(best.Balance + 1000, records[0].Balance);
         }
 
         [Fact]

@@ -144,6 +144,8 @@ namespace ForexStrategyBuilder.Tests.Core
                     RunToEnd(h => manager.ImportFinished += h, () => manager.DownloadDataSets(new[] {"EURUSD"}, dataSource, target));
 
                     Assert.True(File.Exists(Path.Combine(target, "EURUSD60.csv")), manager.OutputLog);
+                    // The cache is stamped with the written file's time, so it stays valid for that file.
+                    Assert.True(host.Resolve<IDataCacheHelper>().IsDataCached(Path.Combine(target, "EURUSD60.csv"), new DataId("Broker", "EURUSD", DataPeriod.H1)));
                     AssertSameBars(bars, Load(Path.Combine(target, "EURUSD60.csv"), DataPeriod.H1));
                     // H4 bars are made of four H1 bars each.
                     IDataSet h4 = Load(Path.Combine(target, "EURUSD240.csv"), DataPeriod.H4);

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using ForexStrategyBuilder.Infrastructure.Events;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
@@ -86,6 +87,27 @@ namespace ForexStrategyBuilder.Tests.Presentation
             Assert.True(File.Exists(Path.Combine(dirs.PathIndicators, "RangeMiddle.cs")));
             string mqh = Path.Combine(dirs.PathUserFiles, "MT4 Files", "MQL", "Melvifen.com", "Custom", "RangeMiddle.mqh");
             Assert.True(host.WaitFor(() => File.Exists(mqh)));
+        }
+
+        [Fact]
+        public void AMalformedIndicatorIndexIsShownAsAnErrorAndTheProgramGoesOn()
+        {
+            string served = host.Folders.Folder("Malformed");
+            File.WriteAllText(Path.Combine(host.Folders.Folder("Malformed", "repository", "indicatorXML"), "getList"), "<indicators><indicator>");
+            using (Process files = Process.Start(new ProcessStartInfo("python3", string.Format("-u -m http.server 0 --bind 127.0.0.1 --directory \"{0}\"", served))
+                {UseShellExecute = false, RedirectStandardOutput = true}))
+            {
+                try
+                {
+                    host.Resolve<ISettings>().RepositoryUrl = Regex.Match(files.StandardOutput.ReadLine(), @"http://[\d.:]+").Value;
+                    Control page = OpenRepositoryTab("Indicators");
+                    Assert.True(host.WaitFor(() => page.Controls.Find("lblStatus", true).Single().Text.StartsWith("Error:")));
+                }
+                finally
+                {
+                    files.Kill();
+                }
+            }
         }
     }
 }
