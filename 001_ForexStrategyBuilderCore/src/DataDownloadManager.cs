@@ -300,10 +300,9 @@ namespace ForexStrategyBuilder.Core
         private void SaveDataSet(IDataSet dataSet, string path)
         {
             // Save udpated DataSets
-            ioHelper.ExportCsvDataFile(dataSet, path);
+            string filePath = ioHelper.ExportCsvDataFile(dataSet, path);
             // The cache entry is stamped with the write time of the exported file read just after
             // the export.
-            string filePath = Path.Combine(path, string.Format("{0}{1}.csv", dataSet.Symbol, (int)dataSet.Period));
             DateTime lastWriteTime = ioHelper.FileInfo(filePath).LastWriteTime;
             dataCacheHelper.CacheData(dataSet, lastWriteTime);
 

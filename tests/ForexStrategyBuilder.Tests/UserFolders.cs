@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text.RegularExpressions;
 
 namespace ForexStrategyBuilder.Tests
 {
@@ -46,6 +47,16 @@ namespace ForexStrategyBuilder.Tests
                 string.Format("\"{0}\" \"{1}\"", Path.Combine(Repository, "stubs", stub, "server.py"), folder))
                 {UseShellExecute = false, RedirectStandardOutput = true});
             address = server.StandardOutput.ReadLine();
+            return server;
+        }
+
+        /// <summary> Starts python's http.server over a folder, for a server that is only files. </summary>
+        public static Process StartFileServer(string folder, out string address)
+        {
+            Process server = Process.Start(new ProcessStartInfo("python3",
+                string.Format("-u -m http.server 0 --bind 127.0.0.1 --directory \"{0}\"", folder))
+                {UseShellExecute = false, RedirectStandardOutput = true});
+            address = Regex.Match(server.StandardOutput.ReadLine(), @"http://[\d.:]+").Value;
             return server;
         }
 

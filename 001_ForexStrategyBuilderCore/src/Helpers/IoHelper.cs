@@ -379,13 +379,14 @@ namespace ForexStrategyBuilder.Core.Helpers
             }
         }
 
-        public void ExportCsvDataFile(IDataSet dataSet, string dataDirectory)
+        public string ExportCsvDataFile(IDataSet dataSet, string dataDirectory)
         {
             // The name is the symbol followed by the period's integer value. For example, symbol
             // EURUSD with period value 60 gives "EURUSD60.csv".
             string fileName = string.Format("{0}{1}.csv", dataSet.Symbol, (int)dataSet.Period);
             string path = Path.Combine(dataDirectory, fileName);
             WriteTextFile(path, dataSet.ToCsvString());
+            return path;
         }
 
         public string[] GetDirectories(string source)

@@ -46,7 +46,8 @@ namespace ForexStrategyBuilder.Infrastructure.Interfaces
         void ProcessStart(string process);
         bool IsFileLocked(string filePath);
         void OpenFolder(string path);
-        void ExportCsvDataFile(IDataSet dataSet, string dataDirectory);
+        /// <summary> Writes the data set as SYMBOLPERIOD.csv into the folder and returns the file's path. </summary>
+        string ExportCsvDataFile(IDataSet dataSet, string dataDirectory);
         string[] GetDirectories(string source);
         /// <summary>
         /// SearchOption chooses between the top directory only and a recursive search.

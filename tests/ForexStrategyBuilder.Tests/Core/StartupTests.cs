@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
-using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using ForexStrategyBuilder.Infrastructure.Enums;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
@@ -134,11 +133,9 @@ namespace ForexStrategyBuilder.Tests.Core
             string mql = folders.Folder("User Files", "MT4 Files", "MQL");
             string expert = Path.Combine(mql, "FSB_Expert_MT4.mq4");
 
-            using (Process server = Process.Start(new ProcessStartInfo("python3",
-                string.Format("-u -m http.server 0 --bind 127.0.0.1 --directory \"{0}\"", folders.Folder("Server")))
-                {UseShellExecute = false, RedirectStandardOutput = true}))
+            string address;
+            using (Process server = UserFolders.StartFileServer(folders.Folder("Server"), out address))
             {
-                string address = Regex.Match(server.StandardOutput.ReadLine(), @"http://[\d.:]+").Value;
                 try
                 {
                     File.WriteAllText(Path.Combine(mql, "Expert_version.txt"), "4");

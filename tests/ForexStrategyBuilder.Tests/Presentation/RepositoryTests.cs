@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using ForexStrategyBuilder.Infrastructure.Events;
 using ForexStrategyBuilder.Infrastructure.Interfaces;
@@ -92,14 +91,13 @@ namespace ForexStrategyBuilder.Tests.Presentation
         [Fact]
         public void AMalformedIndicatorIndexIsShownAsAnErrorAndTheProgramGoesOn()
         {
-            string served = host.Folders.Folder("Malformed");
             File.WriteAllText(Path.Combine(host.Folders.Folder("Malformed", "repository", "indicatorXML"), "getList"), "<indicators><indicator>");
-            using (Process files = Process.Start(new ProcessStartInfo("python3", string.Format("-u -m http.server 0 --bind 127.0.0.1 --directory \"{0}\"", served))
-                {UseShellExecute = false, RedirectStandardOutput = true}))
+            string address;
+            using (Process files = UserFolders.StartFileServer(host.Folders.Folder("Malformed"), out address))
             {
                 try
                 {
-                    host.Resolve<ISettings>().RepositoryUrl = Regex.Match(files.StandardOutput.ReadLine(), @"http://[\d.:]+").Value;
+                    host.Resolve<ISettings>().RepositoryUrl = address;
                     Control page = OpenRepositoryTab("Indicators");
                     Assert.True(host.WaitFor(() => page.Controls.Find("lblStatus", true).Single().Text.StartsWith("Error:")));
                 }
